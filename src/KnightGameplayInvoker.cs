@@ -1,0 +1,104 @@
+using UnityEngine;
+
+public class KnightGameplayInvoker : MonoBehaviour {
+	public delegate void ActionCallback ();
+
+	public KnightGameplayView gameplayView;
+	public PoolSwitcher poolStuffSwticher;
+	public GeneralPool poolEntity;
+	
+	public GeneralPool poolMiniBoss;
+
+	public MasterDirector.Chapter finishPreloadChapter = MasterDirector.Chapter.LOBBY;
+
+	private KnightGameplay00 gameplayLogic;
+
+	public KnightGameplayInvoker.ActionCallback reloadCallback;
+
+	private bool isPreloadFinish;
+
+	public void Invoke ()
+	{
+		gameplayLogic = KnightGameplay00.Instance;
+
+		var GroupTask = new PreloadTicketManager.Task (PreloadPoolFinish);
+
+		var t1 = GroupTask.AddTicket ();
+		poolStuffSwticher.Setup (0, 1, () => {		
+			t1.Finish ();
+		});
+
+		var t2 = GroupTask.AddTicket ();
+		poolEntity.finishPreloadCallback = () => {
+			t2.Finish();
+		};
+		
+		var t3 = GroupTask.AddTicket ();
+		poolMiniBoss.finishPreloadCallback = () => {
+			t3.Finish();
+		};
+
+		poolEntity.LoadReceipt (0);
+		poolEntity.BeginPreload ();
+		
+		poolMiniBoss.LoadReceipt (0);
+		poolMiniBoss.BeginPreload ();
+	}
+
+	private void Initialize ()
+	{
+		isPreloadFinish = false;
+	}
+
+	public void Reset (ActionCallback callback=null)
+	{
+		reloadCallback = callback;
+
+		var GroupTask = new PreloadTicketManager.Task (ReloadPoolFinish);
+		
+		var t1 = GroupTask.AddTicket ();
+		poolStuffSwticher.Reset (0, 1, () => {
+			t1.Finish ();
+		},true);
+	}
+
+	void Awake(){
+		Initialize ();
+	}
+
+	void PreloadPoolFinish ()
+	{
+		isPreloadFinish = true;
+		
+		gameplayView.Setup ();
+		gameplayLogic.Setup ();
+		
+		MasterDirector.Instance.chapter = finishPreloadChapter;
+		
+		if (finishPreloadChapter == MasterDirector.Chapter.GAMEPLAY) {
+			gameplayLogic.gameState = KnightGameplay00.GameState.PreIntro;
+		}
+	}
+	
+	void ReloadPoolFinish ()
+	{
+		poolMiniBoss.RecycleAll ();
+
+		gameplayView.Reset ();
+		gameplayLogic.Reset ();
+
+		gameplayLogic.gameState = KnightGameplay00.GameState.PreIntro;
+
+		if (reloadCallback != null)
+			reloadCallback ();
+	}
+
+	void OOnGUI ()
+	{
+		if (isPreloadFinish) {
+			if (GUILayout.Button ("Reset")) {
+				Reset ();
+			}
+		}
+	}
+}

@@ -1,0 +1,118 @@
+using UnityEngine;
+
+public class LeftVirtualJoystick : MonoBehaviour {
+	Vector3 fp;
+	Vector3 lp;
+	public float dragDistance;
+	
+	public Vector2 dragThreshold = Vector2.zero;
+
+	bool activeJoystick = false;
+	public Texture touchTexture;
+	public Texture baseTexture;
+	Vector3 touchDrawPos = Vector3.zero;
+
+	Vector2 axisValue = Vector2.zero;
+
+	float drawSize;
+	float maxDragDistance;
+	public float dragDistanceRatio = 0.15f;
+	float horXSize;
+
+	Color _color = new Color(1f, 1f, 1f, 0.25f);
+	Rect drawRect = new Rect();
+
+	public Vector2 GetAxisValue() {
+		return axisValue;
+	}
+
+	void Start () {
+		drawSize = Screen.height * 0.25f;
+		maxDragDistance = Screen.height * dragDistanceRatio;
+		horXSize = Screen.width * 0.39f;
+	}
+
+	void OnGUI() {
+		if(!activeJoystick) return;
+
+		GUI.color = _color;
+
+		drawRect.x = fp.x - drawSize * 0.5f;
+		drawRect.y = Screen.height - fp.y - drawSize * 0.5f;
+		drawRect.width = drawSize * 1.1f;
+		drawRect.height = drawSize * 1.1f;
+		GUI.DrawTexture(drawRect, baseTexture);
+
+		drawRect.x = touchDrawPos.x - drawSize * 0.5f;
+		drawRect.y = Screen.height - touchDrawPos.y - drawSize * 0.5f;
+		drawRect.width = drawSize;
+		drawRect.height = drawSize;
+		GUI.DrawTexture(drawRect, touchTexture);
+
+		GUI.color = Color.white;
+	}
+
+	void Update() {
+		TouchInput();
+	}
+
+	void MouseInput() {
+		if(Input.GetMouseButtonDown(0)) {
+			if(Input.mousePosition.x < horXSize) {
+				fp = Input.mousePosition;
+				lp = Input.mousePosition;
+				activeJoystick = true;
+				touchDrawPos = Input.mousePosition;
+			}
+		} 
+		else if(Input.GetMouseButton(0)) {
+			lp = Input.mousePosition;
+			
+			if(activeJoystick) {
+				if(Input.mousePosition.x < horXSize + maxDragDistance) {
+					touchDrawPos = Input.mousePosition;
+					axisValue.x = Mathf.Clamp((lp.x - fp.x) / maxDragDistance, -1f, 1f);
+					axisValue.y = Mathf.Clamp((lp.y - fp.y) / maxDragDistance, -1f, 1f);
+				}
+			}
+		}
+		else if(Input.GetMouseButtonUp(0)) {
+			if(activeJoystick) {
+				if(Input.mousePosition.x < horXSize) {
+					activeJoystick = false;
+					axisValue = Vector2.zero;
+				}
+			}
+		}
+	}
+
+	void TouchInput() {
+		foreach(Touch touch in Input.touches) {
+			if(touch.phase == TouchPhase.Began) {
+				if(touch.position.x < horXSize) {
+					fp = touch.position;
+					lp = touch.position;
+					activeJoystick = true;
+					touchDrawPos = touch.position;
+				}
+			} 
+			if(touch.phase == TouchPhase.Moved) {
+				lp = touch.position;
+
+				if(activeJoystick) {
+					if(touch.position.x < horXSize + maxDragDistance) {
+						touchDrawPos = touch.position;
+						axisValue.x = Mathf.Clamp((lp.x - fp.x) / maxDragDistance, -1f, 1f);
+						axisValue.y = Mathf.Clamp((lp.y - fp.y) / maxDragDistance, -1f, 1f);
+					}
+				}
+			}
+			if(touch.phase == TouchPhase.Ended) {
+				if(touch.position.x < horXSize) {
+					activeJoystick = false;
+					axisValue = Vector2.zero;
+				}
+			}
+		}
+	}
+}

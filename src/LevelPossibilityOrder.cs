@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LevelPossibilityOrder : PossibilityOrder
+{
+	public KnightGameplay00.ObstacleType[] obstacles;
+}

@@ -1,0 +1,110 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class MonsterSpawner : AdventureModeUpdate {
+    public static MonsterSpawner controller;
+    public GameplayDirector director;
+    
+    private Transform playerTran;
+    private int count;
+
+    [SerializeField]
+    private List<GameObject> monsterList = new List<GameObject>();
+    
+    public GameObject[] monsterPrefabArray;
+    public Jalratra_AdvancePoolManager pool;
+
+    public float spawnRate = 1;
+    public float maxSpawnDuration = 5f;
+    public float minSpawnDuration = 1f;
+    public int maxMonster = 10;
+
+    public List<GameObject> GetMonsterList() {
+        return monsterList;
+    }
+    
+    private void UpdateCount() {
+        for (int i=0;i<monsterList.Count;i++) {
+            if (!monsterList[i].activeSelf) {
+                monsterList.RemoveAt(i);
+                i--;
+            }
+        }
+        count = monsterList.Count;
+    }
+
+    protected override void OnFreeze() {
+        enabled = true;
+        StopCoroutine("CoSpawn");
+    }
+
+    protected override void OnUnFreeze() {
+        if (!enabled) {
+            return;
+        }
+        StartCoroutine("CoSpawn");
+    }
+
+    private void Awake() {
+        controller = this;
+    }
+
+    private void Start() {
+        playerTran = MonoPointerHub.controller.GetTran("PlayerTran");
+        director = GameplayDirector.controller;
+        if (playerTran == null) {
+            JalratraDebug.Log("Unassign playerTran");
+            enabled = false;
+            return;
+        }
+        GP_DeveloperConsole.controller.SetSlider(3, true, "Spawn Rate", spawnRate / 5f, spawnRate);
+        
+        initialized = true;
+    }
+
+    private int oldState = -1;
+    private void LateUpdate() {
+        if (oldState != director.gameState) {
+            oldState = director.gameState;
+            if (director.gameState == 3 || director.gameState == 4) {
+                StopCoroutine("CoChangeToResultState");
+                StartCoroutine("CoChangeToResultState");
+            }
+        }
+    }
+
+    private void OnGUI() {
+        spawnRate = Mathf.Max(GP_DeveloperConsole.controller.GetSliderValue(3) * 5f, 0.5f);
+        GP_DeveloperConsole.controller.SetSlider(3, true, "Spawn Rate", spawnRate / 5f, spawnRate);
+    }
+
+    private IEnumerator CoSpawn() {
+        while (true) {
+            UpdateCount();
+            if (count < maxMonster) {
+                Vector3 pos = playerTran.position;
+                pos.y = 3f;
+                float delta = pos.z;
+                float distanceFromPlayer = UnityEngine.Random.Range(15, 20f);
+                float side = UnityEngine.Random.Range(0, 2) == 0 ? 1 : -1;
+                pos.z = delta + distanceFromPlayer * side;
+                GameObject tmp = pool.FetchObjectFromPool(0);
+                if (tmp != null) {
+                    tmp.transform.localPosition = pos;
+                    monsterList.Add(tmp);
+                }
+            }
+            yield return new WaitForSeconds(Random.Range(minSpawnDuration, maxSpawnDuration) / spawnRate);
+        }
+    }
+
+    public IEnumerator CoChangeToResultState() {
+        for(int i=0;i<monsterList.Count;i++) {
+            yield return new WaitForSeconds(0.1f);
+            MonsterModelController tmpCtrl = (monsterList[i].GetComponent<MonsterModelController>());
+            tmpCtrl._animator.SetInteger("Speed", 0);
+        }
+    }
+
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class MonsterSword : MonoBehaviour {
+    public int damage = 10;
+}

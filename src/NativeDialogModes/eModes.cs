@@ -1,0 +1,13 @@
+/*
+ * Two display modes for a native dialog, numbered 0 and 1.
+ */
+using UnityEngine;
+
+namespace NativeDialogModes
+{
+	public enum eModes
+	{
+		WEBVIEW_DIALOG_MODE,
+		FAST_APP_SWITCH_SHARE_DIALOG,
+	}
+}

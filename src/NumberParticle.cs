@@ -1,0 +1,15 @@
+/*
+ * Start and Update are empty; attaching it adds no behaviour.
+ */
+using UnityEngine;
+
+public class NumberParticle : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

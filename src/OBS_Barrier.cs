@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public class OBS_Barrier : AnimPerformer
+{
+	public GameObject barrier;
+	public GameObject barrierWallhit1;
+	public GameObject barrierWallhit2;
+	public GameObject barrierWallhit3;
+	public GameObject barrierFail;
+	private int atkAmount;
+
+
+	public override void Perform (int actionIndex)
+	{
+		if (actionIndex >= 3)
+		{
+			barrierWallhit1.SetActive (true);
+			barrierWallhit2.SetActive (false);
+			barrierWallhit3.SetActive (false);
+		}
+		else if (actionIndex >= 2)
+		{
+			barrierWallhit1.SetActive (false);
+			barrierWallhit2.SetActive (true);
+			barrierWallhit3.SetActive (false);
+		}
+		else if (actionIndex >= 1)
+		{
+			barrierWallhit1.SetActive (false);
+			barrierWallhit2.SetActive (false);
+			barrierWallhit3.SetActive (true);
+		}
+		else
+		{
+			barrier.SetActive (false);
+			barrierFail.SetActive (true);
+		}
+	}
+
+	public override void Reset ()
+	{
+		barrier.SetActive (true);
+		barrierWallhit1.SetActive (false);
+		barrierWallhit2.SetActive (false);
+		barrierWallhit3.SetActive (false);
+		barrierFail.SetActive (false);
+	}
+}

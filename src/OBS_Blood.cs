@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class OBS_Blood : AnimPerformer {
+
+	public GameObject slash;
+	public GameObject blood;
+	public Transform privot;
+
+	public MonsterModelController monsterController;
+
+	public override void Perform (int actionIndex)
+	{
+		if(actionIndex == 0)
+		{
+			Destroy (Instantiate (blood,new Vector3(privot.transform.position.x,privot.transform.position.y,privot.transform.position.z),privot.transform.rotation) , 2);
+
+			Destroy (Instantiate (slash,new Vector3(privot.transform.position.x,privot.transform.position.y,privot.transform.position.z),Quaternion.identity) , 2);
+		}
+
+		monsterController.PlayCustomAnimation (1, UnityEngine.Random.Range(0.2f,0.5f));
+	}
+
+	public override void Reset ()
+	{
+		
+	}
+}

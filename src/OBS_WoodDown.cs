@@ -1,0 +1,19 @@
+using UnityEngine;
+public class OBS_WoodDown : MonoBehaviour {
+
+	public GameObject woodFail;
+	// Use this for initialization
+	void Start () {
+		var tran = woodFail.GetComponent<GameObject>();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		Down();
+	}
+
+	public void Down()
+	{
+		woodFail.transform.position += (woodFail.transform.rotation * Vector3.down) * Time.deltaTime * 6.2f;
+	}
+}

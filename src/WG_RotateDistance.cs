@@ -1,0 +1,51 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// ’zŒðƒAƒjƒ@ƒMƒYƒhED‡
+/// </summary>
+public class WG_RotateDistance : MonoBehaviour {
+
+	//--------------------------------------------------
+	// public members
+
+	public bool isAutoMove;
+	public Transform tran;
+	
+	//--------------------------------------------------
+	// private members
+
+	float mDisplacement;
+	
+	//--------------------------------------------------
+	// parameters
+
+	public float relativeSpeed = 0.3f;
+
+	//--------------------------------------------------
+	// methods
+
+	public void UpdateOffset( float displacement )
+	{	
+		tran.localEulerAngles = Vector3.forward * (displacement * relativeSpeed);
+		mDisplacement = displacement;
+	}
+
+	void Start()
+	{
+		if( isAutoMove )
+		{
+			StartCoroutine( "CoUpdate" );
+		}
+	}
+
+	IEnumerator CoUpdate()
+	{
+		while(true)
+		{
+			UpdateOffset( mDisplacement + Time.deltaTime );
+			yield return null;
+		}
+	}
+
+}
