@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class ACH_DragInput : Bon_ModuleMono<ACH_DragInput>
+public class ACH_DragInput : Jalratra_ModuleMono<ACH_DragInput>
 {
 	public delegate void ActionCallback(float _angle, float _distance, float _duration);
 	public ActionCallback draggingCallback;

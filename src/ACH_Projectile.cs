@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public class ACH_Projectile : Bon_ModuleMono<ACH_Projectile>
+public class ACH_Projectile : Jalratra_ModuleMono<ACH_Projectile>
 {
 	
 	// Interface 

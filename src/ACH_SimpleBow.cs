@@ -19,10 +19,10 @@ public class ACH_SimpleBow : MonoBehaviour
     public GameObject thunderboltDNA;
     public GameObject magicBulletDNA;
     
-    public Bon_NGUIButton[] buttons;
+    public Jalratra_NGUIButton[] buttons;
     public UILabel[] modeLabels;
 
-    public Bon_NGUIButton fireButton;
+    public Jalratra_NGUIButton fireButton;
     public UILabel reloadLabel;
 	
     public UILabel scoreLabel;

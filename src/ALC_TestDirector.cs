@@ -248,7 +248,7 @@ public class ALC_TestDirector : MonoBehaviour {
 
 	public ACH_ScreenToField screenToFieldManager;
 
-	public Bon_JuicyMotionManager juicyManager;
+	public Jalratra_JuicyMotionManager juicyManager;
 
 	ALC_RailManager railManager;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
 
 public class Bot_KnightForTest : MonoBehaviour {
-	public Bon_NGUIButton[] nguiButtons;
+	public Jalratra_NGUIButton[] nguiButtons;
 }

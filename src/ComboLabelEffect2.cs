@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using BonUty;
-using BonUty.AddOn;
 
 public class ComboLabelEffect2 : MonoBehaviour {
 
@@ -16,7 +14,7 @@ public class ComboLabelEffect2 : MonoBehaviour {
 	private Vector3 cachePos;
 	private UAV_AlphaNode uavAlpha;
 	private UAV_MovementNode uavMovement;
-	public Bon_JuicyMotionManager motionManager;
+	public Jalratra_JuicyMotionManager motionManager;
 	//-------------------------------------------------------------------
 	// methods
 

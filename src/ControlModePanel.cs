@@ -4,15 +4,15 @@ public class ControlModePanel : MonoBehaviour {
 	private const int MAX_MODE = 3;
 
 	public GameObject[] objs;
-	public Bon_NGUIButton[] buttons;
+	public Jalratra_NGUIButton[] buttons;
 	public UILabel[] labels;
 
 	public InputSwitcher inputSwitcher;
 
 	public GameObject group { get { return objs[0]; } }
-	public Bon_NGUIButton okButton { get { return buttons[0]; } }
-	public Bon_NGUIButton leftButton { get { return buttons[1]; } }
-	public Bon_NGUIButton rightButton { get { return buttons[2]; } }
+	public Jalratra_NGUIButton okButton { get { return buttons[0]; } }
+	public Jalratra_NGUIButton leftButton { get { return buttons[1]; } }
+	public Jalratra_NGUIButton rightButton { get { return buttons[2]; } }
 	public UILabel headerLabel { get { return labels[0]; } }
 
 	public RFC_State mode;

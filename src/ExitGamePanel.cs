@@ -3,9 +3,9 @@ using UnityEngine;
 public class ExitGamePanel : MonoBehaviour {
 	public GameObject obj;
 
-	public Bon_NGUIButton[] buttons;
-	public Bon_NGUIButton yesButton { get { return buttons[0]; } }
-	public Bon_NGUIButton noButton { get { return buttons[1]; } }
+	public Jalratra_NGUIButton[] buttons;
+	public Jalratra_NGUIButton yesButton { get { return buttons[0]; } }
+	public Jalratra_NGUIButton noButton { get { return buttons[1]; } }
 
 	public void Show() {
 		obj.SetActive(true);

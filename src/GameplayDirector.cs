@@ -75,7 +75,7 @@ public class GameplayDirector : MonoBehaviour {
 	void PreloadFinish() {
 		JalratraDebug.Log("PreloadFinish");
 		JalratraDebug.Log("Preload Time : " + (Time.time - cacheBeginPreloadTime).ToString("n2"));
-		CCTVController.controller.preset = 1;
+		ACH_CCTV.Instance.index = 1;
 
 		GP_DeveloperConsole.controller.AddKeyCommand("1", () => {
 			gameState = GameState.Preload;

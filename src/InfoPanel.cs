@@ -2,7 +2,7 @@ using UnityEngine;
 public class InfoPanel : MonoBehaviour {
 	const int MAX_BUTTTON_TYPE = 3;
 
-	public Bon_NGUIButton[] buttons;
+	public Jalratra_NGUIButton[] buttons;
 	public UILabel[] labels;
 	public GameObject[] objs;
 	public Transform subGroup;
@@ -21,7 +21,7 @@ public class InfoPanel : MonoBehaviour {
 		cacheNode = UAV_ScaleNode.ScaleAction (subGroup, Vector3.zero, Vector3.one, 0.2f, 0, UAV_Manager.CubicEaseOut, true);
 	}
 
-	public void ShowType1(string headerText, string detailText, Bon_NGUIButton.EventDelegate callback = null){
+	public void ShowType1(string headerText, string detailText, Jalratra_NGUIButton.EventDelegate callback = null){
 		radioController.PlaySFX (16);
 		objs [0].SetActive (true);
 		labels [0].text = headerText;
@@ -32,7 +32,7 @@ public class InfoPanel : MonoBehaviour {
 		cacheNode = UAV_ScaleNode.ScaleAction (subGroup, Vector3.zero, Vector3.one, 0.2f, 0, UAV_Manager.CubicEaseOut, true);
 	}
 
-	public void ShowType2(string headerText, string detailText, Bon_NGUIButton.EventDelegate yesCallback = null, Bon_NGUIButton.EventDelegate noCallback = null){
+	public void ShowType2(string headerText, string detailText, Jalratra_NGUIButton.EventDelegate yesCallback = null, Jalratra_NGUIButton.EventDelegate noCallback = null){
 		radioController.PlaySFX (16);
 		objs [0].SetActive (true);
 		labels [0].text = headerText;

@@ -89,6 +89,15 @@ public partial class Jalratra_ModuleMono<T> : MonoBehaviour where T : class
 		
 	}
 	
+	protected static T InternalCallInstance
+	{
+		get
+		{
+			if (_instance == null) RequestInstance();
+			return _instance;
+		}
+	}
+
 	private static void RequestInstance()
 	{
         // Instantiating the loaded prefab runs its Awake, which also stores the instance.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 
-public class KnightGameplay00 : Bon_ModuleMono<KnightGameplay00> {
+public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
 
   //==================================================
   // CONSTANT & ENUM

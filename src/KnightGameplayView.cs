@@ -128,7 +128,7 @@ public class KnightGameplayView : MonoBehaviour {
 		playerTran.position = Vector3.zero;
 		tripodTran.position = Vector3.zero;
 
-		UpdateScoreLabel (ScoreManager.instance.GetScore ());
+		UpdateScoreLabel (ScoreManager.instance.GetScore (0));
 
 		cwGroundGenerator.Reset ();
 		dayNightController.UpdateDayNight (0);
@@ -152,10 +152,10 @@ public class KnightGameplayView : MonoBehaviour {
 		dayNightController.UpdateDayNight (0);
 
 		ScoreManager.instance.addScoreCallback += (int amount) => {
-			UpdateScoreLabel (ScoreManager.instance.GetScore ());
+			UpdateScoreLabel (ScoreManager.instance.GetScore (0));
 		};
 		ScoreManager.instance.subtractScoreCallback += (int amount) => {
-			UpdateScoreLabel (ScoreManager.instance.GetScore ());
+			UpdateScoreLabel (ScoreManager.instance.GetScore (0));
 		};
 
 		knightGameplay.displayComboCallback = (index) => {
@@ -549,8 +549,8 @@ public class KnightGameplayView : MonoBehaviour {
 			yield return new WaitForSeconds (0.3f);
 		}
 
-		if (CameraShaker.controller != null)
-			CameraShaker.controller.Shake ();
+		if (ShakerWave.controller != null)
+			ShakerWave.controller.Shake ();
 	}
 
 	IEnumerator CoExplodeObstacle (int vpos, int index)

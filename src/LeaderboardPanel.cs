@@ -3,7 +3,7 @@ using UnityEngine;
 public class LeaderboardPanel : MonoBehaviour {
 	public GameObject obj;
 	public LeaderboardCell[] cells;
-	public Bon_NGUIButton closeButton;
+	public Jalratra_NGUIButton closeButton;
 
 	public void Show () {
 		obj.SetActive(true);

@@ -11,7 +11,7 @@ public class LoadingPanel : MonoBehaviour {
 	
 	public GameObject imageObj;
 	public UITexture imageView;
-	public Bon_NGUIButton button;
+	public Jalratra_NGUIButton button;
 	public UIRoot uiRoot;
 
 	int adsCurIndex = -1;

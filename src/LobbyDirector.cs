@@ -28,7 +28,7 @@ public class LobbyDirector : ChildDirector {
 	}
 
 	public void UpdateScoreLabel () {
-		SetCoinLabel(VirtualCurrency.instance.GetCurrency((int)VirtualCurrency.CurrencyType.COIN));
+		SetCoinLabel(VirtualCurrency.instance.GetCurrency((int)VCType.SOFTCASH));
 	}
 
 	public void UpdateShopUI () {
@@ -36,9 +36,9 @@ public class LobbyDirector : ChildDirector {
 		shopPanel.SetPrice(1, POWER_START_PRICE);
 		shopPanel.SetPrice(2, SHIELD_PRICE);
 
-		shopPanel.SetAmount(0, VirtualCurrency.instance.GetCurrency((int)VirtualCurrency.CurrencyType.REVIVE));
-		shopPanel.SetAmount(1, VirtualCurrency.instance.GetCurrency((int)VirtualCurrency.CurrencyType.POWER_START));
-		shopPanel.SetAmount(2, VirtualCurrency.instance.GetCurrency((int)VirtualCurrency.CurrencyType.SHIELD));
+		shopPanel.SetAmount(0, VirtualCurrency.instance.GetCurrency((int)VCType.ITEM_00));
+		shopPanel.SetAmount(1, VirtualCurrency.instance.GetCurrency((int)VCType.ITEM_01));
+		shopPanel.SetAmount(2, VirtualCurrency.instance.GetCurrency((int)VCType.ITEM_02));
 	}
 
 	public void GotoGameplayScene () {
@@ -220,9 +220,9 @@ public class LobbyDirector : ChildDirector {
 		shopPanel.reviveButton.mouseDownDelegate = delegate() {
 			infoImagePanel.SetImage(2);
 			infoImagePanel.ShowType2("Information", "Buy Revive for \n" + REVIVE_PRICE.ToString("n0") + " coins?", delegate() {
-				if(VirtualCurrency.instance.GetCurrency((int)VirtualCurrency.CurrencyType.COIN) >= REVIVE_PRICE) {
-					VirtualCurrency.instance.DecreaseCurrency((int)VirtualCurrency.CurrencyType.COIN, REVIVE_PRICE);
-					VirtualCurrency.instance.IncreaseCurrency((int)VirtualCurrency.CurrencyType.REVIVE, 1);
+				if(VirtualCurrency.instance.GetCurrency((int)VCType.SOFTCASH) >= REVIVE_PRICE) {
+					VirtualCurrency.instance.DecreaseCurrency((int)VCType.SOFTCASH, REVIVE_PRICE);
+					VirtualCurrency.instance.IncreaseCurrency((int)VCType.ITEM_00, 1);
 
 					UpdateScoreLabel();
 					UpdateShopUI();
@@ -247,9 +247,9 @@ public class LobbyDirector : ChildDirector {
 		shopPanel.powerStartButton.mouseDownDelegate = delegate() {
 			infoImagePanel.SetImage(1);
 			infoImagePanel.ShowType2("Information", "Buy Power Start for \n" + POWER_START_PRICE.ToString("n0") + " coins?", delegate() {
-				if(VirtualCurrency.instance.GetCurrency((int)VirtualCurrency.CurrencyType.COIN) >= POWER_START_PRICE) {
-					VirtualCurrency.instance.DecreaseCurrency((int)VirtualCurrency.CurrencyType.COIN, POWER_START_PRICE);
-					VirtualCurrency.instance.IncreaseCurrency((int)VirtualCurrency.CurrencyType.POWER_START, 1);
+				if(VirtualCurrency.instance.GetCurrency((int)VCType.SOFTCASH) >= POWER_START_PRICE) {
+					VirtualCurrency.instance.DecreaseCurrency((int)VCType.SOFTCASH, POWER_START_PRICE);
+					VirtualCurrency.instance.IncreaseCurrency((int)VCType.ITEM_01, 1);
 
 					UpdateScoreLabel();
 					UpdateShopUI();
@@ -274,9 +274,9 @@ public class LobbyDirector : ChildDirector {
 		shopPanel.shieldButton.mouseDownDelegate = delegate() {
 			infoImagePanel.SetImage(3);
 			infoImagePanel.ShowType2("Information", "Buy Shield for \n" + SHIELD_PRICE.ToString("n0") + " coins?", delegate() {
-				if(VirtualCurrency.instance.GetCurrency((int)VirtualCurrency.CurrencyType.COIN) >= SHIELD_PRICE) {
-					VirtualCurrency.instance.DecreaseCurrency((int)VirtualCurrency.CurrencyType.COIN, SHIELD_PRICE);
-					VirtualCurrency.instance.IncreaseCurrency((int)VirtualCurrency.CurrencyType.SHIELD, 1);
+				if(VirtualCurrency.instance.GetCurrency((int)VCType.SOFTCASH) >= SHIELD_PRICE) {
+					VirtualCurrency.instance.DecreaseCurrency((int)VCType.SOFTCASH, SHIELD_PRICE);
+					VirtualCurrency.instance.IncreaseCurrency((int)VCType.ITEM_02, 1);
 
 					UpdateScoreLabel();
 					UpdateShopUI();

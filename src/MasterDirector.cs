@@ -47,6 +47,6 @@ public class MasterDirector : MonoBehaviour {
 		FadingPanel.instance.DisplayFromBlack(delegate() {
 			chapter = beginChapter;
 		});
-		RadioController.instance.CrossFadeSong(RadioState.LOBBY);
+		RadioController.instance.CrossFadeSong((int)RadioController.Song.Lobby);
 	}	
 }

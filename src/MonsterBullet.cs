@@ -44,7 +44,7 @@ public class MonsterBullet : MonoBehaviour {
 		timePos += Time.deltaTime;
 
 		if(timePos > lifeTime) {
-			Jalratra_AdvancePoolManager.controller.RecycleObjectToPool(gameObject);
+			GeneralPool.Instance.RecycleObjectToPool(gameObject);
 		}
 	}
 }

@@ -51,6 +51,6 @@ public class MonsterHitCollider : MonoBehaviour {
 
 	void RemoveMonsterObj() {
 		hp = initHp;
-		Jalratra_AdvancePoolManager.controller.RecycleObjectToPool(monsterObject);
+		GeneralPool.Instance.RecycleObjectToPool(monsterObject);
 	}
 }

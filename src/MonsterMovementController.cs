@@ -52,7 +52,7 @@ public class MonsterMovementController : MonoBehaviour {
 
     #region UPDATE
     private void Update() {
-        if (mDirector.gameState != 1) {
+        if ((int)mDirector.gameState != 1) {
             return;
         }
         if (!isFly) {
@@ -110,7 +110,7 @@ public class MonsterMovementController : MonoBehaviour {
 
     private void RespawnIfFall() {
         if (_tran.position.y < floorPos) {
-            Jalratra_AdvancePoolManager.controller.RecycleObjectToPool(gameObject);
+            GeneralPool.Instance.RecycleObjectToPool(gameObject);
             return;
         }
     }

@@ -13,7 +13,7 @@ public class MonsterSpawner : AdventureModeUpdate {
     private List<GameObject> monsterList = new List<GameObject>();
     
     public GameObject[] monsterPrefabArray;
-    public Jalratra_AdvancePoolManager pool;
+    public GeneralPool pool;
 
     public float spawnRate = 1;
     public float maxSpawnDuration = 5f;
@@ -65,9 +65,9 @@ public class MonsterSpawner : AdventureModeUpdate {
 
     private int oldState = -1;
     private void LateUpdate() {
-        if (oldState != director.gameState) {
-            oldState = director.gameState;
-            if (director.gameState == 3 || director.gameState == 4) {
+        if (oldState != (int)director.gameState) {
+            oldState = (int)director.gameState;
+            if ((int)director.gameState == 3 || (int)director.gameState == 4) {
                 StopCoroutine("CoChangeToResultState");
                 StartCoroutine("CoChangeToResultState");
             }

@@ -102,7 +102,7 @@ public class MonsterStateMachine : MonoBehaviour {
     #region UPDATE
 
     private void Update() {
-        if (mDirector.gameState != 1) {
+        if ((int)mDirector.gameState != 1) {
             return;
         }
         CalculateDiffPos();
@@ -146,7 +146,7 @@ public class MonsterStateMachine : MonoBehaviour {
         float timePos = 0f;
         float duration = 0f;
         while (true) {
-            if (mDirector.gameState != 1) {
+            if ((int)mDirector.gameState != 1) {
                 yield return null;
                 continue;
             }
@@ -186,7 +186,7 @@ public class MonsterStateMachine : MonoBehaviour {
         int index = 0;
         flySeed = UnityEngine.Random.Range(0.2f, 1f);
         while (true) {
-            if (mDirector.gameState != 1) {
+            if ((int)mDirector.gameState != 1) {
                 yield return null;
                 continue;
             }
@@ -206,7 +206,7 @@ public class MonsterStateMachine : MonoBehaviour {
 
     #region ATTACK_FEATURE
     public void FireMeleeBullet() {
-        GameObject obj = Jalratra_AdvancePoolManager.controller.FetchObjectFromPool(2);
+        GameObject obj = GeneralPool.Instance.FetchObjectFromPool(2);
         if (obj == null) {
             return;
         }
@@ -220,7 +220,7 @@ public class MonsterStateMachine : MonoBehaviour {
     }
 
     public void FireRangeGroundBullet() {
-        GameObject obj = Jalratra_AdvancePoolManager.controller.FetchObjectFromPool(1);
+        GameObject obj = GeneralPool.Instance.FetchObjectFromPool(1);
         if (obj == null) {
             return;
         }
@@ -233,7 +233,7 @@ public class MonsterStateMachine : MonoBehaviour {
     }
 
     public void FireRangeAirBullet() {
-        GameObject obj = Jalratra_AdvancePoolManager.controller.FetchObjectFromPool(1);
+        GameObject obj = GeneralPool.Instance.FetchObjectFromPool(1);
         if (obj == null) {
             return;
         }
@@ -248,7 +248,7 @@ public class MonsterStateMachine : MonoBehaviour {
     
     private IEnumerator CoFlyHunt() {
         while (true) {
-            if (mDirector.gameState != 1) {
+            if ((int)mDirector.gameState != 1) {
                 yield return null;
                 continue;
             }
@@ -258,7 +258,7 @@ public class MonsterStateMachine : MonoBehaviour {
     }
     private IEnumerator CoHunt() {
         while (true) {
-            if (mDirector.gameState != 1) {
+            if ((int)mDirector.gameState != 1) {
                 yield return null;
                 continue;
             }
@@ -282,7 +282,7 @@ public class MonsterStateMachine : MonoBehaviour {
         int countDelay = 0;
         int max = UnityEngine.Random.Range(2, 4);
         while (true) {
-            if (mDirector.gameState != 1) {
+            if ((int)mDirector.gameState != 1) {
                 yield return null;
                 continue;
             }
@@ -321,7 +321,7 @@ public class MonsterStateMachine : MonoBehaviour {
         int countDelay = 0;
         int max = UnityEngine.Random.Range(4, 10);
         while (true) {
-            if (mDirector.gameState != 1) {
+            if ((int)mDirector.gameState != 1) {
                 yield return new WaitForSeconds(1);
                 continue;
             }

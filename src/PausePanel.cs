@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class PausePanel : MonoBehaviour {
 
-	public Bon_NGUIButton[] buttons;
-	public Bon_NGUIButton buttonPause{get{return buttons[0];}}
-	public Bon_NGUIButton buttonResume{get{return buttons[1];}}
-	public Bon_NGUIButton buttonBackToMenu{get{return buttons[2];}}
+	public Jalratra_NGUIButton[] buttons;
+	public Jalratra_NGUIButton buttonPause{get{return buttons[0];}}
+	public Jalratra_NGUIButton buttonResume{get{return buttons[1];}}
+	public Jalratra_NGUIButton buttonBackToMenu{get{return buttons[2];}}
 	
 	public GameObject pauseMenuObj;
 	

@@ -275,7 +275,7 @@ public class PetController : AdventureModeUpdate {
 		monsterSpawner = MonoPointerHub.controller.GetTran ("MonsterSpawner").GetComponent<MonsterSpawner> ();
 		// Without both scene references the pet disables itself and never sets initialized.
 		if (tripod == null || monsterSpawner == null) {
-			BonDebug.Log ("Unassign monsterSpawner,tripod");
+			JalratraDebug.Log ("Unassign monsterSpawner,tripod");
 			enabled = false;
 			return;
 		}

@@ -1,6 +1,6 @@
 /*
  * Applies damage when a monster bullet or sword enters the player's trigger during play. A fatal
- * hit sets the game to Fail and plays a death animation chosen by the attacker's side. A non-fatal
+ * hit sets the game to ResultLose and plays a death animation chosen by the attacker's side. A non-fatal
  * hit plays a hit animation and starts a blinking invulnerable spell. Both cases spawn a
  * one-second particle and knock the player away from the attacker.
  */
@@ -19,7 +19,7 @@ public class PlayerHealth : MonoBehaviour {
         GP_DeveloperConsole.controller.AddKeyCommand("h",
                                                      () => {
                                                      GameplayDirector.controller.stageStat.DecreaseHPThenDie(50);
-                                                     OnTriggerEnter(Bon_AdvancePoolManager.controller.FetchObjectFromPool(1).GetComponent<Collider>());
+                                                     OnTriggerEnter(GeneralPool.Instance.FetchObjectFromPool(1).GetComponent<Collider>());
                                                      });
     }
 
@@ -33,7 +33,7 @@ public class PlayerHealth : MonoBehaviour {
         if (monsterBullet != null) {
             damage = monsterBullet.damage;
             // Bullets go back to the pool on impact.
-            Bon_AdvancePoolManager.controller.RecycleObjectToPool(other.gameObject);
+            GeneralPool.Instance.RecycleObjectToPool(other.gameObject);
         } else {
         MonsterSword monsterSword = other.gameObject.GetComponent<MonsterSword>();
         if (monsterSword != null) {
@@ -44,7 +44,7 @@ public class PlayerHealth : MonoBehaviour {
             return;
         }
         }
-        // A true result is handled as death. No invulnerability follows, and the Fail state blocks
+        // A true result is handled as death. No invulnerability follows, and the ResultLose state blocks
         // any later hits.
         if ( GameplayDirector.controller.stageStat.DecreaseHPThenDie(damage)) {
             ModelController.ActionName action = ModelController.ActionName.DieBack;
@@ -58,10 +58,10 @@ public class PlayerHealth : MonoBehaviour {
                 if (other.transform.position.z > this.transform.position.z)
                     action = ModelController.ActionName.DieFront;
             }
-            GameplayDirector.controller.gameState = GameplayDirector.GameState.Fail;
+            GameplayDirector.controller.gameState = GameplayDirector.GameState.ResultLose;
             modelController.PlayAnimation((int)action, float.PositiveInfinity, 2, false, false);
         } else {
-            modelController.PlayAnimation((int)ModelController.ActionName.Hit, 0.67f, 2, true, false);
+            modelController.PlayAnimation((int)ModelController.ActionName.Hurt, 0.67f, 2, true, false);
            StartCoroutine ("CoInvulnerable");
         }
         GameObject newParticle = Instantiate(hitParticle, transform.position, Quaternion.identity ) as GameObject;

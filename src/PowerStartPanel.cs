@@ -6,7 +6,7 @@ public class PowerStartPanel : MonoBehaviour {
 	// public menbers
 
 	public Transform[] trans;
-	public Bon_NGUIButton button;
+	public Jalratra_NGUIButton button;
 
 
 	//-------------------------------------------------------------------

@@ -1,18 +1,18 @@
 using UnityEngine;
 
 public class ResultDirector : ChildDirector {
-	public Bon_NGUIButton[] buttons;
+	public Jalratra_NGUIButton[] buttons;
 	public UILabel[] labels;
 	public GameObject uiGroup;
 	public ResultMidPanelController midPanelController;
 	public LobbyDirector lobbyDirector;
-	public Bon_NGUIButton replayButton{
+	public Jalratra_NGUIButton replayButton{
 		get{return buttons[0];}
 	}
-	public Bon_NGUIButton homeButton{
+	public Jalratra_NGUIButton homeButton{
 		get{return buttons[1];}
 	}
-	public Bon_NGUIButton shareButton{
+	public Jalratra_NGUIButton shareButton{
 		get{return buttons[2];}
 	}
 

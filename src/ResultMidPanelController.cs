@@ -5,7 +5,7 @@ public class ResultMidPanelController : MonoBehaviour {
 	public UILabel[] labels;
 	public UI2DSprite avatarWidget;
 	public Transform[] trans;
-	public Bon_JuicyMotionManager motionManager;
+	public Jalratra_JuicyMotionManager motionManager;
 	public RotateBackAndForth avatarDugdigAnim;
 	public GameObject newRecordObj;
 	public Sprite[] sprites;

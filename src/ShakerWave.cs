@@ -7,6 +7,8 @@
 using UnityEngine;
 using System.Collections;
 public class ShakerWave : MonoBehaviour {
+	public static ShakerWave controller;
+	void Awake(){ controller = this; }
 	public Transform[] targetTrans;
 	public float[] unityAmplitude;
 	public float duration = 1f;

@@ -4,7 +4,7 @@ public class ShopPanel : MonoBehaviour {
 	
 	public GameObject groupObj;
 	public Transform[] trans;
-	public Bon_NGUIButton[] buttons;
+	public Jalratra_NGUIButton[] buttons;
 	public UILabel[] priceLabels;
 	public UILabel[] amountLabels;
 	public Collider[] colliders;
@@ -12,11 +12,11 @@ public class ShopPanel : MonoBehaviour {
 	public UIWidget[] widgets;
 	
 
-	public Bon_NGUIButton closeButton{get{return buttons[0];}}
+	public Jalratra_NGUIButton closeButton{get{return buttons[0];}}
 	
-	public Bon_NGUIButton reviveButton{get{return buttons[1];}}
-	public Bon_NGUIButton powerStartButton{get{return buttons[2];}}
-	public Bon_NGUIButton shieldButton{get{return buttons[3];}}
+	public Jalratra_NGUIButton reviveButton{get{return buttons[1];}}
+	public Jalratra_NGUIButton powerStartButton{get{return buttons[2];}}
+	public Jalratra_NGUIButton shieldButton{get{return buttons[3];}}
 	
 	public void SetPrice(int index, int amount){
 		priceLabels[index].text = amount.ToString();

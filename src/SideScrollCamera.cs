@@ -102,7 +102,7 @@ public class SideScrollCamera : MonoBehaviour {
 	//the update function will be called every frame 
 	void LateUpdate () {
 		// Outside game states 1, 3 and 4 both cameras hold still.
-		if(mDirector.gameState != 1 && mDirector.gameState != 4 && mDirector.gameState != 3){
+		if((int)mDirector.gameState != 1 && (int)mDirector.gameState != 4 && (int)mDirector.gameState != 3){
 			return;
 		}
 		

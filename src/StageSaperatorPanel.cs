@@ -3,7 +3,7 @@ using UnityEngine;
 public class StageSaperatorPanel : MonoBehaviour {
 	public static StageSaperatorPanel instance = null;
 
-	public Bon_JuicyMotionManager motionManager;
+	public Jalratra_JuicyMotionManager motionManager;
 
 	public GameObject[] objs;
 	public Transform[] trans;

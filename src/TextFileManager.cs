@@ -22,7 +22,7 @@ using System.IO;
  * 
  * */
 
-public class TextFileManager : BonSinglatonTemplate<TextFileManager> {
+public class TextFileManager : JalratraSinglatonTemplate<TextFileManager> {
 
 	string GetFilePath(string fileName){
 		return Application.dataPath + "/Cysanex Asset/Files/" + fileName;

@@ -24,8 +24,8 @@ public class UAV_TransformState : MonoBehaviour {
 	}
 
 	public void SetState(int _state, UAV_Node.ActionCallback _callback = null) {
-		posScale.state = _state;
 		callback = _callback;
+		posScale.state = _state;
 	}
 
 	private void StopNodeInCacheNodeList() {
