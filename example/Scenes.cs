@@ -8,7 +8,10 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
+	static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
+	{
+		["knight"] = Knight,
+	};
 
 	public static IEnumerable<string> Names { get { return builders.Keys; } }
 
@@ -38,7 +41,14 @@ public static partial class Scenes
 	/// <summary>Registers the module prefabs Resources serves to Jalratra_ModuleMono's InternalCallInstance.</summary>
 	public static void RegisterModules()
 	{
-		Host.Build(() => Host.RegisterPrefab("UAV_Manager Module", Module<UAV_Manager>("UAV_Manager Module")));
+		Host.Build(() =>
+		{
+			Host.RegisterPrefab("UAV_Manager Module", Module<UAV_Manager>("UAV_Manager Module"));
+			Host.RegisterPrefab("KnightGameplay Module", Module<KnightGameplay00>("KnightGameplay Module"));
+			GameObject facebook = Module<FacebookModule>("Facebook Module");
+			facebook.GetComponent<FacebookModule>().jalnovexAPI = facebook.AddComponent<JalnovexFacebookAPI>();
+			Host.RegisterPrefab("Facebook Module", facebook);
+		});
 	}
 
 	static GameObject Module<T>(string name) where T : Component
@@ -56,4 +66,27 @@ public static partial class Scenes
 		go.transform.localPosition = localPosition;
 		return go;
 	}
+
+	static GameObject Go(string name, GameObject parent = null, Vector3 localPosition = default) { return Child(parent, name, localPosition); }
+	static Transform T(GameObject parent, string name, Vector3 localPosition = default) { return Child(parent, name, localPosition).transform; }
+	static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
+
+	static UILabel Label(GameObject parent, string name, string text = "")
+	{
+		UILabel label = Add<UILabel>(Go(name, parent));
+		label.text = text;
+		return label;
+	}
+
+	/// <summary>An NGUI button: a collider and the project's button script, clicked by name.</summary>
+	static Jalratra_NGUIButton Button(GameObject parent, string name)
+	{
+		GameObject go = Go(name, parent);
+		Add<BoxCollider>(go);
+		return Add<Jalratra_NGUIButton>(go);
+	}
+
+	/// <summary>Missing art: a blank placeholder of the size asked for.</summary>
+	static Texture2D Art(string name, int width = 64, int height = 64) { return new Texture2D(width, height) { name = name }; }
+	static Sprite SpriteArt(string name) { return Sprite.Create(name, 64, 64); }
 }

@@ -97,12 +97,15 @@ namespace PlayerIOClient
 		public DatabaseObject Set(string propertyExpression, DateTime value) { data[propertyExpression] = DatabaseArray.Date(value); return this; }
 		public DatabaseObject Set(string propertyExpression, DatabaseArray value) { data[propertyExpression] = value.items; return this; }
 
+		/// <summary>A missing property reads as 0 (or null); one of another type is an error.</summary>
 		public int GetInt(string propertyExpression)
 		{
+			if (!Contains(propertyExpression)) return 0;
 			return data[propertyExpression] is JsonValue v && v.TryGetValue(out int i) ? i : throw new PlayerIOError("Property " + propertyExpression + " is not an int");
 		}
 		public string GetString(string propertyExpression)
 		{
+			if (!Contains(propertyExpression)) return null;
 			return data[propertyExpression] is JsonValue v && v.TryGetValue(out string s) ? s : throw new PlayerIOError("Property " + propertyExpression + " is not a string");
 		}
 		public DateTime GetDateTime(string propertyExpression)

@@ -59,16 +59,19 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			this.width = width; this.height = height; this.format = format;
-			pixels = new Color[width * height];
 		}
+		/// <summary>Pixels are made on first write, so a large blank texture costs nothing.</summary>
 		public Color GetPixel(int x, int y)
 		{
+			if (pixels == null) return Color.clear;
 			x = Math.Clamp(x, 0, width - 1); y = Math.Clamp(y, 0, height - 1);
 			return pixels[y * width + x];
 		}
 		public void SetPixel(int x, int y, Color color)
 		{
-			if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color;
+			if (x < 0 || y < 0 || x >= width || y >= height) return;
+			if (pixels == null) pixels = new Color[width * height];
+			pixels[y * width + x] = color;
 		}
 		public void Apply() { }
 
@@ -89,12 +92,13 @@ namespace UnityEngine
 			}
 			int h = 1;
 			while (h < y + row) h <<= 1;
-			width = w; height = h; pixels = new Color[w * h];
+			width = w; height = h; pixels = null;
 			Rect[] rects = new Rect[textures.Length];
 			for (int i = 0; i < textures.Length; i++)
 			{
 				Texture2D t = textures[i];
-				for (int ty = 0; ty < t.height; ty++)
+				if (t.pixels != null)
+					for (int ty = 0; ty < t.height; ty++)
 					for (int tx = 0; tx < t.width; tx++) SetPixel(places[i].x + tx, places[i].y + ty, t.GetPixel(tx, ty));
 				rects[i] = new Rect((float)places[i].x / w, (float)places[i].y / h, (float)t.width / w, (float)t.height / h);
 			}

@@ -98,8 +98,21 @@ namespace UnityEngine
 		static void Wake(MonoBehaviour b)
 		{
 			b.awoken = true;
+			SerializedDefaults(b);
 			Call(b, "Awake");
 			if (!b.destroyed && b.enabledValue && b.gameObject.activeInHierarchy) Call(b, "OnEnable");
+		}
+
+		/// <summary>As a loaded scene or prefab has them: a serialized string is never null, nor a serialized array.</summary>
+		static void SerializedDefaults(MonoBehaviour b)
+		{
+			for (Type t = b.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsInitOnly || f.IsNotSerialized || f.GetValue(b) != null) continue;
+					if (f.FieldType == typeof(string)) f.SetValue(b, "");
+					else if (f.FieldType.IsArray) f.SetValue(b, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+				}
 		}
 
 		internal static IEnumerable<Transform> Subtree(Transform root)
@@ -324,23 +337,29 @@ namespace UnityEngine
 			Resources.registry.Clear(); Errors.Clear(); Levels.Clear();
 			building = 0; pendingLevel = null; SceneBuilder = null;
 			Time.Reset(); Input.Reset(); FB.Reset(); Physics.Reset(); Debug.Lines.Clear(); AudioSource.PlayedAtPoint.Clear(); GUI.Reset(); PlayerPrefs.Reload(); Application.Reset(); Screen.Reset(); GL.Reset();
-			foreach (Type t in seenTypes.Concat(ScriptTypes()).Concat(typeof(Object).Assembly.GetTypes()).Distinct())
+			HashSet<Assembly> scripts = new HashSet<Assembly>(ScriptAssemblies());
+			foreach (Type t in seenTypes.Concat(scripts.SelectMany(Types)).Concat(typeof(Object).Assembly.GetTypes()).Distinct())
 			{
 				if (t.ContainsGenericParameters) continue;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsLiteral || f.IsInitOnly) continue;
-					if (typeof(Object).IsAssignableFrom(f.FieldType) || typeof(Delegate).IsAssignableFrom(f.FieldType) || f.GetValue(null) is Object) f.SetValue(null, null);
+					bool script = !f.FieldType.IsValueType && scripts.Contains(f.FieldType.Assembly);
+					if (script || typeof(Object).IsAssignableFrom(f.FieldType) || typeof(Delegate).IsAssignableFrom(f.FieldType) || f.GetValue(null) is Object) f.SetValue(null, null);
 				}
 			}
 		}
 
-		static IEnumerable<Type> ScriptTypes()
+		/// <summary>The assemblies of scripts: those that use the engine.</summary>
+		static IEnumerable<Assembly> ScriptAssemblies()
 		{
 			string mine = typeof(Object).Assembly.GetName().Name;
-			return AppDomain.CurrentDomain.GetAssemblies()
-				.Where(a => a.GetReferencedAssemblies().Any(r => r.Name == mine))
-				.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } });
+			return AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetReferencedAssemblies().Any(r => r.Name == mine));
+		}
+
+		static IEnumerable<Type> Types(Assembly a)
+		{
+			try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
 		}
 
 		// ---- input and GUI, as a player gives them ----
