@@ -24,8 +24,8 @@ public static partial class Scenes
 		RadioController radio = Add<RadioController>(Go("RadioController"));
 		radio.speakerGroup = Go("Speakers", radio.gameObject);
 		radio.speakers = new[] { Add<AudioSource>(Go("Speaker A", radio.speakerGroup)), Add<AudioSource>(Go("Speaker B", radio.speakerGroup)) };
-		radio.bgmClips = Enum.GetNames(typeof(RadioController.Song)).Skip(1).Select(n => new AudioClip { name = "BGM " + n }).ToArray();
-		radio.sfxClips = Enum.GetNames(typeof(RadioController.SFX)).Skip(1).Select(n => new AudioClip { name = "SFX " + n }).ToArray();
+		radio.bgmClips = Enum.GetValues<RadioController.Song>().Where(n => n >= 0).Select(n => new AudioClip { name = "BGM " + n }).ToArray();
+		radio.sfxClips = Enum.GetValues<RadioController.SFX>().Where(n => n >= 0).Select(n => new AudioClip { name = "SFX " + n }).ToArray();
 
 		GameObject uiRootObj = Go("UI Root");
 		UIRoot uiRoot = Add<UIRoot>(uiRootObj);

@@ -25,6 +25,17 @@ public static partial class Scenes
 		return true;
 	}
 
+	/// <summary>A click on an active object, as NGUI sends it (OnClick) and Unity (OnMouseDown), then one frame.</summary>
+	public static bool Click(string name)
+	{
+		GameObject go = Host.Find(name);
+		if (go == null || !go.activeInHierarchy) return false;
+		go.SendMessage("OnClick");
+		go.SendMessage("OnMouseDown");
+		Host.Step();
+		return true;
+	}
+
 	/// <summary>What the screen shows: active labels and text meshes, then the last IMGUI pass.</summary>
 	public static string Show()
 	{

@@ -145,8 +145,10 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null); }
+		/// <summary>Calls the method on every script of this object; an inactive object gets no messages.</summary>
 		public void SendMessage(string methodName, object value)
 		{
+			if (!activeInHierarchy) return;
 			foreach (Component c in components.ToArray())
 				if (c is MonoBehaviour mb && !c.destroyed) Host.Call(mb, methodName, value);
 		}
