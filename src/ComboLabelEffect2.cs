@@ -78,7 +78,7 @@ public class ComboLabelEffect2 : MonoBehaviour {
 		{
 			uavMovement.Stop();
 		}
-		uavMovement = UAV_MovementNode.MoveAction( tran, cachePos + relativeHidePos, cachePos, 0.5f, 0, UAV_Manager.BounceEaseOut );
+		uavMovement = UAV_MovementNode.MoveAction( tran, cachePos + relativeHidePos, cachePos, 0.5f, 0, UAV_Manager.BounceEaseOut, true );
 	}
 
 	void DoMoveHide()

@@ -40,7 +40,7 @@ public class G_HealthGaugeBar : MonoBehaviour {
 		group.gameObject.SetActive( true );
 		
 		cacheNode =
-			UAV_MovementNode.MoveAction ( group, group.localPosition, locators[ 1 ].localPosition, 1f, 0f, UAV_Manager.CubicEaseOut );
+			UAV_MovementNode.MoveAction ( group, group.localPosition, locators[ 1 ].localPosition, 1f, 0f, UAV_Manager.CubicEaseOut, true );
 	}
 
 	public void Hide()

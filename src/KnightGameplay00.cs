@@ -870,7 +870,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       }
       else {
         Handheld.Vibrate();
-        scoreManager.SubtractScore(0, levelData.GetScoreHitBomb(themeIndex));
+        scoreManager.SubtractScore(0, -levelData.GetScoreHitBomb(themeIndex));
         BreakCombo();
         if (energyGauge.DrainByRatio(ENERGY_DRAIN_PER_OBSTACLE)) {
           AddNextNode();
@@ -951,7 +951,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       }
       else {
         Handheld.Vibrate();
-        scoreManager.SubtractScore(0, levelData.GetScoreHitGate(themeIndex));
+        scoreManager.SubtractScore(0, -levelData.GetScoreHitGate(themeIndex));
         BreakCombo();
         if (energyGauge.DrainByRatio(ENERGY_DRAIN_PER_OBSTACLE)) {
           AddNextNode();
@@ -1046,7 +1046,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
         TimerAlarm.LazyTimer(COMMAND_JUMP_COOLDOWN, delegate () {
           Handheld.Vibrate();
         });
-        scoreManager.SubtractScore(0, levelData.GetScoreHitBomb(themeIndex));
+        scoreManager.SubtractScore(0, -levelData.GetScoreHitBomb(themeIndex));
         BreakCombo();
         if (energyGauge.DrainByRatio(ENERGY_DRAIN_PER_OBSTACLE)) {
           DoAnimation(AnimAction.JUMP_DIE);

@@ -26,7 +26,7 @@ public class PowerStartPanel : MonoBehaviour {
 		}
 		
 		cacheNode =
-			UAV_MovementNode.MoveAction ( trans[0], trans[1].localPosition, trans[2].localPosition, 0.5f, 0f, UAV_Manager.CubicEaseOut );
+			UAV_MovementNode.MoveAction ( trans[0], trans[1].localPosition, trans[2].localPosition, 0.5f, 0f, UAV_Manager.CubicEaseOut, true );
 	}
 
 	public void Hide()

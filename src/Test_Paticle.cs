@@ -145,7 +145,7 @@ public class Test_Paticle : MonoBehaviour {
 		}
 
 		nullStone.transform.localScale = Vector3.zero;
-		UAV_ScaleNode.ScaleAction ( nullStone.transform, Vector3.zero, Vector3.one, .5f, 0f, UAV_Manager.CubicEaseOut );
+		UAV_ScaleNode.ScaleAction ( nullStone.transform, Vector3.zero, Vector3.one, .5f, 0f, UAV_Manager.CubicEaseOut, true );
 		nullStone.SetActive( true );
 	}
 

@@ -336,7 +336,7 @@ namespace UnityEngine
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
 			Resources.registry.Clear(); Errors.Clear(); Levels.Clear();
 			building = 0; pendingLevel = null; SceneBuilder = null;
-			Time.Reset(); Input.Reset(); FB.Reset(); Physics.Reset(); Debug.Lines.Clear(); AudioSource.PlayedAtPoint.Clear(); GUI.Reset(); PlayerPrefs.Reload(); Application.Reset(); Screen.Reset(); GL.Reset();
+			Time.Reset(); Input.Reset(); FB.Reset(); Physics.Reset(); Debug.Lines.Clear(); AudioSource.PlayedAtPoint.Clear(); Handheld.Vibrations = 0; GUI.Reset(); PlayerPrefs.Reload(); Application.Reset(); Screen.Reset(); GL.Reset();
 			HashSet<Assembly> scripts = new HashSet<Assembly>(ScriptAssemblies());
 			foreach (Type t in seenTypes.Concat(scripts.SelectMany(Types)).Concat(typeof(Object).Assembly.GetTypes()).Distinct())
 			{
