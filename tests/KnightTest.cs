@@ -42,6 +42,12 @@ public abstract class KnightTest : EngineTest
 		return KnightGameplay00.Instance;
 	}
 
+	protected static void WaitFor(System.Func<bool> condition, float seconds, string what)
+	{
+		for (float t = 0; t < seconds && !condition(); t += Host.FrameStep) Host.Step();
+		Assert.True(condition(), what);
+	}
+
 	/// <summary>A key press as the player gives it, and the frames the game takes to act on it.</summary>
 	protected static void Press(KeyCode key)
 	{

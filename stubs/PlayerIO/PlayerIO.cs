@@ -1,4 +1,5 @@
-// Stand-in for the PlayerIO client (a game's server, plain stand-in): Connect succeeds at once, and BigDB
+// Stand-in for the PlayerIO client (a game's server, plain stand-in): Connect succeeds at once, BigDB answers
+// on the next frame, as a server's reply arrives, and
 // keeps tables of DatabaseObjects in one JSON file, bigdb.json in the data folder, so data lives across
 // runs and a user can seed it. Format: { "Table": { "key": { "property": value } } } where a value is a
 // number (int), a string, an array, or { "$date": "2026-01-01T00:00:00" } for a DateTime.
@@ -57,16 +58,21 @@ namespace PlayerIOClient
 			return ReadAll()[table]?[key] is JsonObject o ? new DatabaseObject(table, key, (JsonObject)o.DeepClone()) : null;
 		}
 
-		public void Load(string table, string key, Callback<DatabaseObject> successCallback) { successCallback(Find(table, key)); }
-		public void Load(string table, string key, Callback<DatabaseObject> successCallback, Callback<PlayerIOError> errorCallback) { successCallback(Find(table, key)); }
+		public void Load(string table, string key, Callback<DatabaseObject> successCallback) { Host.NextFrame(() => successCallback(Find(table, key))); }
+		public void Load(string table, string key, Callback<DatabaseObject> successCallback, Callback<PlayerIOError> errorCallback) { Load(table, key, successCallback); }
 
 		public void LoadOrCreate(string table, string key, Callback<DatabaseObject> successCallback)
 		{
-			successCallback(Find(table, key) ?? new DatabaseObject(table, key, new JsonObject()));
+			Host.NextFrame(() => successCallback(Find(table, key) ?? new DatabaseObject(table, key, new JsonObject())));
 		}
 
 		/// <summary>Lists the table ordered by the index's property (index "ByName" orders by "name"), from start to stop when given.</summary>
 		public void LoadRange(string table, string index, object[] indexPath, object start, object stop, int limit, Callback<DatabaseObject[]> successCallback)
+		{
+			Host.NextFrame(() => Range(table, index, start, stop, limit, successCallback));
+		}
+
+		static void Range(string table, string index, object start, object stop, int limit, Callback<DatabaseObject[]> successCallback)
 		{
 			string property = index.StartsWith("By") ? index.Substring(2) : index;
 			IEnumerable<DatabaseObject> rows = (ReadAll()[table] as JsonObject ?? new JsonObject())

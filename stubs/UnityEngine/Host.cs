@@ -274,6 +274,10 @@ namespace UnityEngine
 
 		internal static void RequestLevel(string name) { pendingLevel = name; }
 
+		static readonly List<Action> later = new List<Action>();
+		/// <summary>For stand-ins of network clients: runs the answer at the start of the next frame, as a reply arrives.</summary>
+		internal static void NextFrame(Action action) { later.Add(action); }
+
 		// ---- the frame ----
 
 		static IEnumerable<MonoBehaviour> Live(bool needStarted)
@@ -287,6 +291,12 @@ namespace UnityEngine
 		{
 			Time.Advance(FrameStep);
 			Input.BeginFrame();
+			Action[] replies = later.ToArray();
+			later.Clear();
+			foreach (Action reply in replies)
+			{
+				try { reply(); } catch (Exception e) { Report(e); }
+			}
 			foreach (MonoBehaviour b in Live(true)) Call(b, "FixedUpdate");
 			foreach (MonoBehaviour b in Live(false))
 				if (!b.started && !b.destroyed) { b.started = true; Call(b, "Start"); }
@@ -333,7 +343,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			foreach (Object o in Resources.registry.Values) o.destroyed = true;
-			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
+			objects.Clear(); behaviours.Clear(); later.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
 			Resources.registry.Clear(); Errors.Clear(); Levels.Clear();
 			building = 0; pendingLevel = null; SceneBuilder = null;
 			Time.Reset(); Input.Reset(); FB.Reset(); Physics.Reset(); Debug.Lines.Clear(); AudioSource.PlayedAtPoint.Clear(); Handheld.Vibrations = 0; GUI.Reset(); PlayerPrefs.Reload(); Application.Reset(); Screen.Reset(); GL.Reset();
