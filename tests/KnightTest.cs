@@ -22,10 +22,10 @@ public abstract class KnightTest : EngineTest
 		Assert.Equal(MasterDirector.Chapter.LOBBY, MasterDirector.Instance.chapter);
 	}
 
-	/// <summary>From a fresh start with the version seeded: Play, then frames until the run reaches that state.</summary>
+	/// <summary>From a fresh start with the version seeded (unless the test seeded its database): Play, then frames until the run reaches that state.</summary>
 	protected KnightGameplay00 PlayUntil(KnightGameplay00.GameState state, float[] order = null)
 	{
-		SeedVersion();
+		if (!File.Exists(Path.Combine(dataFolder, "bigdb.json"))) SeedVersion();
 		UnityEngine.Random.InitState(7);
 		StartToLobby();
 		if (order != null) PossibilityManager.Instance.orderArray[0].chanceArray = order;

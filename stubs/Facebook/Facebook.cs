@@ -3,7 +3,8 @@
 //   { "id": "1001", "name": "Arthur", "friends": [ { "id": "1002", "name": "Lancelot" } ] }
 // and otherwise answers with an error; a login lasts (facebook-session in the data folder) until Logout.
 // FB.API answers "/me", "/me/friends" and pictures ("/{id}/picture", blank placeholder textures) from that
-// file; Feed and AppRequest answer with a post id / the invited friends and print what was sent.
+// file; Feed and AppRequest answer with a post id / the invited friends and print what was sent. Every answer
+// comes on the next frame, as the SDK's do.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -74,21 +75,30 @@ public sealed class FB
 
 	public static void Init(Facebook.InitDelegate onInitComplete)
 	{
-		initialized = true;
-		onInitComplete?.Invoke();
+		Host.NextFrame(() => { initialized = true; onInitComplete?.Invoke(); });
 	}
 
-	public static void Login(string scope, Facebook.FacebookDelegate callback)
+	public static void Login(string scope, Facebook.FacebookDelegate callback) { Host.NextFrame(() => Answer(callback, LoginNow)); }
+
+	static void Answer(Facebook.FacebookDelegate callback, System.Func<FBResult> answer)
+	{
+		FBResult result = answer();
+		callback?.Invoke(result);
+	}
+
+	static FBResult LoginNow()
 	{
 		JsonObject profile = Profile;
-		if (profile == null) { callback?.Invoke(new FBResult(null, "Login failed: no signed-in user")); return; }
+		if (profile == null) return new FBResult(null, "Login failed: no signed-in user");
 		File.WriteAllText(DataFile("facebook-session"), (string)profile["id"]);
-		callback?.Invoke(new FBResult(new JsonObject { ["user_id"] = (string)profile["id"], ["access_token"] = "standin" }.ToJsonString()));
+		return new FBResult(new JsonObject { ["user_id"] = (string)profile["id"], ["access_token"] = "standin" }.ToJsonString());
 	}
 
 	public static void Logout() { File.Delete(DataFile("facebook-session")); }
 
-	public static void API(string query, Facebook.HttpMethod method, Facebook.FacebookDelegate callback)
+	public static void API(string query, Facebook.HttpMethod method, Facebook.FacebookDelegate callback) { Host.NextFrame(() => Answer(callback, () => Query(query))); }
+
+	static FBResult Query(string query)
 	{
 		JsonObject profile = IsLoggedIn ? Profile : null;
 		string path = query.Split('?')[0].TrimEnd('/');
@@ -98,25 +108,33 @@ public sealed class FB
 		else if (path == "/me/friends") result = new FBResult(new JsonObject { ["data"] = (profile["friends"] ?? new JsonArray()).DeepClone() }.ToJsonString());
 		else if (path.EndsWith("/picture")) result = new FBResult("", null, new Texture2D(128, 128) { name = path.Split('/')[1] + " picture" });
 		else result = new FBResult(null, "Unknown query " + query);
-		callback?.Invoke(result);
+		return result;
 	}
 
 	public static void Feed(string toId = "", string link = "", string linkName = "", string linkCaption = "", string linkDescription = "", string picture = "", string mediaSource = "", string actionName = "", string actionLink = "", string reference = "", Dictionary<string, string[]> properties = null, Facebook.FacebookDelegate callback = null)
 	{
-		if (!IsLoggedIn) { callback?.Invoke(new FBResult(null, "Not logged in")); return; }
-		Debug.Log("FB.Feed " + link + " | " + linkName + " | " + linkCaption);
-		callback?.Invoke(new FBResult(new JsonObject { ["id"] = (string)Profile["id"] + "_" + System.DateTime.Now.Ticks }.ToJsonString()));
+		Host.NextFrame(() => Answer(callback, () =>
+		{
+			if (!IsLoggedIn) return new FBResult(null, "Not logged in");
+			Debug.Log("FB.Feed " + link + " | " + linkName + " | " + linkCaption);
+			return new FBResult(new JsonObject { ["id"] = (string)Profile["id"] + "_" + System.DateTime.Now.Ticks }.ToJsonString());
+		}));
 	}
 
 	public static void AppRequest(string message, string[] to = null, List<object> filters = null, string[] excludeIds = null, int? maxRecipients = null, string data = "", string title = "", Facebook.FacebookDelegate callback = null)
 	{
-		if (!IsLoggedIn) { callback?.Invoke(new FBResult(null, "Not logged in")); return; }
+		Host.NextFrame(() => Answer(callback, () => Request(message, to, excludeIds, maxRecipients)));
+	}
+
+	static FBResult Request(string message, string[] to, string[] excludeIds, int? maxRecipients)
+	{
+		if (!IsLoggedIn) return new FBResult(null, "Not logged in");
 		IEnumerable<string> ids = to ?? (Profile["friends"] as JsonArray ?? new JsonArray()).Select(f => (string)f["id"]);
 		ids = ids.Where(id => excludeIds == null || !excludeIds.Contains(id));
 		if (maxRecipients.HasValue) ids = ids.Take(maxRecipients.Value);
 		JsonArray sent = new JsonArray(ids.Select(id => (JsonNode)id).ToArray());
 		Debug.Log("FB.AppRequest \"" + message + "\" to " + sent.ToJsonString());
-		callback?.Invoke(new FBResult(new JsonObject { ["request"] = System.DateTime.Now.Ticks.ToString(), ["to"] = sent }.ToJsonString()));
+		return new FBResult(new JsonObject { ["request"] = System.DateTime.Now.Ticks.ToString(), ["to"] = sent }.ToJsonString());
 	}
 
 	internal static void Reset() { initialized = false; }
