@@ -11,6 +11,7 @@ public static partial class Scenes
 	static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
 	{
 		["knight"] = Knight,
+		["admin"] = () => new GameObject("TestPlayerIO").AddComponent<TestPlayerIO>(),
 	};
 
 	public static IEnumerable<string> Names { get { return builders.Keys; } }
