@@ -14,6 +14,7 @@ public abstract class EngineTest : IDisposable
 	{
 		Environment.SetEnvironmentVariable("STANDIN_DATA", dataFolder);
 		Host.Reset();
+		UnityEngine.Random.InitState(1);
 		Scenes.RegisterModules();
 	}
 
