@@ -12,6 +12,7 @@ public static partial class Scenes
 	{
 		["knight"] = Knight,
 		["admin"] = () => new GameObject("TestPlayerIO").AddComponent<TestPlayerIO>(),
+		["adventure"] = Adventure,
 	};
 
 	public static IEnumerable<string> Names { get { return builders.Keys; } }

@@ -50,6 +50,14 @@ public class GP_DeveloperConsole : MonoBehaviour {
 		versionLabel.text = VERSION;
 	}
 
+	void Update() {
+		foreach(KeyValuePair<string, CommandDelegate> command in commandDict) {
+			if(Input.GetKeyDown(command.Key)) {
+				command.Value();
+			}
+		}
+	}
+
 	void OnGUI() {
 		if(DisplayIsShowButton()) {
 			isShow = !isShow;

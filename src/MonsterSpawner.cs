@@ -59,7 +59,8 @@ public class MonsterSpawner : AdventureModeUpdate {
             return;
         }
         GP_DeveloperConsole.controller.SetSlider(3, true, "Spawn Rate", spawnRate / 5f, spawnRate);
-        
+        pool.LoadReceipt(0);
+        pool.BeginPreload();
         initialized = true;
     }
 

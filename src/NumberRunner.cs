@@ -51,7 +51,7 @@ public class NumberRunner : BonMonoSinglaton <NumberRunner> {
 		
 		int current = 0;
 		while(count < loopCount){
-			timePos += isIgnoreTimeScale?BonIgnoreTimeScale.Shared.realTimeDelta:Time.deltaTime;
+			timePos += isIgnoreTimeScale?JalratraIgnoreTimeScale.Shared.realTimeDelta:Time.deltaTime;
 			if(timePos >= iterationTime){
 				// Subtracting instead of zeroing carries leftover time into the next step, and at
 				// most one step fires per frame.

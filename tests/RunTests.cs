@@ -21,7 +21,8 @@ public class RunTests : KnightTest
 		Assert.Equal("Ender Haunt", Text("Town Label"));
 		Assert.Equal(new Vector3(0, 0, -3), Obj("Knight Model").transform.localPosition);
 		RunUntil(State.Playing, 5f);
-		int scenery = ActiveScenery();
+		float scenery = SceneryAhead();
+		float ground = Obj("Ground").GetComponent<MeshFilter>().mesh.bounds.max.z;
 		Assert.Equal(Vector3.zero, Obj("Knight Model").transform.localPosition);
 		Assert.True(Obj("Energy Group").activeSelf);
 		Host.Run(0.3f);
@@ -38,10 +39,12 @@ public class RunTests : KnightTest
 		Host.Run(1f);
 		Assert.True(Obj("Player").transform.position.z > 15f);
 		Assert.True(Obj("Tripod").transform.position.z > 15f);
-		Assert.True(ActiveScenery() > scenery);
+		Assert.True(SceneryAhead() > scenery);
+		Assert.True(Obj("Ground").GetComponent<MeshFilter>().mesh.bounds.max.z > ground);
+		Assert.NotEqual(Quaternion.identity, Obj("Mountain Near").transform.localRotation);
 	}
 
-	static int ActiveScenery() { return Host.AllActive().Count(o => o.name.Contains("_Environment ")); }
+	static float SceneryAhead() { return Host.AllActive().Where(o => o.name.Contains("_Environment ")).Max(o => o.transform.position.z); }
 
 	[Fact]
 	public void K6_OnScreenButtonsAndTouchesFollowTheControlMode()

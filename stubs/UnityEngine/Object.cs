@@ -14,7 +14,13 @@ namespace UnityEngine
 	{
 		internal bool destroyed;
 		internal bool dontDestroyOnLoad;
-		public string name { get; set; }
+		string nameValue;
+		/// <summary>A component's name is its GameObject's, as in Unity.</summary>
+		public string name
+		{
+			get { return this is Component c && !ReferenceEquals(c.gameObject, null) ? c.gameObject.name : nameValue; }
+			set { if (this is Component c && !ReferenceEquals(c.gameObject, null)) c.gameObject.name = value; else nameValue = value; }
+		}
 		public HideFlags hideFlags { get; set; }
 
 		internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -79,7 +85,6 @@ namespace UnityEngine
 		internal void Attach(Component c)
 		{
 			c.gameObject = this;
-			c.name = name;
 			components.Add(c);
 		}
 

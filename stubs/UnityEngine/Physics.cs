@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics, kept plain: colliders with world bounds (rotation ignored), bounds raycasts
-// on masked layers, trigger enter once a frame when bounds start to overlap, and CharacterController.Move
-// that stops on top of a solid collider below.
+// on masked layers, trigger enter once a frame when the bounds of two objects' colliders start to overlap
+// (the colliders of one hierarchy never touch each other, like a compound body), and
+// CharacterController.Move that stops on top of a solid collider below.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,7 +57,7 @@ namespace UnityEngine
 			Bounds me = bounds;
 			foreach (Collider c in Physics.All())
 			{
-				if (c == this || c.isTrigger || c is CharacterController) continue;
+				if (c == this || c.isTrigger || c is CharacterController || !Physics.Touch(this, c)) continue;
 				Bounds b = c.bounds;
 				bool over = me.min.x <= b.max.x && me.max.x >= b.min.x && me.min.z <= b.max.z && me.max.z >= b.min.z;
 				if (over && me.min.y <= b.max.y && bottomBefore >= b.max.y - 1e-3f)
@@ -83,6 +84,14 @@ namespace UnityEngine
 	public static class Physics
 	{
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		static readonly bool[,] ignored = new bool[32, 32];
+
+		/// <summary>The project's layer collision matrix: colliders on these layers never touch.</summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignored[layer1, layer2] = ignored[layer2, layer1] = ignore; }
+		internal static bool Touch(Collider a, Collider b)
+		{
+			return !ignored[a.gameObject.layer, b.gameObject.layer] && a.transform.root != b.transform.root;
+		}
 
 		internal static IEnumerable<Collider> All()
 		{
@@ -119,7 +128,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider a = all[i], b = all[j];
-					if (!(a.isTrigger || b.isTrigger) || a.gameObject == b.gameObject || !a.bounds.Intersects(b.bounds)) continue;
+					if (!(a.isTrigger || b.isTrigger) || !Touch(a, b) || !a.bounds.Intersects(b.bounds)) continue;
 					now.Add((a, b));
 					if (touching.Contains((a, b))) continue;
 					foreach (MonoBehaviour mb in a.gameObject.components.OfType<MonoBehaviour>().ToList()) if (mb.awoken) Host.Call(mb, "OnTriggerEnter", b);
@@ -128,6 +137,6 @@ namespace UnityEngine
 			touching = now;
 		}
 
-		internal static void Reset() { touching.Clear(); }
+		internal static void Reset() { touching.Clear(); Array.Clear(ignored, 0, ignored.Length); }
 	}
 }
