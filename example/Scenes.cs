@@ -13,6 +13,8 @@ public static partial class Scenes
 		["knight"] = Knight,
 		["admin"] = () => new GameObject("TestPlayerIO").AddComponent<TestPlayerIO>(),
 		["adventure"] = Adventure,
+		["archery"] = Archery,
+		["tiles"] = Archery,
 	};
 
 	public static IEnumerable<string> Names { get { return builders.Keys; } }
@@ -91,10 +93,13 @@ public static partial class Scenes
 		return label;
 	}
 
+	const int UILayerIndex = 5;
+
 	/// <summary>An NGUI button: a collider and the project's button script, clicked by name.</summary>
 	static Jalratra_NGUIButton Button(GameObject parent, string name)
 	{
 		GameObject go = Go(name, parent);
+		go.layer = UILayerIndex;
 		Add<BoxCollider>(go);
 		return Add<Jalratra_NGUIButton>(go);
 	}

@@ -171,7 +171,7 @@ public class ACH_SimpleBow : MonoBehaviour
         }
     }
 
-    float[] fireIntervals = new float[] { 0.05f, 3, 2, 3, 3, 3};
+    float[] fireIntervals = new float[] { 0.05f, 3, 2, 3, 3, 3, 3, 3};
 	
    	void FireDependOnMode()
     {
@@ -202,7 +202,10 @@ public class ACH_SimpleBow : MonoBehaviour
         {
             FireTotemIceArrow();
         }
-        
+        else if (fireMode == FireMode.THUNDER_BOLT)
+        {
+            FireThunderbolt();
+        }
         StartCoroutine("CoReloading");
     }
     

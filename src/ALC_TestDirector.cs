@@ -373,6 +373,7 @@ public class ALC_TestDirector : MonoBehaviour {
 		CooldownDetectSimpleButton();
 		
 		StartCoroutine("CoSpawnRoutine");
+		StartCoroutine("CoUpdateSnapping");
 	}
 
 	/// <summary>
