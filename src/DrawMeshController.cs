@@ -206,7 +206,7 @@ public class DrawMeshController : MonoBehaviour
             this.newUvs[uvOffset + 3] = new Vector2(rect.x + rect.width, rect.y);
 			
 			float w = this.textures[i % this.textures.Length].width;
-			float h = this.textures[i % this.textures.Length].width;
+			float h = this.textures[i % this.textures.Length].height;
 			
 			this.vertsQuad[0] = new Vector3(-w * 0.5f, h * 0.5f, 0);
 			this.vertsQuad[1] = new Vector3(-w * 0.5f, -h * 0.5f, 0);
@@ -403,7 +403,7 @@ public class DrawMeshController : MonoBehaviour
 	            this.newUvs[uvOffset + 3] = new Vector2(rect.x + rect.width, rect.y);
 				
 				float w = this.textures[index].width;
-				float h = this.textures[index].width;
+				float h = this.textures[index].height;
 				
 				// Half extents are multiplied by the node scale, and z carries the slot number;
 				// for example, a 64-pixel texture at scale 2 spans 128 units centred on the node.
@@ -445,7 +445,7 @@ public class DrawMeshController : MonoBehaviour
             this.newUvs[uvOffset + 3] = new Vector2(rect.x + rect.width, rect.y);
 			
 			float w = this.textures[index].width;
-			float h = this.textures[index].width;
+			float h = this.textures[index].height;
 			
 			this.vertsQuad[0] = new Vector3(-w * 0.5f, h * 0.5f, 0);
 			this.vertsQuad[1] = new Vector3(-w * 0.5f, -h * 0.5f, 0);

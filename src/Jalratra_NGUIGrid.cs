@@ -15,6 +15,11 @@ public class Jalratra_NGUIGrid : MonoBehaviour
 	{
 	}
 
+    void Update()
+    {
+        RePosition();
+    }
+
     void RePosition()
     {
         if (cells == null)
