@@ -58,7 +58,7 @@ public abstract class KnightTest : EngineTest
 	/// <summary>Only this obstacle type (KnightGameplay00.ObstacleType) comes after the intro's ten monsters.</summary>
 	protected static float[] Only(KnightGameplay00.ObstacleType type)
 	{
-		float[] order = new float[7];
+		float[] order = new float[13];
 		order[(int)type - 1] = 1f;
 		return order;
 	}

@@ -139,6 +139,41 @@ public class RunTests : KnightTest
 	}
 
 	[Fact]
+	public void K6_ItemsHealPayAndPowerUp()
+	{
+		KnightGameplay00 game = PlayUntil(State.Playing, Only(Type.ENTITY_HEART));
+		for (int i = 0; i < 10; i++) Press(KeyCode.A);
+		game.energyGauge.DrainByValue(80f);
+		float before = Gauge;
+		Press(KeyCode.A);
+		Assert.InRange(Gauge - before, 32f, 34f);
+		before = Gauge;
+		Press(KeyCode.D);
+		Assert.Equal(13, game.GetVPos());
+		Assert.InRange(Gauge - before, 33f, 37f);
+
+		game = PlayUntil(State.Playing, Only(Type.ENTITY_COIN));
+		for (int i = 0; i < 11; i++) Press(KeyCode.A);
+		Assert.Equal(50, Coins(VCType.SOFTCASH));
+		Press(KeyCode.D);
+		Host.Run(0.4f);
+		Assert.Equal(100, Coins(VCType.SOFTCASH));
+
+		game = PlayUntil(State.Playing, Only(Type.ENTITY_FEVER));
+		for (int i = 0; i < 11; i++) Press(KeyCode.A);
+		Assert.True(Active("Berserk Aura"));
+		Assert.True(Active("Warp BG"));
+		Host.Run(7.5f);
+		Assert.False(Active("Berserk Aura"));
+
+		game = PlayUntil(State.Playing, Only(Type.ENTITY_HAMMER));
+		for (int i = 0; i < 11; i++) Press(KeyCode.A);
+		Assert.True(Active("Hammer"));
+		Host.Run(6.5f);
+		Assert.False(Active("Hammer"));
+	}
+
+	[Fact]
 	public void K6_AutoPlayAndDebugKeys()
 	{
 		KnightGameplay00 game = PlayUntil(State.Playing, Only(Type.Bomb));
