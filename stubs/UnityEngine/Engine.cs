@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
@@ -27,14 +26,13 @@ namespace UnityEngine
 		{
 			frameCount++;
 			unscaledDeltaTime = realStep;
-			realtimeSinceStartup += realStep;
 			deltaTime = realStep * timeScale;
 			time += deltaTime;
 		}
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+			time = deltaTime = unscaledDeltaTime = 0f;
 			fixedDeltaTime = 0.02f; timeScale = 1f; frameCount = 0;
 		}
 	}
@@ -60,7 +58,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal enum Press { Tap, Hold, Release }
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		static readonly List<(KeyCode key, Press press)> queued = new List<(KeyCode, Press)>();
 		static readonly List<KeyCode> tapped = new List<KeyCode>();
 		static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
@@ -75,11 +73,11 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
-			foreach (KeyCode k in tapped) { held.Remove(k); up.Add(k); }
+			foreach (KeyCode k in tapped) held.Remove(k);
 			tapped.Clear();
 			foreach (var (key, press) in queued)
 			{
-				if (press == Press.Release) { if (held.Remove(key)) up.Add(key); continue; }
+				if (press == Press.Release) { held.Remove(key); continue; }
 				if (held.Add(key)) down.Add(key);
 				if (press == Press.Tap) tapped.Add(key);
 			}
@@ -102,13 +100,13 @@ namespace UnityEngine
 
 		internal static void EndFrame()
 		{
-			down.Clear(); up.Clear();
+			down.Clear();
 			Array.Clear(mouseDown, 0, 3); Array.Clear(mouseUp, 0, 3);
 		}
 
 		internal static void Reset()
 		{
-			held.Clear(); down.Clear(); up.Clear(); queued.Clear(); tapped.Clear(); queuedMouse.Clear(); queuedTouches.Clear();
+			held.Clear(); down.Clear(); queued.Clear(); tapped.Clear(); queuedMouse.Clear(); queuedTouches.Clear();
 			current.Clear(); mousePositionValue = Vector3.zero;
 			Array.Clear(mouseHeld, 0, 3); EndFrame();
 		}
@@ -122,9 +120,7 @@ namespace UnityEngine
 			return Enum.TryParse(name, true, out KeyCode k) ? k : throw new ArgumentException("Input Key named: " + name + " is unknown");
 		}
 
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetKeyDown(string name) { return down.Contains(Parse(name)); }
 		public static bool GetMouseButton(int button) { return mouseHeld[button]; }
 		public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }

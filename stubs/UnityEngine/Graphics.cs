@@ -33,7 +33,6 @@ namespace UnityEngine
 		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : "Material"; }
 		public Material() : this(null) { }
 		public Texture mainTexture { get { return properties.TryGetValue("_MainTex", out object t) ? (Texture)t : null; } set { properties["_MainTex"] = value; } }
-		public Color color { get { return properties.TryGetValue("_Color", out object c) ? (Color)c : Color.white; } set { properties["_Color"] = value; } }
 		public void SetColor(string propertyName, Color color) { properties[propertyName] = color; }
 		public void SetFloat(string propertyName, float value) { properties[propertyName] = value; }
 		public void SetInt(string propertyName, int value) { properties[propertyName] = value; }
@@ -156,7 +155,6 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public Material material { get; set; } = new Material();
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 	}
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
@@ -238,11 +236,10 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public bool isPlaying { get; private set; }
-		public bool isPaused { get; private set; }
-		public void Play() { isPlaying = true; isPaused = false; }
-		public void Pause() { isPaused = true; }
-		public void UnPause() { isPaused = false; }
-		public void Stop() { isPlaying = false; isPaused = false; }
+		public void Play() { isPlaying = true; }
+		public void Pause() { }
+		public void UnPause() { }
+		public void Stop() { isPlaying = false; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayedAtPoint.Add(clip); }
 	}
 

@@ -209,14 +209,13 @@ namespace UnityEngine
 			bool more;
 			try { more = co.routine.MoveNext(); }
 			catch (Exception e) { Report(e); more = false; }
-			co.waitFor = null; co.waitWWW = null; co.resumeAt = -1f;
+			co.waitFor = null; co.resumeAt = -1f;
 			co.frame = Time.frameCount;
 			if (!more) { co.done = true; coroutines.Remove(co); return; }
 			object current = co.routine.Current;
 			if (current is WaitForSeconds ws) co.resumeAt = Time.time + ws.seconds;
 			else if (current is Coroutine c) co.waitFor = c;
 			else if (current is IEnumerator nested) co.waitFor = StartCoroutine(co.owner, nested, null);
-			else if (current is WWW www) co.waitWWW = www;
 		}
 
 		internal static void StopCoroutines(MonoBehaviour owner, string methodName)

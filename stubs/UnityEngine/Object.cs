@@ -213,7 +213,6 @@ namespace UnityEngine
 		internal bool done;
 		internal float resumeAt;
 		internal Coroutine waitFor;
-		internal WWW waitWWW;
 		internal int frame;
 	}
 	public class AsyncOperation : YieldInstruction { public bool isDone { get { return true; } } }

@@ -28,11 +28,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetParent(Transform p, bool worldPositionStays)
-		{
-			if (worldPositionStays) parent = p; else SetParentRaw(p);
-		}
-
 		internal void SetParentRaw(Transform value)
 		{
 			List<Behaviour> before = gameObject != null ? Host.ActiveBehaviours(gameObject) : null;
@@ -45,7 +40,6 @@ namespace UnityEngine
 		public Transform root { get { Transform t = this; while (t.parentValue != null) t = t.parentValue; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public Transform Find(string n) { foreach (Transform c in children) if (c.name == n) return c; return null; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public Vector3 lossyScale
@@ -77,11 +71,9 @@ namespace UnityEngine
 			Vector3 v = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public void Rotate(Vector3 eulers) { localRotationValue = localRotationValue * Quaternion.Euler(eulers); }
 		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
-		public void Translate(Vector3 v) { position += rotation * v; }
 
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
