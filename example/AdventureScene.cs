@@ -90,7 +90,8 @@ public static partial class Scenes
 
 		GP_DeveloperConsole console = Add<GP_DeveloperConsole>(Go("DeveloperConsole"));
 		console.whiteTexture = Art("White");
-		console.petButton = Add<SimpleButton>(Go("Pet Button", console.gameObject));
+		console.petButton = Add<SimpleButton>(Go("Pet Button", console.gameObject, new Vector3(0, 50, 0)));
+		Add<BoxCollider>(console.petButton.gameObject).isTrigger = true;
 		console.devObjects = new[] { console.petButton.gameObject, pet.scanArea.gameObject };
 		console.versionLabel = Add<TextMesh>(Go("Version Label", console.gameObject));
 

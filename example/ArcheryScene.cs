@@ -39,8 +39,8 @@ public static partial class Scenes
 
 		ShakerWave shaker = Add<ShakerWave>(Go("Camera Shaker"));
 		ACH_CCTV cctv = Add<ACH_CCTV>(Go("CCTV"));
-		Camera camera = Add<Camera>(Go("Main Camera", cctv.gameObject));
-		cctv.tran = camera.transform;
+		cctv.tran = T(cctv.gameObject, "CCTV Rig");
+		Camera camera = Add<Camera>(Go("Main Camera", cctv.tran.gameObject));
 		cctv.locators = new[] { T(cctv.gameObject, "CCTV Start", new Vector3(0, 20, -10)), T(cctv.gameObject, "CCTV Field", new Vector3(0, 15, 0)) };
 		cctv.locators[0].localRotation = cctv.locators[1].localRotation = Quaternion.Euler(60, 0, 0);
 		shaker.targetTrans = new[] { camera.transform };

@@ -85,14 +85,15 @@ public static partial class Scenes
 		// Gameplay world
 		GameObject world = Go("Gameplay World");
 		KnightGameplayView view = Add<KnightGameplayView>(Go("KnightGameplayView", world));
-		Camera gameCamera = Add<Camera>(Go("Game Camera", world, new Vector3(0, 6, -10)));
+		Transform cameraRig = T(world, "Camera Rig", new Vector3(0, 6, -10));
+		Camera gameCamera = Add<Camera>(Go("Game Camera", cameraRig.gameObject));
 		view.gameCamera = gameCamera;
 		view.playerTran = T(world, "Player");
 		view.avatarTran = T(view.playerTran.gameObject, "Avatar");
 		view.tripodTran = T(world, "Tripod");
 		view.modelController = Model(view.avatarTran.gameObject, "Knight Model");
 		view.cameraMountController = Add<CameraMountController>(Go("Camera Mount", world));
-		view.cameraMountController.tran = gameCamera.transform;
+		view.cameraMountController.tran = cameraRig;
 		view.cameraMountController.locators = new[] {
 			T(world, "Camera Play", new Vector3(0, 6, -10)), T(world, "Camera Boss", new Vector3(3, 4, -8)), T(world, "Camera PreIntro", new Vector3(0, 3, -6)) };
 
@@ -437,6 +438,7 @@ public static partial class Scenes
 		GameObject knight = p.gameObject;
 		p.berserk = Go("Berserk Aura", knight);
 		p.powerStartParticle = Go("Power Start Aura", knight);
+		p.powerStartParticle.SetActive(false);
 		p.privotHammer = T(knight, "Hammer Hand");
 		p.privotCenter = T(knight, "Knight Center");
 		p.privotFloor = T(knight, "Knight Floor");

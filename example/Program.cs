@@ -44,7 +44,7 @@ public static class Program
 				break;
 			case "touch": Host.Touch(F(w[1]), F(w[2]), Enum.Parse<TouchPhase>(w[3], true)); Host.Step(); break;
 			case "click":
-				if (!Scenes.Click(Rest(line, 1))) Console.WriteLine("no active object " + Rest(line, 1));
+				if (!Scenes.Click(Rest(line, 1))) Console.WriteLine("no clickable object " + Rest(line, 1));
 				break;
 			case "gui": Host.ClickGUI(Rest(line, 1)); Host.Step(); break;
 			case "type": Host.TypeGUI(int.Parse(w[1]), Rest(line, 2)); Host.Step(); break;

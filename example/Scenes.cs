@@ -29,11 +29,12 @@ public static partial class Scenes
 		return true;
 	}
 
-	/// <summary>A click on an active object, as NGUI sends it (OnClick) and Unity (OnMouseDown), then one frame.</summary>
+	/// <summary>A click on an active object whose collider is enabled, as NGUI sends it (OnClick) and Unity (OnMouseDown), then one frame.</summary>
 	public static bool Click(string name)
 	{
 		GameObject go = Host.Find(name);
-		if (go == null || !go.activeInHierarchy) return false;
+		Collider collider = go == null ? null : go.GetComponent<Collider>();
+		if (collider == null || !collider.enabled || !go.activeInHierarchy) return false;
 		go.SendMessage("OnClick");
 		go.SendMessage("OnMouseDown");
 		Host.Step();

@@ -2,7 +2,8 @@
  * The player's twin of MonsterMovementController. While the director plays, leftKey and rightKey
  * walk along z on the CharacterController (faster while rushing) with gravity. downKey is the
  * crouch command, attackKey the sword's request flag, and BounceOff pushes the player as it does
- * a monster. GetFaceDirection is true while facing +z, after a walk to the right.
+ * a monster. GetFaceDirection is true while facing +z, after a walk to the right; the player turns
+ * to face that way.
  */
 using UnityEngine;
 using System.Collections;
@@ -43,6 +44,7 @@ public class MovementController : MonoBehaviour {
 			faceDirection = false;
 			moveVector.z -= speed;
 		}
+		transform.localRotation = Quaternion.Euler(0f, faceDirection ? 0f : 180f, 0f);
 		vY = myCharacterController.isGrounded ? 0f : vY + gravity * Time.deltaTime;
 		moveVector.y += vY * Time.deltaTime;
 		myCharacterController.Move(moveVector);

@@ -112,6 +112,19 @@ public class AdventureTests : EngineTest
 		Host.Find("Player").GetComponent<MovementController>().attackKey = true;
 		Host.Step();
 		Assert.Equal(2, Action);
+
+		MonsterSpawner.controller.maxMonster = 0;
+		Host.Run(0.6f);
+		Host.Touch(200, 300, TouchPhase.Began);
+		Host.Touch(140, 300, TouchPhase.Moved);
+		Host.Run(0.3f);
+		Host.Touch(200, 300, TouchPhase.Ended);
+		Host.Run(0.2f);
+		GameObject ahead = SpawnMonsterAt(Player.position.z - 1.2f), behind = SpawnMonsterAt(Player.position.z + 1.2f);
+		Host.PressKey(KeyCode.Z);
+		Host.Run(0.3f);
+		Assert.Equal(2, ahead.GetComponentInChildren<MonsterHitCollider>().hp);
+		Assert.Equal(3, behind.GetComponentInChildren<MonsterHitCollider>().hp);
 	}
 
 	[Fact]

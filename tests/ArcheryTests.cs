@@ -106,6 +106,8 @@ public class ArcheryTests : EngineTest
 		Assert.False(monster);
 		Assert.Equal("Health : 95", Text("Health Label"));
 		Assert.NotEqual(Host.Find("CCTV Field").transform.position, Host.Find("Main Camera").transform.position);
+		Host.Run(3f);
+		Assert.Equal(Host.Find("CCTV Field").transform.position, Host.Find("Main Camera").transform.position);
 		for (int i = 0; i < 20; i++) bow.DecreaseHealth();
 		Assert.Equal("Health : 0", Text("Health Label"));
 	}

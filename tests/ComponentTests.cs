@@ -353,6 +353,10 @@ public class ComponentTests : EngineTest
 			wheel.tran = wheel.transform;
 			wheel.isAutoMove = true;
 			o["wheel"] = wheel;
+			WG_TextureOffseter warp = Go("Warp").AddComponent<WG_TextureOffseter>();
+			warp._renderer = warp.gameObject.AddComponent<MeshRenderer>();
+			warp.isAutoMove = true;
+			o["warp"] = warp;
 			Jalratra_NGUIGrid grid = Go("Grid").AddComponent<Jalratra_NGUIGrid>();
 			grid.cells = new[] { Go("Cell A", grid.gameObject).transform, Go("Cell B", grid.gameObject).transform, Go("Cell C", grid.gameObject).transform };
 			grid.offset = new Vector2(10, 0);
@@ -396,6 +400,13 @@ public class ComponentTests : EngineTest
 		Assert.Equal(Vector3.zero, ((Transform)o["bolt"]).localPosition);
 		Assert.Null(((Transform)o["bolt"]).GetComponent<PrepareLightningParticle>());
 		Assert.Equal(0.3f * Time.time, ((Component)o["wheel"]).transform.localEulerAngles.z, 2);
+		Material warpMat = ((WG_TextureOffseter)o["warp"])._renderer.material;
+		Assert.Equal(0.3f, warpMat.GetTextureOffset("_MainTex").x, 3); // relativeSpeed x one game second
+		Time.timeScale = 0f;
+		Vector2 paused = warpMat.GetTextureOffset("_MainTex");
+		Host.Run(0.5f);
+		Assert.Equal(paused, warpMat.GetTextureOffset("_MainTex"));
+		Time.timeScale = 1f;
 		Assert.Equal(new Vector3(110, 10, 0), ((Jalratra_NGUIGrid)o["grid"]).cells[2].localPosition);
 		Assert.Equal(new Vector3(200, 0, 0), ((Component)o["anchor"]).transform.localPosition);
 		Assert.Equal(-768f * 1280 / 720 / 2, Host.Find("Left").transform.localPosition.x, 2);

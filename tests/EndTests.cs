@@ -140,6 +140,7 @@ public class EndTests : KnightTest
 		KnightGameplay00 game = PlayUntil(State.Playing);
 		Host.Run(1.5f);
 		Assert.True(Active("Power Start Button"));
+		Assert.False(Active("Power Start Aura"));
 		Assert.Equal(Obj("Power Start Shown").transform.localPosition, Obj("Power Start Group").transform.localPosition);
 		Click("Power Start Button");
 		Assert.Equal(0, Coins(VCType.ITEM_01));

@@ -27,7 +27,7 @@ public class FacebookTests : KnightTest
 	{
 		SeedFriends();
 		StartToLobby();
-		Assert.False(Obj("Leaderboard Button").GetComponent<BoxCollider>().enabled);
+		Assert.False(Scenes.Click("Leaderboard Button"));
 		Click("Facebook Login Button");
 		Assert.Equal("Retrieving Data . . .", Text("Network Label"));
 		Host.Run(1f);
@@ -35,7 +35,6 @@ public class FacebookTests : KnightTest
 		Assert.False(Active("Facebook Login Button"));
 		Assert.Equal("Arthur", Text("Profile Name"));
 		Assert.Equal("1001 picture", Obj("Profile Picture").GetComponent<UITexture>().mainTexture.name);
-		Assert.True(Obj("Leaderboard Button").GetComponent<BoxCollider>().enabled);
 		Assert.Equal(50, ScoreManager.instance.GetBestScore(0));
 		Click("Leaderboard Button");
 		Assert.Equal(new[] { "Lancelot 120", "Arthur 50", "Gawain 30", "Percival 0" }, Board());

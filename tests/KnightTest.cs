@@ -66,7 +66,7 @@ public abstract class KnightTest : EngineTest
 	protected static int Score { get { return ScoreManager.instance.GetScore(0); } }
 	protected static float Gauge { get { return KnightGameplay00.Instance.energyGauge.gauge; } }
 
-	protected static void Click(string name) { Assert.True(Scenes.Click(name), "no active " + name); }
+	protected static void Click(string name) { Assert.True(Scenes.Click(name), "no clickable " + name); }
 	protected static GameObject Obj(string name) { return Host.Find(name); }
 	protected static bool Active(string name) { GameObject go = Host.Find(name); return go != null && go.activeInHierarchy; }
 	protected static string Text(string name) { return Host.Find(name).GetComponent<UILabel>().text; }

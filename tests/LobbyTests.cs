@@ -115,6 +115,10 @@ public class LobbyTests : KnightTest
 		Click("Shop Close");
 		Host.Run(0.6f);
 		Assert.False(Active("Shop"));
+		Click("Shop Button");
+		Assert.False(Scenes.Click("Buy Shield"));
+		Host.Run(1.2f);
+		Click("Buy Shield");
 	}
 
 	[Fact]

@@ -136,6 +136,8 @@ public class RunTests : KnightTest
 		Assert.InRange(before - Gauge, 25f, 27f);
 		Host.Run(0.5f);
 		Assert.Equal(1, Handheld.Vibrations);
+		Host.Run(1f);
+		Assert.Equal(Host.Find("Camera Play").transform.position, Host.Find("Game Camera").transform.position);
 	}
 
 	[Fact]

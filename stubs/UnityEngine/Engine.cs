@@ -21,6 +21,7 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
+		static double fixedDue;
 
 		internal static void Advance(float realStep)
 		{
@@ -28,11 +29,21 @@ namespace UnityEngine
 			unscaledDeltaTime = realStep;
 			deltaTime = realStep * timeScale;
 			time += deltaTime;
+			fixedDue += deltaTime;
+		}
+
+		/// <summary>Takes one fixed step of scaled time when one is due; the remainder carries to the next frame.</summary>
+		internal static bool TakeFixedStep()
+		{
+			if (fixedDue < fixedDeltaTime) return false;
+			fixedDue -= fixedDeltaTime;
+			return true;
 		}
 
 		internal static void Reset()
 		{
 			time = deltaTime = unscaledDeltaTime = 0f;
+			fixedDue = 0;
 			fixedDeltaTime = 0.02f; timeScale = 1f; frameCount = 0;
 		}
 	}

@@ -285,7 +285,7 @@ namespace UnityEngine
 				if (!b.destroyed && b.awoken && (!needStarted || b.started) && b.enabledValue && b.gameObject.activeInHierarchy) yield return b;
 		}
 
-		/// <summary>Runs one frame: FixedUpdate, Start, triggers, Update, coroutines, invokes, LateUpdate, render, OnGUI, destroys, level load.</summary>
+		/// <summary>Runs one frame: FixedUpdate per fixed step of scaled time, Start, triggers, Update, coroutines, invokes, LateUpdate, render, OnGUI, destroys, level load.</summary>
 		public static void Step()
 		{
 			Time.Advance(FrameStep);
@@ -296,7 +296,8 @@ namespace UnityEngine
 			{
 				try { reply(); } catch (Exception e) { Report(e); }
 			}
-			foreach (MonoBehaviour b in Live(true)) Call(b, "FixedUpdate");
+			while (Time.TakeFixedStep())
+				foreach (MonoBehaviour b in Live(true)) Call(b, "FixedUpdate");
 			foreach (MonoBehaviour b in Live(false))
 				if (!b.started && !b.destroyed) { b.started = true; Call(b, "Start"); }
 			Physics.CheckTriggers();
