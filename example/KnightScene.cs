@@ -100,7 +100,7 @@ public static partial class Scenes
 		PoolSwitcher stuff = Switcher(world, "Stuff Pools", "Stuff", 8, 4, 24);
 		PoolSwitcher environment = Switcher(world, "Environment Pools", "Environment", EnvironmentTypes, 1, 3);
 		view.poolStuffSwticher = stuff;
-		view.poolEntity = Pool(world, "Entity Pool", new[] { Receipt("Entity", 7, 3, 6) });
+		view.poolEntity = Pool(world, "Entity Pool", new[] { Receipt("Entity", 7, 3, 12) });
 		view.poolMiniBoss = Pool(world, "MiniBoss Pool", new[] { Receipt("MiniBoss", Themes, 1, 1) });
 
 		view.enviSceneDirector = Add<EnviSceneDirector>(Go("EnviSceneDirector", world));

@@ -75,6 +75,7 @@ public class CW_MeshFactory : MonoBehaviour {
 	}
 
 	public void ApplyVert(int qIndex){
+		if (qIndex < 0) return;
 		for (int i = 0; i < 4; i++) {    
 			newVert[i + 4 * qIndex] = cacheVerts[i];
 		}
@@ -91,6 +92,7 @@ public class CW_MeshFactory : MonoBehaviour {
 	}
 	
 	public void ApplyUV(int qIndex){
+		if (qIndex < 0) return;
 		for (int i = 0; i < 4; i++) {    
 			newUV[i + 4 * qIndex] = cacheUVs[i];
 		}

@@ -61,7 +61,7 @@ public class CW_MeshPool : MonoBehaviour {
 	}
 	
 	void Reset(){
-		RecycleAllQuad();
+		if (isSetUp) RecycleAllQuad();
 	}
 	
 	void Start () {

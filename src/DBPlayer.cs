@@ -1,8 +1,10 @@
 using UnityEngine;
 using System;
+using System.Security.Cryptography;
 
 public class DBPlayer {
 
+	private const int PASSWORD_ITERATIONS = 100000;
 
 	public int uid;
 	public string username;
@@ -69,6 +71,7 @@ public class DBPlayer {
 	public static  void  ApplyValue(PlayerIOClient.DatabaseObject dbObj, DBPlayer player){
 		dbObj.Set("uid",player.uid);
 		dbObj.Set("username",player.username);
+		if (player.password != dbObj.GetString("password")) player.password = HashPassword(player.password);
 		dbObj.Set("password",player.password);
 		dbObj.Set("studentid",player.studentid);
 		dbObj.Set("roomid",player.roomid);
@@ -91,7 +94,7 @@ public class DBPlayer {
 		}
 		key = DBPlayer.PropertyKey.password.ToString ();
 		if (!player.Contains (key)) {
-			player.Set (key, password);
+			player.Set (key, HashPassword(password));
 		}
 		key = DBPlayer.PropertyKey.studentid.ToString ();
 		if (!player.Contains (key)) {
@@ -118,5 +121,18 @@ public class DBPlayer {
 			player.Set (key, System.DateTime.Now);
 		}
 		player.Save ();
+	}
+
+	// A password is kept as "salt:hash" (PBKDF2 with SHA-256), never as its text.
+	public static string HashPassword(string password){
+		byte[] salt = RandomNumberGenerator.GetBytes(16);
+		return Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(Rfc2898DeriveBytes.Pbkdf2(password, salt, PASSWORD_ITERATIONS, HashAlgorithmName.SHA256, 32));
+	}
+
+	public static bool VerifyPassword(string stored, string password){
+		string[] parts = (stored ?? string.Empty).Split(':');
+		if (parts.Length != 2) return false;
+		byte[] hash = Rfc2898DeriveBytes.Pbkdf2(password, Convert.FromBase64String(parts[0]), PASSWORD_ITERATIONS, HashAlgorithmName.SHA256, 32);
+		return CryptographicOperations.FixedTimeEquals(hash, Convert.FromBase64String(parts[1]));
 	}
 }

@@ -259,19 +259,19 @@ public class FacebookModule : Jalratra_ModuleMono<FacebookModule> {
 
 	void GetFriendPictureProfileSuccess(bool isSuccess)
 	{
-		if(cacheFriendReqIndex != -1 && jalnovexAPI.friendDataList.Count > cacheFriendReqIndex) {
+		if(isSuccess && cacheFriendReqIndex != -1 && jalnovexAPI.friendDataList.Count > cacheFriendReqIndex) {
 			JalnovexFacebookAPI.FriendData cacheData = jalnovexAPI.friendDataList[cacheFriendReqIndex];
 			cacheData.profilePicture = jalnovexAPI.friendProfilePicture;
 			jalnovexAPI.friendDataList[cacheFriendReqIndex] = cacheData;
 		}
 
-		AutoGetFriendsProfilePics();
+		AutoGetFriendsProfilePics(cacheFriendReqIndex + 1);
 	}
 
-	void AutoGetFriendsProfilePics()
+	void AutoGetFriendsProfilePics(int firstIndex = 0)
 	{
 		cacheFriendReqIndex = -1;
-		for(int a = 0; a < jalnovexAPI.friendDataList.Count; a++) {
+		for(int a = firstIndex; a < jalnovexAPI.friendDataList.Count; a++) {
 			if(jalnovexAPI.friendDataList[a].profilePicture == null) {
 				cacheFriendReqIndex = a;
 				jalnovexAPI.GetPictureProfile(jalnovexAPI.friendDataList[a].profileId, GetFriendPictureProfileSuccess);

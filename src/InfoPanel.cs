@@ -51,6 +51,7 @@ public class InfoPanel : MonoBehaviour {
 	}
 
 	public void Hide(){
+		if(cacheNode != null)	cacheNode.Stop();
 		cacheNode = UAV_ScaleNode.ScaleAction (subGroup, subGroup.localScale, Vector3.zero, 0.2f, 0, UAV_Manager.CubicEaseOut, true, null, () => {
 			objs [0].SetActive (false);
 		});

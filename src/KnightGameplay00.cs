@@ -247,6 +247,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
     } else {
       while (true) {
         if (Input.GetKeyDown(KeyCode.R) || reqRestart) {
+          reqRestart = false;
           Revive();
           break;
         }
@@ -496,7 +497,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
     public bool DrainByValue(float _value) {
       gauge -= _value;
       if (gauge <= 0) {
-        _value = 0;
+        gauge = 0;
         if (gaugeEmptyCallback != null) { gaugeEmptyCallback(); }
         return true;
       } return false;
@@ -769,6 +770,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       DoAnimation(AnimAction.ATTACK);
       if (playSFXCallback != null) { playSFXCallback(4); }
       if (recycleObstacleCallback != null) { recycleObstacleCallback(go); }
+      obstacleList[0]._anim = null;
       AddNextNode();
     }else if (obstacleList[0]._type == (int)ObstacleType.ENTITY_HEART) {
       var go = obstacleList[0]._anim.gameObject;
@@ -777,6 +779,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       var spinAnim = obstacleList[0]._anim;
       spinAnim.SpawnParticle(0, Vector3.zero);
       if (recycleObstacleCallback != null) { recycleObstacleCallback(go); }
+      obstacleList[0]._anim = null;
       AddNextNode();
       energyGauge.FillByRatio(ENERGY_GAIN_SANDCLOCK);
     }
@@ -929,6 +932,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       var spinAnim = obstacleList[0]._anim;
       spinAnim.SpawnParticle(1, Vector3.zero);
       if (recycleObstacleCallback != null) { recycleObstacleCallback(obstacleList[0]._anim.gameObject); }
+      obstacleList[0]._anim = null;
     }
     if (obstacleList[0]._type == (int)ObstacleType.Mons_Shield
       || obstacleList[0]._type == (int)ObstacleType.Mons_Shield_A

@@ -81,6 +81,8 @@ public class RadioController : MonoBehaviour {
 	}
 
 	public void PlaySong(int songIndex) {
+		StopCoroutine("CoCrossFade");
+		mainSpeaker.volume = volume;
 		mainSpeaker.Stop();
 		mainSpeaker.clip = bgmClips[songIndex];
 		mainSpeaker.Play();

@@ -73,10 +73,12 @@ public class TestPlayerIO : MonoBehaviour {
         client.BigDB.Load(ADMIN_TABLE_NAME, ADMIN_KEY_PLAYER, (result) => {
             if (result == null) {
                 Log("FetchPlayerList Error : playeruid is null");
+                isFetching = false;
                 return;
             }
             if (!result.Contains("lastid")) {
                 Log("Error playeruid has no lastid");
+                isFetching = false;
                 return;
             }
             int lastid = result.GetInt("lastid");
@@ -87,6 +89,9 @@ public class TestPlayerIO : MonoBehaviour {
             }
             Log("Begin Fetching player data");
             RecursiveFetchPlayer();
+        }, (error) => {
+            Log("FetchPlayerList Error : " + error.Message);
+            isFetching = false;
         });
     }
     void RecursiveFetchPlayer() {
@@ -130,7 +135,7 @@ public class TestPlayerIO : MonoBehaviour {
                 if (!result.Contains("username")) {
                     Log("VerifyUser error : no username property");
                 }else{
-                    if (string.Equals(result.GetString("password"), password)) {
+                    if (DBPlayer.VerifyPassword(result.GetString("password"), password)) {
                         result.Set("lastlogin", DateTime.Now);
                         result.Save();
                         if (callBackDelegate != null)
@@ -169,7 +174,7 @@ public class TestPlayerIO : MonoBehaviour {
                 result.Set(uid, string.Empty);
                 result.Save();
             } else {
-                CreatePlayerUIDPair(uid, "DeleteUser error : no uid " + uid);
+                Log("DeleteUser error : no uid " + uid);
             }
         });
         //delete username                    
@@ -182,8 +187,7 @@ public class TestPlayerIO : MonoBehaviour {
                 if (!result.Contains("username")) {
                     Log("DeleteUser error : no username property");
                 } else {
-                    result.Set("username", ("Delete" + result.GetString("username")));
-                    result.Save();
+                    client.BigDB.DeleteKeys(PLAYER_TABLE_NAME, username);
                     Log("User " + username + " deleted.");                    
                 }
             }
@@ -202,9 +206,12 @@ public class TestPlayerIO : MonoBehaviour {
                     DBPlayer.SetInitvalue(result, id, username, password, studentid, roomid, schoolid);
                     Log(string.Format("Create user {0} successfull.",username));
                     CreatePlayerUIDPair(id.ToString(), username);
+                    int index = playerList.FindIndex(p => p.username == username);
+                    if (index >= 0) playerList[index] = DBPlayer.Init(result);
                 });
             } else {
                 Log("Username is already taken.");
+                playerList.RemoveAll(p => p.username == username);
             }
         });
     }
@@ -237,9 +244,12 @@ public class TestPlayerIO : MonoBehaviour {
                     DBQuest.SetInitvalue(result, id, name, data);
                     Log(string.Format("Create quest {0} successfull.", name));
                     CreateQuestUIDPair(id.ToString(), name);
+                    int index = questList.FindIndex(q => q.name == name);
+                    if (index >= 0) questList[index] = DBQuest.Init(result);
                 });
             } else {
                 Log("Quest name is already taken.");
+                questList.RemoveAll(q => q.name == name);
             }
         });
     }
@@ -266,10 +276,12 @@ public class TestPlayerIO : MonoBehaviour {
         client.BigDB.Load(ADMIN_TABLE_NAME, ADMIN_KEY_QUEST, (result) => {
             if (result == null) {
                 Log("FetchQuestList Error : questuid is null");
+                isFetching = false;
                 return;
             }
             if (!result.Contains("lastid")) {
                 Log("Error questuid has no lastid");
+                isFetching = false;
                 return;
             }
             int lastid = result.GetInt("lastid");
@@ -280,6 +292,9 @@ public class TestPlayerIO : MonoBehaviour {
             }
             Log("Begin Fetching quest data");
             RecursiveFetchQuest();
+        }, (error) => {
+            Log("FetchQuestList Error : " + error.Message);
+            isFetching = false;
         });
     }
     void ApplyQuest(DBQuest quest) {
@@ -305,7 +320,7 @@ public class TestPlayerIO : MonoBehaviour {
                 result.Set(uid, string.Empty);
                 result.Save();
             } else {
-                CreateQuestUIDPair(uid, "DeleteQuest error : no uid " + uid);
+                Log("DeleteQuest error : no uid " + uid);
             }
         });
         //delete questname
@@ -318,8 +333,7 @@ public class TestPlayerIO : MonoBehaviour {
                 if (!result.Contains("name")) {
                     Log("DeleteQuest error : no name property");
                 } else {
-                    result.Set("name", ("Delete" + result.GetString("name")));
-                    result.Save();
+                    client.BigDB.DeleteKeys(QUEST_TABLE_NAME, questname);
                     Log("Quest " + questname + " deleted.");
                 }
             }

@@ -27,6 +27,14 @@ public class AdminTests : EngineTest
 	static void Type(int field, string text) { Host.TypeGUI(field, text); Host.Step(); }
 	static string[] Log() { return Host.Drawn.SkipWhile(c => c.Text != "Log Message").Skip(1).TakeWhile(c => c.Kind == "Label").Select(c => c.Text).ToArray(); }
 
+	static bool LogsIn(string username, string password)
+	{
+		bool answer = false;
+		Host.Find("TestPlayerIO").GetComponent<TestPlayerIO>().VerifyLoginPlayer(username, password, ok => answer = ok);
+		Host.Run(0.2f);
+		return answer;
+	}
+
 	[Fact]
 	public void A1_ConnectsFetchesAndListsPlayersAndQuests()
 	{
@@ -40,13 +48,26 @@ public class AdminTests : EngineTest
 		Assert.True(Shows("[1] alice") && Shows("[2] bob"));
 		Assert.True(Shows("Username : alice") && Shows("Student ID : 11"));
 		Gui("[2] bob");
-		Assert.True(Shows("Password : pw2"));
+		Assert.True(Shows("Student ID : 12"));
 		Gui("Quest");
 		Gui("Fetch Quest Data");
 		Assert.True(Shows("[1] dragon") && Shows("data : slay it"));
 		Assert.Equal("Finish RecursiveFetchQuest", Log()[0]);
 		Gui("Player");
 		Assert.True(Shows("[1] alice"));
+	}
+
+	[Fact]
+	public void A1_AFetchWithoutTheUidRecordsLogsAndOffersFetchAgain()
+	{
+		Assert.True(Scenes.Start("admin"));
+		Gui("Fetch Player Data");
+		Assert.Equal("FetchPlayerList Error : playeruid is null", Log()[0]);
+		Assert.True(Shows("Fetch Player Data"));
+		Gui("Quest");
+		Gui("Fetch Quest Data");
+		Assert.Equal("FetchQuestList Error : questuid is null", Log()[0]);
+		Assert.True(Shows("Fetch Quest Data"));
 	}
 
 	[Fact]
@@ -66,6 +87,9 @@ public class AdminTests : EngineTest
 		Assert.Equal(0, (int)Db("MyPlayer", "carol")["roomid"]);
 		Assert.Equal("carol", (string)Db("MyAdmin", "playeruid")["3"]);
 		Assert.Equal(3, (int)Db("MyAdmin", "playeruid")["lastid"]);
+		Assert.NotEqual("secret", (string)Db("MyPlayer", "carol")["password"]);
+		Assert.True(LogsIn("carol", "secret"));
+		Assert.False(LogsIn("carol", "Secret"));
 
 		Gui("Add User");
 		Type(0, "bob");
@@ -77,13 +101,27 @@ public class AdminTests : EngineTest
 		Gui("Edit");
 		Type(0, "newpw");
 		Gui("Apply");
-		Assert.Equal("newpw", (string)Db("MyPlayer", "alice")["password"]);
-		Assert.True(Shows("Password : newpw"));
+		Assert.True(LogsIn("alice", "newpw"));
+		Assert.False(Shows("Password : newpw"));
+		Gui("Edit");
+		Type(1, "99");
+		Gui("Apply");
+		Assert.True(LogsIn("alice", "newpw"));
 		Gui("Delete");
-		Assert.Equal("Deletealice", (string)Db("MyPlayer", "alice")["username"]);
+		Assert.Null(Db("MyPlayer", "alice"));
 		Assert.Equal("", (string)Db("MyAdmin", "playeruid")["1"]);
 		Assert.False(Shows("[1] alice"));
 		Assert.Equal("User alice deleted.", Log()[0]);
+		Assert.False(LogsIn("alice", "newpw"));
+
+		Gui("[2] carol");
+		Gui("Delete");
+		Assert.Equal("", (string)Db("MyAdmin", "playeruid")["3"]);
+		Assert.Null(Db("MyAdmin", "playeruid")["-1"]);
+		Gui("Add User");
+		Type(0, "alice");
+		Gui("Create");
+		Assert.Equal(4, (int)Db("MyPlayer", "alice")["uid"]);
 
 		Gui("Back");
 		Assert.Equal("Login", Application.loadedLevelName);
@@ -110,7 +148,12 @@ public class AdminTests : EngineTest
 		Gui("Apply");
 		Assert.Equal("slay it twice", (string)Db("MyQuest", "dragon")["data"]);
 		Gui("Delete");
-		Assert.Equal("Deletedragon", (string)Db("MyQuest", "dragon")["name"]);
+		Assert.Null(Db("MyQuest", "dragon"));
 		Assert.Equal("", (string)Db("MyAdmin", "questuid")["1"]);
+		Gui("[1] goblin");
+		Gui("Add Quest");
+		Type(0, "dragon");
+		Gui("Create");
+		Assert.Equal(3, (int)Db("MyQuest", "dragon")["uid"]);
 	}
 }

@@ -89,6 +89,10 @@ public class EndTests : KnightTest
 		RunUntil(State.Playing, 1f);
 		Host.Run(0.3f);
 		Press(KeyCode.Q);
+		game.RequestRestart();
+		RunUntil(State.Playing, 1f);
+		Host.Run(0.3f);
+		Press(KeyCode.Q);
 		Host.Run(2.2f);
 		Assert.Equal(Chapter.GAMEPLAY, MasterDirector.Instance.chapter);
 		Host.Run(1f);

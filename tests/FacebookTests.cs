@@ -58,6 +58,14 @@ public class FacebookTests : KnightTest
 		Assert.False(Obj("Profile").activeSelf);
 		Assert.False(FB.IsLoggedIn);
 		Assert.False(Obj("Leaderboard Button").GetComponent<BoxCollider>().enabled);
+
+		SeedFriends();
+		Click("Facebook Login Button");
+		WaitFor(() => JalnovexFacebookAPI.Instance.friendDataList.Count > 0, 1f, "friend list");
+		FacebookModule.Instance.LogoutFB();
+		Host.Run(1f);
+		Assert.False(Active("Network Notice"));
+		Assert.Null(JalnovexFacebookAPI.Instance.friendDataList[0].profilePicture);
 	}
 
 	[Fact]

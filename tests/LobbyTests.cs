@@ -20,6 +20,12 @@ public class LobbyTests : KnightTest
 		Assert.True(Active("Lobby UI"));
 		Assert.Equal(100f, Obj("Stuff Pools A").GetComponent<GeneralPool>().GetPreloadPercent());
 		Assert.Contains(Obj("Speakers").GetComponentsInChildren<AudioSource>(), s => s.isPlaying && s.clip.name == "BGM Lobby" && s.volume > 0.3f);
+
+		RadioController.instance.CrossFadeSong((int)RadioController.Song.Result);
+		Host.Run(1f);
+		RadioController.instance.PlaySong((int)RadioController.Song.Gameplay);
+		Host.Run(1.5f);
+		Assert.Contains(Obj("Speakers").GetComponentsInChildren<AudioSource>(), s => s.isPlaying && s.clip.name == "BGM Gameplay" && s.volume > 0.3f);
 	}
 
 	[Fact]

@@ -160,6 +160,13 @@ public class RunTests : KnightTest
 		Press(KeyCode.D);
 		Host.Run(0.4f);
 		Assert.Equal(100, Coins(VCType.SOFTCASH));
+		for (int i = 0; i < 4; i++) Press(KeyCode.A);
+		Assert.Equal(10, OnTrack("_Coin"));
+
+		game = PlayUntil(State.Playing, Only(Type.ENTITY_HEART_FLOAT));
+		for (int i = 0; i < 10; i++) Press(KeyCode.A);
+		for (int i = 0; i < 4; i++) { Press(KeyCode.D); Host.Run(0.5f); }
+		Assert.Equal(10, OnTrack("_Floating Heart"));
 
 		game = PlayUntil(State.Playing, Only(Type.ENTITY_FEVER));
 		for (int i = 0; i < 11; i++) Press(KeyCode.A);
@@ -174,6 +181,9 @@ public class RunTests : KnightTest
 		Host.Run(6.5f);
 		Assert.False(Active("Hammer"));
 	}
+
+	/// <summary>The pooled items of that name that stand on the track: each shown once, none recycled while ahead.</summary>
+	static int OnTrack(string name) { return Host.AllActive().Count(o => o.name.EndsWith(name)); }
 
 	[Fact]
 	public void K6_AutoPlayAndDebugKeys()

@@ -49,9 +49,11 @@ namespace PlayerIOClient
 		{
 			JsonObject all = ReadAll();
 			if (!(all[table] is JsonObject t)) all[table] = t = new JsonObject();
-			t[key] = data.DeepClone();
+			if (data == null) t.Remove(key); else t[key] = data.DeepClone();
 			File.WriteAllText(FilePath, all.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
 		}
+
+		public void DeleteKeys(string table, params string[] keys) { Host.NextFrame(() => { foreach (string key in keys) Write(table, key, null); }); }
 
 		static DatabaseObject Find(string table, string key)
 		{
