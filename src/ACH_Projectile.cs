@@ -119,8 +119,8 @@ public class ACH_Projectile : Jalratra_ModuleMono<ACH_Projectile>
 		
         ProjectileObj tobj = new ProjectileObj(carrier.transform);
 
-        tobj.CalculateAngleFromTargetPos(targetPos, fireSpeed);
-        float leftTime = ProjectileObj.CalculateTimeFromLinearMovement(tobj.pos, targetPos, fireSpeed);
+        tobj.CalculateAngleFromTargetPos(targetPos, speed);
+        float leftTime = ProjectileObj.CalculateTimeFromLinearMovement(tobj.pos, targetPos, speed);
         tobj.CalculateVelocityYFromTimeAndPosY(leftTime, targetPos.y, ACCELERATION_Y);
         
         tobj.timeLeft = 5;

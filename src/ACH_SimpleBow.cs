@@ -104,6 +104,7 @@ public class ACH_SimpleBow : MonoBehaviour
 		health = MAX_HEALTH;
 		
         UpdateScoreLabel();
+        UpdateHealthLabel();
 
         reloadLabel.enabled = false;
 

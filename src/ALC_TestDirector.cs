@@ -285,7 +285,7 @@ public class ALC_TestDirector : MonoBehaviour {
 	}
 
 	void DecreaseWidgetDepth ( SkillNode node ) {
-		var bgWidgetArray = node.tran.GetComponentsInChildren<UIWidget>();
+		var bgWidgetArray = node.tran.GetComponentsInChildren<UIWidget>(true);
 		foreach ( var e in bgWidgetArray ) {
 			e.depth -= 10;
 		}

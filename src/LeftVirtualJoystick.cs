@@ -8,6 +8,7 @@ public class LeftVirtualJoystick : MonoBehaviour {
 	public Vector2 dragThreshold = Vector2.zero;
 
 	bool activeJoystick = false;
+	int joystickFingerId = -1;
 	public Texture touchTexture;
 	public Texture baseTexture;
 	Vector3 touchDrawPos = Vector3.zero;
@@ -92,6 +93,7 @@ public class LeftVirtualJoystick : MonoBehaviour {
 				if(touch.position.x < horXSize) {
 					fp = touch.position;
 					lp = touch.position;
+					joystickFingerId = touch.fingerId;
 					activeJoystick = true;
 					touchDrawPos = touch.position;
 				}
@@ -107,8 +109,8 @@ public class LeftVirtualJoystick : MonoBehaviour {
 					}
 				}
 			}
-			if(touch.phase == TouchPhase.Ended) {
-				if(touch.position.x < horXSize) {
+			if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
+				if(touch.fingerId == joystickFingerId) {
 					activeJoystick = false;
 					axisValue = Vector2.zero;
 				}

@@ -48,7 +48,7 @@ public class ModelController : MonoBehaviour {
 
 		StopCoroutine("CoPlayAnimation");
 		if(forcePlay) {
-			modelAnimator.Play(GetActionClipName(id), 0, 1f);
+			modelAnimator.Play(GetActionClipName(id), 0, 0f);
 		}
 		StartCoroutine("CoPlayAnimation");
 	}

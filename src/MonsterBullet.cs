@@ -26,6 +26,7 @@ public class MonsterBullet : MonoBehaviour {
 		if(mDirector == null) {
 			mDirector = GameplayDirector.controller;
 		}
+		timePos = 0f;
 		Invoke("Setup", 0.05f);
 	}
 

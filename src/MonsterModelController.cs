@@ -122,7 +122,7 @@ public class MonsterModelController : MonoBehaviour {
 
     public float PlayAttackAnimation() {
         string clipName = attackClipNames[UnityEngine.Random.Range(0, attackClipNames.Length)];
-        _animator.Play(clipName, 0, 1);
+        _animator.Play(clipName, 0, 0);
         return Attackclip.length;
     }
 

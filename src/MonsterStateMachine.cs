@@ -62,6 +62,8 @@ public class MonsterStateMachine : MonoBehaviour {
                 StartCoroutine(movementController.isFly ? "CoFlyAttack" : "CoAttack");
                 modelController.myEmotion = MonsterModelController.Emotion.Angry;
             } else if (mState == StateMC.Stun) {
+                movementController.leftKey = false;
+                movementController.rightKey = false;
                 modelController.myEmotion = MonsterModelController.Emotion.Meh;
             }
         }
@@ -126,7 +128,7 @@ public class MonsterStateMachine : MonoBehaviour {
 
     #region STUN_STATE
     public void Stun() {
-        StateMC previousState = mState;
+        StateMC previousState = mState == StateMC.Stun ? StateMC.Idle : mState;
         stateMC = StateMC.Stun;
         StartCoroutine(CoStun(previousState));
     }

@@ -41,7 +41,7 @@ public class SideScrollCamera : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		_target = MonoPointerHub.controller.GetTran("PlayerTran");
-		_movementController = _target.GetComponent<MovementController>();
+		if(_target != null) _movementController = _target.GetComponent<MovementController>();
 
 		if(_movementController == null || _target == null) {
 			JalratraDebug.Log("Unassign Target");

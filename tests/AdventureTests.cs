@@ -100,6 +100,14 @@ public class AdventureTests : EngineTest
 		Assert.Equal(1f, Player.position.y, 2);
 		Host.Run(4f);
 		Assert.True(Host.Find("Main Camera").transform.position.z > Player.position.z);
+		Host.Touch(200, 300, TouchPhase.Began);
+		Host.Touch(260, 300, TouchPhase.Moved);
+		Host.Run(0.3f);
+		Host.Touch(700, 300, TouchPhase.Ended);
+		Host.Run(0.2f);
+		z = Player.position.z;
+		Host.Run(0.5f);
+		Assert.Equal(z, Player.position.z, 2);
 
 		Collider blade = Host.Find("Sword").GetComponent<Collider>();
 		Assert.False(blade.enabled);
@@ -131,6 +139,19 @@ public class AdventureTests : EngineTest
 	public void V2_BulletsHurtBlinkAndFinallyKill()
 	{
 		Start();
+		GeneralPool pool = MonsterSpawner.controller.pool;
+		Vector3 far = Player.position + Vector3.forward * 10f;
+		GameObject shot = pool.FetchObjectFromPool(1);
+		shot.transform.position = far;
+		Host.Run(0.7f);
+		Assert.False(shot.activeSelf);
+		for (int i = 0; i < 8 && pool.FetchObjectFromPool(1) is GameObject next && next != shot; i++) next.transform.position = far;
+		shot.transform.position = far;
+		Host.Run(0.1f);
+		Assert.True(shot.activeSelf);
+		Assert.True(shot.transform.position.z < far.z);
+		Host.Run(0.7f);
+
 		GameObject bullet = MonsterSpawner.controller.pool.FetchObjectFromPool(1);
 		bullet.GetComponent<MonsterBullet>().damage = 10;
 		bullet.transform.position = Player.position;
@@ -179,6 +200,18 @@ public class AdventureTests : EngineTest
 		Assert.True(Host.Find("Berserk Aura").activeSelf);
 		Host.Run(5.5f);
 		Assert.False(PlayerGPStat.sharedInstance.isBerserk);
+
+		GameObject hunter = SpawnMonsterAt(Player.position.z + 4.5f);
+		MonsterStateMachine brain = hunter.GetComponent<MonsterStateMachine>();
+		Host.Run(0.5f);
+		Assert.Equal(MonsterStateMachine.StateMC.Hunt, brain.stateMC);
+		brain.Stun();
+		float z = hunter.transform.position.z;
+		Host.Run(0.5f);
+		Assert.Equal(z, hunter.transform.position.z, 2);
+		brain.Stun();
+		Host.Run(1f);
+		Assert.Equal(MonsterStateMachine.StateMC.Hunt, brain.stateMC);
 	}
 
 	[Fact]

@@ -49,7 +49,7 @@ public class ArcheryTests : EngineTest
 		Assert.Equal(aim.x + 100 * 50f / 1280, bow.dummyLocator.localPosition.x, 3);
 
 		GameObject monster = WaitForMonster();
-		float flight = Vector3.Distance(bow.spawnLocator.position, monster.transform.position) / ACH_Projectile.Instance.fireSpeed;
+		float flight = Vector3.Distance(bow.spawnLocator.position, monster.transform.position) / bow.fireSpeed;
 		bow.dummyLocator.position = monster.transform.position - Vector3.forward * 0.9f * flight;
 		Assert.True(Scenes.Click("SINGLE Button"));
 		Assert.Equal(Vector3.one * 0.82f, Host.Find("SINGLE Button").transform.localScale);
@@ -69,15 +69,20 @@ public class ArcheryTests : EngineTest
 	}
 
 	[Theory]
-	[InlineData(Mode.MULTI_MISSILE, "Arrow", 10)]
-	[InlineData(Mode.LINEAR_MISSILE, "Arrow", 20)]
-	[InlineData(Mode.JERICHO, "Fire Totem Missile", 9)]
-	public void R1_MissileModesFireTheirVolleys(Mode mode, string piece, int count)
+	[InlineData(Mode.MULTI_MISSILE, "Arrow", 10, 5f)]
+	[InlineData(Mode.LINEAR_MISSILE, "Arrow", 20, 5f)]
+	[InlineData(Mode.JERICHO, "Fire Totem Missile", 9, 20f)]
+	public void R1_MissileModesFireTheirVolleys(Mode mode, string piece, int count, float speed)
 	{
 		Start();
 		Assert.True(Scenes.Click(mode + " Button"));
 		Host.Run(1.2f);
-		Assert.Equal(count, Host.AllActive().Count(o => o.name.StartsWith(piece + "(Clone)")));
+		GameObject[] pieces = Host.AllActive().Where(o => o.name.StartsWith(piece + "(Clone)")).ToArray();
+		Assert.Equal(count, pieces.Length);
+		Vector3 from = pieces[0].transform.position;
+		Host.Run(0.1f);
+		Vector3 step = pieces[0].transform.position - from;
+		Near(speed * 0.1f, new Vector2(step.x, step.z).magnitude, 0.05f);
 		Host.Run(2f);
 		Assert.True(Scenes.Click("Fire Button"));
 	}
