@@ -304,6 +304,9 @@ public class DrawMeshController : MonoBehaviour
 	void OnDestroy ()
 	{
 		this.updateDelegate = null;
+		Destroy(this.material.mainTexture);
+		Destroy(this.material);
+		Destroy(this.mesh);
 	}
 
 	void OnDisable ()

@@ -53,7 +53,8 @@ public class G_TubeBar : MonoBehaviour {
 			{
 				continue;
 			}
-			tube.width = (int)Mathf.Lerp( tube.width, targetW, Time.deltaTime * 3f );
+			float width = Mathf.Lerp( tube.width, targetW, Time.deltaTime * 3f );
+			tube.width = targetW > tube.width ? Mathf.CeilToInt( width ) : (int)width;
 		}
 	}
 

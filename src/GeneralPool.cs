@@ -211,7 +211,7 @@ public class GeneralPool : MonoBehaviour
         numberOfPreloadedObjects = 0;
         for ( int index = 0; index < preloadAmountArray.Length; index++ )
         {
-            numberOfAllPreloadObjects += preloadAmountArray[ index ];
+            numberOfAllPreloadObjects += Mathf.Min( preloadAmountArray[ index ], maxAmountArray[ index ] );
         }
         
         // 開始Preload

@@ -29,13 +29,12 @@ public partial class Jalratra_ModuleMono<T> : MonoBehaviour where T : class
 
 	private static int logCount=0;
 	/// <summary>
-	/// Each line is prefixed with a counter and the first eight characters of T's full name, so a
-	/// type name shorter than eight characters makes Substring throw. The counter is static in a
-	/// generic class, so each T counts separately.
+	/// Each line is prefixed with a counter and the first eight characters of T's full name (all of a
+	/// shorter one). The counter is static in a generic class, so each T counts separately.
 	/// </summary>
 	protected void Log(string text)
 	{
-		text=string.Format("{0} {1} : {2}", logCount, typeof(T).ToString().Substring(0,8), text);
+		text=string.Format("{0} {1} : {2}", logCount, typeof(T).ToString().Substring(0,Mathf.Min(8,typeof(T).ToString().Length)), text);
 		logCount++;
 		logFeedList.Add(text);
 		if(logFeedList.Count>MAX_LOG_FEED)

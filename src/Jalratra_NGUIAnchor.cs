@@ -23,6 +23,12 @@ public class Jalratra_NGUIAnchor : MonoBehaviour
     void Start()
     {
         UICamera.onScreenResize += ScreenSizeChanged;
+        mStarted = true;
+    }
+
+    void OnDestroy()
+    {
+        UICamera.onScreenResize -= ScreenSizeChanged;
     }
 
     void Update()

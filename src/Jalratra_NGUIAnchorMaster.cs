@@ -53,6 +53,11 @@ public class Jalratra_NGUIAnchorMaster : MonoBehaviour
         UICamera.onScreenResize += Reposition;
     }
 
+    void OnDestroy()
+    {
+        UICamera.onScreenResize -= Reposition;
+    }
+
 	void Start ()
     {
         Reposition();

@@ -29,6 +29,7 @@ public static class  Jalratra_Utility
         {
             finalText = finalText.Substring(1, finalText.Length - 1);
         }
+        finalText = finalText.Replace("-,", "-");
         return finalText;
     }
 

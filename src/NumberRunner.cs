@@ -1,9 +1,9 @@
 /*
  * Animates an integer from zero up to a target, calling a per-step delegate on a fixed time step
  * and then reporting the exact target and calling a finish delegate. RunNumber gets the instance
- * for a GameObject, and DoRunNumber stores the duration, step and delegates in fields before
- * starting AnimateNumber, which reads those fields on every step, so a later call on the same
- * instance replaces the delegates that a running animation uses.
+ * for a GameObject, and DoRunNumber stops the animation that instance is running, then stores the
+ * duration, step and delegates in fields and starts AnimateNumber, which reads them on every step,
+ * so a later call on the same GameObject replaces the earlier animation.
  */
 using UnityEngine;
 using System.Collections;
@@ -35,6 +35,7 @@ public class NumberRunner : BonMonoSinglaton <NumberRunner> {
 		iterationTime = _iterationTime;
 		iterationNumberDelegate = _iterationNumberDelegate;
 		finishDelegate = _finishDelegate;
+		StopAllCoroutines();
 		StartCoroutine(AnimateNumber(amount));
 	}
 //	here we perform the animation
@@ -47,7 +48,7 @@ public class NumberRunner : BonMonoSinglaton <NumberRunner> {
 		
 		// Integer division drops the remainder: amount 100, duration 1.5 and step 0.5 give 3 loops
 		// of 33, reporting 33, 66 and 99, and the call after the loop then reports 100.
-		int amonutPerLoop = amount/loopCount;
+		int amonutPerLoop = loopCount > 0 ? amount/loopCount : amount;
 		
 		int current = 0;
 		while(count < loopCount){

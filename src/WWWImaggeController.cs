@@ -21,7 +21,10 @@ public class WWWImaggeController : MonoBehaviour {
 		isLoading = true;
 		WWW www = new WWW(url);
 		yield return www;
-		uiTexture.mainTexture = www.texture;
+		if (tex != null) Destroy(tex);
+		tex = www.texture;
+		www.Dispose();
+		uiTexture.mainTexture = tex;
 		uiTexture.MakePixelPerfect();
 		isLoading = false;
 	}

@@ -95,6 +95,13 @@ public class ComponentTests : EngineTest
 		Assert.True(tracker.GetIsHit(top, new Vector3(640 + 100 * unit, 360 + 20 * unit, 0), 1f));
 		Assert.False(tracker.GetIsHit(top, new Vector3(640 + 120 * unit, 360 + 20 * unit, 0), 1f));
 		Assert.True(tracker.GetIsHit(top, new Vector3(640 + 120 * unit, 360 + 20 * unit, 0), 3f));
+
+		parent.gameObject.SetActive(true);
+		Go("Unnamed 1", parent.gameObject).AddComponent<DrawNodeInspector>();
+		Go("Unnamed 2", parent.gameObject).AddComponent<DrawNodeInspector>();
+		parent.AddNodes();
+		Assert.False(parent.gameObject.activeSelf);
+		Assert.Equal(new[] { "", "Back", "Top" }, parent.GetNodeDict().Keys.OrderBy(k => k));
 	}
 
 	[Fact]
@@ -271,6 +278,16 @@ public class ComponentTests : EngineTest
 		Assert.Equal(new[] { 33, 66, 99, 100 }, shown);
 		Assert.True(finished);
 		Assert.Null(counter.GetComponent<NumberRunner>());
+
+		List<int> first = new List<int>(), second = new List<int>();
+		int finishes = 0;
+		NumberRunner.RunNumber(counter, 100, n => first.Add(n), () => finishes++, 1.5f, 0.5f);
+		Host.Run(0.6f);
+		NumberRunner.RunNumber(counter, 10, n => second.Add(n), () => finishes++, 1.5f, 0.5f);
+		Host.Run(2f);
+		Assert.Equal(new[] { 33 }, first);
+		Assert.Equal(new[] { 3, 6, 9, 10 }, second);
+		Assert.Equal(1, finishes);
 	}
 
 	[Fact]
@@ -386,6 +403,10 @@ public class ComponentTests : EngineTest
 			GameObject wood = Go("Wood");
 			wood.AddComponent<OBS_WoodDown>().woodFail = wood;
 			o["wood"] = wood.transform;
+			G_TubeBar tube = Go("Tube Bar").AddComponent<G_TubeBar>();
+			tube.bg = Go("Tube BG", tube.gameObject).AddComponent<UIWidget>();
+			tube.tube = Go("Tube", tube.gameObject).AddComponent<UIWidget>();
+			o["tube"] = tube;
 		});
 		Host.Step();
 		Assert.Contains(Host.AllActive(), g => g.name == "Ring(Clone)");
@@ -429,6 +450,18 @@ public class ComponentTests : EngineTest
 		Assert.Equal(3, ((UIWidget)o["widget"]).depth);
 		Host.Step();
 		Assert.NotEqual(lit, ((Transform)o["light"]).gameObject.activeSelf);
+
+		G_TubeBar tubeBar = (G_TubeBar)o["tube"];
+		tubeBar.Show();
+		tubeBar.SetTubeWidthByRatio(1f);
+		Host.Run(3f);
+		Assert.Equal(600, tubeBar.tube.width);
+
+		Object.Destroy((Component)o["master"]);
+		Host.Step();
+		Host.Find("Right").transform.localPosition = Vector3.zero;
+		UICamera.ScreenResized();
+		Assert.Equal(Vector3.zero, Host.Find("Right").transform.localPosition);
 	}
 
 	[Fact]
