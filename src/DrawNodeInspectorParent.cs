@@ -1,6 +1,6 @@
 /*
  * Turns the active DrawNodeInspector children into controller nodes in ascending depth order, and
- * keeps them by inspector name for later lookup (a later inspector of the same name takes the name). AddNodes creates each node, applies its position,
+ * keeps them by inspector name for later lookup. AddNodes creates each node, applies its position,
  * anchors and scale, then deactivates this GameObject.
  */
 using UnityEngine;
