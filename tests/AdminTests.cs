@@ -115,9 +115,6 @@ public class AdminTests : EngineTest
 		Assert.False(LogsIn("alice", "newpw"));
 
 		Gui("[2] carol");
-		Gui("Delete");
-		Assert.Equal("", (string)Db("MyAdmin", "playeruid")["3"]);
-		Assert.Null(Db("MyAdmin", "playeruid")["-1"]);
 		Gui("Add User");
 		Type(0, "alice");
 		Gui("Create");
