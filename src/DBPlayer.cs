@@ -126,13 +126,16 @@ public class DBPlayer {
 	// A password is kept as "salt:hash" (PBKDF2 with SHA-256), never as its text.
 	public static string HashPassword(string password){
 		byte[] salt = RandomNumberGenerator.GetBytes(16);
-		return Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(Rfc2898DeriveBytes.Pbkdf2(password, salt, PASSWORD_ITERATIONS, HashAlgorithmName.SHA256, 32));
+		return Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(DeriveKey(password, salt));
 	}
 
 	public static bool VerifyPassword(string stored, string password){
 		string[] parts = (stored ?? string.Empty).Split(':');
 		if (parts.Length != 2) return false;
-		byte[] hash = Rfc2898DeriveBytes.Pbkdf2(password, Convert.FromBase64String(parts[0]), PASSWORD_ITERATIONS, HashAlgorithmName.SHA256, 32);
-		return CryptographicOperations.FixedTimeEquals(hash, Convert.FromBase64String(parts[1]));
+		return CryptographicOperations.FixedTimeEquals(DeriveKey(password, Convert.FromBase64String(parts[0])), Convert.FromBase64String(parts[1]));
+	}
+
+	static byte[] DeriveKey(string password, byte[] salt){
+		return Rfc2898DeriveBytes.Pbkdf2(password, salt, PASSWORD_ITERATIONS, HashAlgorithmName.SHA256, 32);
 	}
 }
