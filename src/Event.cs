@@ -10,9 +10,9 @@ public class EventSubmitScore : EventAbstract {
 	public static new void Register() {}
 
 	private static bool SaveHighScore(int score) {
-		int highscore =  VirtualCurrency.instance.GetCurrency(0);
+		int highscore =  VirtualCurrency.instance.GetCurrency((int)VCType.HSCORE);
 		if (score > highscore) {
-			VirtualCurrency.instance.SetCurrency(0, score);
+			VirtualCurrency.instance.SetCurrency((int)VCType.HSCORE, score);
 			return true;
 		}
 		

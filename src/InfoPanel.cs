@@ -12,7 +12,7 @@ public class InfoPanel : MonoBehaviour {
 	public RFC_State buttonType;
 
 	public void ShowType0(string headerText, string detailText){
-		radioController.PlaySFX (16);
+		radioController.PlaySFX ((int)RadioController.SFX.PAPER_FLIP);
 		objs [0].SetActive (true);
 		labels [0].text = headerText;
 		labels [1].text = detailText;
@@ -22,7 +22,7 @@ public class InfoPanel : MonoBehaviour {
 	}
 
 	public void ShowType1(string headerText, string detailText, Jalratra_NGUIButton.EventDelegate callback = null){
-		radioController.PlaySFX (16);
+		radioController.PlaySFX ((int)RadioController.SFX.PAPER_FLIP);
 		objs [0].SetActive (true);
 		labels [0].text = headerText;
 		labels [1].text = detailText;
@@ -33,7 +33,7 @@ public class InfoPanel : MonoBehaviour {
 	}
 
 	public void ShowType2(string headerText, string detailText, Jalratra_NGUIButton.EventDelegate yesCallback = null, Jalratra_NGUIButton.EventDelegate noCallback = null){
-		radioController.PlaySFX (16);
+		radioController.PlaySFX ((int)RadioController.SFX.PAPER_FLIP);
 		objs [0].SetActive (true);
 		labels [0].text = headerText;
 		labels [1].text = detailText;

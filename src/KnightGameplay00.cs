@@ -88,7 +88,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
   public int GetMaxCombo() { return maxCombo; }
   private int scoreMultiplier { get { return scoreStackLevel + 1; } }
   public float GetTimeConsume() { return timeConSume; }
-  private bool isHasNullShield { get { return VirtualCurrency.instance.GetCurrency(5) > 0 && !isShieldUsed; } }
+  private bool isHasNullShield { get { return VirtualCurrency.instance.GetCurrency((int)VCType.ITEM_02) > 0 && !isShieldUsed; } }
   private bool isPause { get { return Time.timeScale < 0.001f; } }
   public CallbackDelegate restartCallback, displayTimeoutCallback,finishPrepareStuffCallback , bossResultCallback , waitForReviveCallback,showPowerStartBtnCallback;
   public CallbackWithIndex cameraShakeCallback, changeStateCallback, animCallback, addObstacleCallback, explosionCallback;
@@ -142,9 +142,9 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
 
   IEnumerator CoIntro() {
     yield return new WaitForSeconds(4.5f);
-    if (playSFXCallback != null) { playSFXCallback(4); }
+    if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.WINK); }
     TimerAlarm.LazyTimer(1f, delegate() {
-      if (VirtualCurrency.instance.GetCurrency(4) > 0 && showPowerStartBtnCallback!=null) { showPowerStartBtnCallback(); }
+      if (VirtualCurrency.instance.GetCurrency((int)VCType.ITEM_01) > 0 && showPowerStartBtnCallback!=null) { showPowerStartBtnCallback(); }
     });
     gameState = GameState.Playing;
   }
@@ -235,12 +235,12 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
   IEnumerator CoWaitForLobby() {
     yield return new WaitForSeconds(1f);
     if (changeChapterCallback != null) {
-      changeChapterCallback(1);
+      changeChapterCallback((int)MasterDirector.Chapter.LOBBY);
     }
   }
   IEnumerator CoWaitForRestart() {
     float timepos = 0f;
-    if (VirtualCurrency.instance.GetCurrency(3) > 0 && !isAlreadyRevive) {
+    if (VirtualCurrency.instance.GetCurrency((int)VCType.ITEM_00) > 0 && !isAlreadyRevive) {
       if (waitForReviveCallback != null) {
         waitForReviveCallback();
       }
@@ -262,7 +262,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
   }
 
   public void Revive() {
-    RadioController.instance.PlaySong(1);
+    RadioController.instance.PlaySong((int)RadioController.Song.Gameplay);
     TimerAlarm.LazyTimer(1f, delegate () {
       AnnouncerPanelController.instance.Display("Revive!!!", false, null);
     });
@@ -276,7 +276,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
   }
   public void PassRevive() {
     CalculateScore();
-    if (changeChapterCallback != null) { changeChapterCallback(3); }
+    if (changeChapterCallback != null) { changeChapterCallback((int)MasterDirector.Chapter.RESULT); }
   }
 
   public void BackToMenu() { gameState = GameState.EndToMenu; }
@@ -285,7 +285,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
     berserkClock = TimerAlarm.LazyTimer(BERSERK_DURATION,DeactivateBerserk);
     if (isBerserk) { return; }
     isBerserk = true;
-    if (displayModeCallback != null) { displayModeCallback(1); }
+    if (displayModeCallback != null) { displayModeCallback((int)KnightGameplayView.DisplayMode.FEVER); }
     Test_Paticle.instance.SetActiveBerserkParticle(true);
     TimerAlarm.LazyTimer(COMMAND_JUMP_COOLDOWN, () => {
       AnnouncerPanelController.instance.Display("Berserk Mode", true, null);
@@ -293,7 +293,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
   }
   public void DeactivateBerserk() {
     if (berserkClock != null) { berserkClock.StopTimer(); }
-    if (displayModeCallback != null && gameState != GameState.CutScene) { displayModeCallback(0); }
+    if (displayModeCallback != null && gameState != GameState.CutScene) { displayModeCallback((int)KnightGameplayView.DisplayMode.NORMAL); }
     Test_Paticle.instance.SetActiveBerserkParticle(false);
     isBerserk = false;
   }
@@ -340,15 +340,15 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
   }
   IEnumerator CoStateCutScene() {
     if (displayScoreStackCallback != null) { displayScoreStackCallback(0); }
-    RadioController.instance.PlaySong(3);
+    RadioController.instance.PlaySong((int)RadioController.Song.Boss);
     RemoveAllObstacleExceptBoss();
     ClearAllTrashList();
-    if (displayModeCallback != null) { displayModeCallback(2); }
+    if (displayModeCallback != null) { displayModeCallback((int)KnightGameplayView.DisplayMode.CUTSCENE); }
     yield return new WaitForSeconds(0.25f);
     var announcerPanelController = AnnouncerPanelController.instance;
 
     announcerPanelController.Display("Boss\nBattle!!", true, delegate () {
-      if (playSFXCallback != null) { playSFXCallback(15); }
+      if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.LAUGH); }
     }, 1f);
     yield return new WaitForSeconds(2f);
     var isWin = true;
@@ -379,7 +379,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
         bossGauge.FillByValue(bossGauge.drainRate * (Time.deltaTime * PLAYER_ATTACK_POWER));
         IncreaseCombo();
         spinAnim.PerformCustomAnim(0);
-        if (playSFXCallback != null) { playSFXCallback(0); }
+        if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.SLASH_JUMP); }
         DoAnimation(AnimAction.ATTACK);
         reqAttack = false;
         reqJump = false;
@@ -389,13 +389,13 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       yield return null;
     }
     var bossScore = Mathf.RoundToInt(bossGauge.GetEnergyRatio() * BOSS_MAX_SCORE);
-    scoreManager.AddScore(0, bossScore,1);
-    scoreManager.AddScore(0, timeLeftScore, 1);
+    scoreManager.AddScore((int)GameMode.MODE.NORMAL, bossScore,1);
+    scoreManager.AddScore((int)GameMode.MODE.NORMAL, timeLeftScore, 1);
     if (isWin) {
       energyGauge.FillByRatio(ENERGY_GAIN_BOSS);
       RadioController.instance.Stop();
-      TimerAlarm.LazyTimer(1f, delegate () { RadioController.instance.PlaySFX(10); });
-      TimerAlarm.LazyTimer(2f, delegate () { RadioController.instance.CrossFadeSong(1); });
+      TimerAlarm.LazyTimer(1f, delegate () { RadioController.instance.PlaySFX((int)RadioController.SFX.WIN); });
+      TimerAlarm.LazyTimer(2f, delegate () { RadioController.instance.CrossFadeSong((int)RadioController.Song.Gameplay); });
       if (bossResultCallback != null) { bossResultCallback(); }
       DoAnimation(AnimAction.ATTACK);
       Time.timeScale = 0.25f;
@@ -407,7 +407,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       yield return new WaitForSeconds(0.18f);
       Time.timeScale = 1f;
       if (cameraShakeCallback != null) { cameraShakeCallback(0); }
-      if (playSFXCallback != null) { playSFXCallback(1); }
+      if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.SMALL_EXPLOSION); }
 
       yield return new WaitForSeconds(1f);
 
@@ -425,11 +425,11 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       loadNewThemeCallback(themeIndex + 1);
       yield return new WaitForSeconds(1f);
       RefreshAllObstacle();
-      if (displayModeCallback != null) { displayModeCallback(0); }
+      if (displayModeCallback != null) { displayModeCallback((int)KnightGameplayView.DisplayMode.NORMAL); }
     }
     else {
       if (cameraShakeCallback != null) { cameraShakeCallback(0); }
-      if (playSFXCallback != null) { playSFXCallback(1); }
+      if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.SMALL_EXPLOSION); }
       DoAnimation(AnimAction.DIE);
       yield return new WaitForSeconds(1f);
       announcerPanelController.Display("Defeat", false, null, 1f);
@@ -445,14 +445,14 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       ResetTriggerSpawnHammer();
       ResetTriggerSpawnBerserk();
       if (showTownSignCallback != null) { showTownSignCallback(.5f); }
-      if (displayModeCallback != null) { displayModeCallback(0); }
+      if (displayModeCallback != null) { displayModeCallback((int)KnightGameplayView.DisplayMode.NORMAL); }
       yield return new WaitForSeconds(1.5f);
       gameState = GameState.Playing;
       if (displayScoreStackCallback!=null) { displayScoreStackCallback(scoreStackLevel + 1); }
     } else {
       gameState = GameState.End;
       if (explosionCallback != null) { explosionCallback(0); }
-      if (playSFXCallback != null) { playSFXCallback(2); }
+      if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.LARGE_EXPLOSION); }
     }
     miniBossSpawned = false;
   }
@@ -637,7 +637,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       DoAnimation(AnimAction.DIE);
       if (explosionCallback != null) { explosionCallback(0); }
       gameState = GameState.End;
-      if (playSFXCallback != null) { playSFXCallback(9); }
+      if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.TIME_OUT); }
       if (displayTimeoutCallback != null) { displayTimeoutCallback(); }
     };
   }
@@ -724,7 +724,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
         }
         StartCoroutine("CoIntro");
       }else if (mGameState == GameState.Playing) {
-        if (displayModeCallback != null) { displayModeCallback(0); }
+        if (displayModeCallback != null) { displayModeCallback((int)KnightGameplayView.DisplayMode.NORMAL); }
         if (isHasNullShield) { Test_Paticle.instance.CreateNullStone(); }
         StopAllCoroutines();
         StartCoroutine("CoInput");
@@ -768,14 +768,14 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       }
       var go = obstacleList[0]._anim.gameObject;
       DoAnimation(AnimAction.ATTACK);
-      if (playSFXCallback != null) { playSFXCallback(4); }
+      if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.WINK); }
       if (recycleObstacleCallback != null) { recycleObstacleCallback(go); }
       obstacleList[0]._anim = null;
       AddNextNode();
     }else if (obstacleList[0]._type == (int)ObstacleType.ENTITY_HEART) {
       var go = obstacleList[0]._anim.gameObject;
       DoAnimation(AnimAction.ATTACK);
-      if (playSFXCallback != null) { playSFXCallback(4); }
+      if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.WINK); }
       var spinAnim = obstacleList[0]._anim;
       spinAnim.SpawnParticle(0, Vector3.zero);
       if (recycleObstacleCallback != null) { recycleObstacleCallback(go); }
@@ -792,8 +792,8 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       obstacleList[0]._anim = null;
       AddNextNode();
       DoAnimation(AnimAction.ATTACK);
-      if (playSFXCallback != null) { playSFXCallback(0); }
-      scoreManager.AddScore(0, levelData.GetScoreBeatMonster(themeIndex),scoreMultiplier);
+      if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.SLASH_JUMP); }
+      scoreManager.AddScore((int)GameMode.MODE.NORMAL, levelData.GetScoreBeatMonster(themeIndex),scoreMultiplier);
       IncreaseCombo();
     } else if (obstacleList[0]._type == (int)ObstacleType.Mons_Shield
       || obstacleList[0]._type == (int)ObstacleType.Mons_Shield_A
@@ -814,13 +814,13 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       }
       if (obstacleList[0]._param >= 0) {
         if (obstacleList[0]._type == (int)ObstacleType.Mons_Shield) {
-          if (playSFXCallback != null) { playSFXCallback(14); }
+          if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.WOOD); }
         }
         else if (obstacleList[0]._type == (int)ObstacleType.Mons_Shield_A) {
-          if (playSFXCallback != null) { playSFXCallback(12); }
+          if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.BELL); }
         }
         else if (obstacleList[0]._type == (int)ObstacleType.Mons_Shield_WOOD) {
-          if (playSFXCallback != null) { playSFXCallback(14); }
+          if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.WOOD); }
         }
       }
       if (obstacleList[0]._param < 0) {
@@ -833,28 +833,28 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
         AddNextNode();
         energyGauge.FillByRatio(ENERGY_GAIN_PER_OBSTACLE);
         if (shieldType == (int)ObstacleType.Mons_Shield) {
-          scoreManager.AddScore(0, levelData.GetScoreBeatMonsterBehindBrickWall(themeIndex), scoreMultiplier);
+          scoreManager.AddScore((int)GameMode.MODE.NORMAL, levelData.GetScoreBeatMonsterBehindBrickWall(themeIndex), scoreMultiplier);
         }
         else if (shieldType == (int)ObstacleType.Mons_Shield_A) {
-          scoreManager.AddScore(0, levelData.GetScoreBeatMonsterShield(themeIndex), scoreMultiplier);
+          scoreManager.AddScore((int)GameMode.MODE.NORMAL, levelData.GetScoreBeatMonsterShield(themeIndex), scoreMultiplier);
         }
         else if (shieldType == (int)ObstacleType.Mons_Shield_WOOD) {
-          scoreManager.AddScore(0, levelData.GetScoreBeatMonsterBehindWoodWall(themeIndex), scoreMultiplier);
+          scoreManager.AddScore((int)GameMode.MODE.NORMAL, levelData.GetScoreBeatMonsterBehindWoodWall(themeIndex), scoreMultiplier);
         }
       }else if (obstacleList[0]._param == 0 ) {
         if (obstacleList[0]._type == (int)ObstacleType.Mons_Shield) {
-          scoreManager.AddScore(0, levelData.GetScoreBreakBrickWall(themeIndex), scoreMultiplier);
+          scoreManager.AddScore((int)GameMode.MODE.NORMAL, levelData.GetScoreBreakBrickWall(themeIndex), scoreMultiplier);
         }else if (obstacleList[0]._type == (int)ObstacleType.Mons_Shield_A) {
         }else if (obstacleList[0]._type == (int)ObstacleType.Mons_Shield_WOOD) {
-          scoreManager.AddScore(0, levelData.GetScoreBreakWoodWall(themeIndex), scoreMultiplier);
+          scoreManager.AddScore((int)GameMode.MODE.NORMAL, levelData.GetScoreBreakWoodWall(themeIndex), scoreMultiplier);
         }
 
       }
       obstacleList[0]._param--;
-      scoreManager.AddScore(0, levelData.GetScoreBeatMonster(themeIndex), scoreMultiplier);
+      scoreManager.AddScore((int)GameMode.MODE.NORMAL, levelData.GetScoreBeatMonster(themeIndex), scoreMultiplier);
       IncreaseCombo();
       DoAnimation(AnimAction.ATTACK);
-      if (playSFXCallback != null) { playSFXCallback(0); }
+      if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.SLASH_JUMP); }
     } else if (obstacleList[0]._type == (int)ObstacleType.MiniBoss) {
       energyGauge.FillByRatio(ENERGY_GAIN_PER_OBSTACLE);
       gameState = GameState.CutScene;
@@ -873,38 +873,38 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       }
       else {
         Handheld.Vibrate();
-        scoreManager.SubtractScore(0, -levelData.GetScoreHitBomb(themeIndex));
+        scoreManager.SubtractScore((int)GameMode.MODE.NORMAL, -levelData.GetScoreHitBomb(themeIndex));
         BreakCombo();
         if (energyGauge.DrainByRatio(ENERGY_DRAIN_PER_OBSTACLE)) {
           AddNextNode();
           gameState = GameState.End;
           DoAnimation(AnimAction.DIE);
-          if (playSFXCallback != null) { playSFXCallback(2); }
+          if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.LARGE_EXPLOSION); }
           return;
         }
       }
       AddNextNode();
       DoAnimation(AnimAction.ATTACK);
-      if (playSFXCallback != null) { playSFXCallback(1); }
+      if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.SMALL_EXPLOSION); }
     } else if (obstacleList[0]._type == (int)ObstacleType.Gate) {
       energyGauge.FillByRatio(ENERGY_GAIN_PER_OBSTACLE);
       AddNextNode();
       DoAnimation(AnimAction.ATTACK);
-      if (playSFXCallback != null) { playSFXCallback(0); }
+      if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.SLASH_JUMP); }
     } else {
       energyGauge.FillByRatio(ENERGY_GAIN_PER_OBSTACLE);
       AddNextNode();
       DoAnimation(AnimAction.ATTACK);
-      if (playSFXCallback != null) { playSFXCallback(0); }
+      if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.SLASH_JUMP); }
     }
   }
   private void CalculateScore() {
-    if (scoreManager.CheckIfNewRecord(0)) {
-      if (newRecordCallback != null) { newRecordCallback(scoreManager.GetScore(0)); }
+    if (scoreManager.CheckIfNewRecord((int)GameMode.MODE.NORMAL)) {
+      if (newRecordCallback != null) { newRecordCallback(scoreManager.GetScore((int)GameMode.MODE.NORMAL)); }
       if (LevelDataPlayerIO.instance.GetIsConnected()) {
         NetworkPanel.instance.Show("Saving Best Score . . .");
         LevelDataPlayerIO.instance.TestSendHighScore(JalnovexFacebookAPI.Instance.userProfileID, 
-          scoreManager.GetScore(0));
+          scoreManager.GetScore((int)GameMode.MODE.NORMAL));
         var tmp = TimerAlarm.LazyTimer(3f, delegate () {
           NetworkPanel.instance.Hide();
           LevelDataPlayerIO.instance.finishSaveScoreCallback = null;
@@ -921,14 +921,14 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
         });
         Debug.LogError("Can't connect to playerIO");
       }
-    } scoreManager.UpdateNewRecord(0);
+    } scoreManager.UpdateNewRecord((int)GameMode.MODE.NORMAL);
   }
 
   public void CommandJump() {
     Test_Paticle.instance.CreateSmokeParticle();
     if (obstacleList[0]._type == (int)ObstacleType.ENTITY_HEART_FLOAT) {
       energyGauge.FillByRatio(ENERGY_GAIN_SANDCLOCK);
-      if (playSFXCallback != null) { playSFXCallback(4); }
+      if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.WINK); }
       var spinAnim = obstacleList[0]._anim;
       spinAnim.SpawnParticle(1, Vector3.zero);
       if (recycleObstacleCallback != null) { recycleObstacleCallback(obstacleList[0]._anim.gameObject); }
@@ -955,19 +955,19 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       }
       else {
         Handheld.Vibrate();
-        scoreManager.SubtractScore(0, -levelData.GetScoreHitGate(themeIndex));
+        scoreManager.SubtractScore((int)GameMode.MODE.NORMAL, -levelData.GetScoreHitGate(themeIndex));
         BreakCombo();
         if (energyGauge.DrainByRatio(ENERGY_DRAIN_PER_OBSTACLE)) {
           AddNextNode();
           DoAnimation(AnimAction.JUMP_DIE);
           gameState = GameState.End;
-          if (playSFXCallback != null) { playSFXCallback(2); }
+          if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.LARGE_EXPLOSION); }
           return;
         }
       }
       AddNextNode();
       DoAnimation(AnimAction.JUMP);
-      if (playSFXCallback != null) { playSFXCallback(1); }
+      if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.SMALL_EXPLOSION); }
       return;
     } else if (obstacleList[0]._type == (int)ObstacleType.MiniBoss) {
       //Run start boss script
@@ -988,8 +988,8 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       AddNextNode();
       AddNextNode();
       DoAnimation(AnimAction.JUMP);
-      if (playSFXCallback != null) { playSFXCallback(11); }
-      scoreManager.AddScore(0, levelData.GetScoreBeatMonster(themeIndex),scoreMultiplier);
+      if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.JUMP); }
+      scoreManager.AddScore((int)GameMode.MODE.NORMAL, levelData.GetScoreBeatMonster(themeIndex),scoreMultiplier);
       IncreaseCombo();
     } else if (obstacleList[1]._type == (int)ObstacleType.ENTITY_FEVER
       || obstacleList[1]._type == (int)ObstacleType.ENTITY_COIN
@@ -1007,7 +1007,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       var spinAnim = obstacleList[1]._anim;
       TimerAlarm.LazyTimer(.3f, delegate () {
         if (recycleObstacleCallback != null) { recycleObstacleCallback(spinAnim.gameObject); }
-        if (playSFXCallback != null) { playSFXCallback(4); }
+        if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.WINK); }
         if (spawnParticle) { spinAnim.SpawnParticle(0, Vector3.zero); }
       });
       obstacleList[1]._anim = null;
@@ -1019,7 +1019,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       var spinAnim = obstacleList[1]._anim;
       TimerAlarm.LazyTimer(.3f, delegate () {
         if (recycleObstacleCallback != null) { recycleObstacleCallback(spinAnim.gameObject); }
-        if (playSFXCallback != null) { playSFXCallback(4); }
+        if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.WINK); }
         spinAnim.SpawnParticle(0, Vector3.zero);
       });
       obstacleList[1]._anim = null;
@@ -1050,17 +1050,17 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
         TimerAlarm.LazyTimer(COMMAND_JUMP_COOLDOWN, delegate () {
           Handheld.Vibrate();
         });
-        scoreManager.SubtractScore(0, -levelData.GetScoreHitBomb(themeIndex));
+        scoreManager.SubtractScore((int)GameMode.MODE.NORMAL, -levelData.GetScoreHitBomb(themeIndex));
         BreakCombo();
         if (energyGauge.DrainByRatio(ENERGY_DRAIN_PER_OBSTACLE)) {
           DoAnimation(AnimAction.JUMP_DIE);
           gameState = GameState.End;
-          if (playSFXCallback != null) { playSFXCallback(2); }
+          if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.LARGE_EXPLOSION); }
           return;
         }
       }
       DoAnimation(AnimAction.JUMP);
-      if (playSFXCallback != null) { playSFXCallback(1); }
+      if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.SMALL_EXPLOSION); }
       return;
     } else if (obstacleList[1]._type == (int)ObstacleType.MiniBoss) {
       var spinAnim = obstacleList[0]._anim;
@@ -1074,7 +1074,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       AddNextNode();
       AddNextNode();
       DoAnimation(AnimAction.JUMP);
-      if (playSFXCallback != null) { playSFXCallback(11); }
+      if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.JUMP); }
     }
     energyGauge.FillByRatio(ENERGY_GAIN_PER_OBSTACLE);
   }
@@ -1087,7 +1087,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
     Debug.Log("ActiveFeverMode");
   }
   public void AddCoins(int amount) {
-    VirtualCurrency.instance.IncreaseCurrency(1, amount);
+    VirtualCurrency.instance.IncreaseCurrency((int)VCType.SOFTCASH, amount);
   }
   private void ChangeAllObstacle(ObstacleType _type) {
     for (int i = obstacleList.Count, iterator = 0; iterator < i; iterator++) {
@@ -1281,7 +1281,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
     TimerAlarm.LazyTimer(1f, delegate () {
       AnnouncerPanelController.instance.Display("Shield Break!", false, null);
     });
-    VirtualCurrency.instance.DecreaseCurrency(5, 1);
+    VirtualCurrency.instance.DecreaseCurrency((int)VCType.ITEM_02, 1);
     isShieldUsed = true;
   }
   //==================================================

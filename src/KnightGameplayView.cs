@@ -128,7 +128,7 @@ public class KnightGameplayView : MonoBehaviour {
 		playerTran.position = Vector3.zero;
 		tripodTran.position = Vector3.zero;
 
-		UpdateScoreLabel (ScoreManager.instance.GetScore (0));
+		UpdateScoreLabel (ScoreManager.instance.GetScore ((int)GameMode.MODE.NORMAL));
 
 		cwGroundGenerator.Reset ();
 		dayNightController.UpdateDayNight (0);
@@ -152,10 +152,10 @@ public class KnightGameplayView : MonoBehaviour {
 		dayNightController.UpdateDayNight (0);
 
 		ScoreManager.instance.addScoreCallback += (int amount) => {
-			UpdateScoreLabel (ScoreManager.instance.GetScore (0));
+			UpdateScoreLabel (ScoreManager.instance.GetScore ((int)GameMode.MODE.NORMAL));
 		};
 		ScoreManager.instance.subtractScoreCallback += (int amount) => {
-			UpdateScoreLabel (ScoreManager.instance.GetScore (0));
+			UpdateScoreLabel (ScoreManager.instance.GetScore ((int)GameMode.MODE.NORMAL));
 		};
 
 		knightGameplay.displayComboCallback = (index) => {
@@ -180,16 +180,16 @@ public class KnightGameplayView : MonoBehaviour {
 		};
 		
 		knightGameplay.changeStateCallback += (index) => {
-			if (index == 0) {
+			if (index == (int)KnightGameplay00.GameState.Intro) {
 				bgSkyDirector.Reset ();
 				preIntroAnimator.PlayPreIntro (() => {
 					hudController.Show ();
 				});
 				hudController.HideImmediately ();
-			} else if (index == 1) {
+			} else if (index == (int)KnightGameplay00.GameState.Playing) {
 				hudController.Show ();
 				natureController.SetWeather (knightGameplay.GetThemeIndex ());
-			} else if (index == 3) {
+			} else if (index == (int)KnightGameplay00.GameState.CutScene) {
 				hudController.Hide ();
 				TimerAlarm.LazyTimer (1.5f,()=>{
 					bossGaugeBar.SetRatio (0.5f);
@@ -198,20 +198,20 @@ public class KnightGameplayView : MonoBehaviour {
 					hudController.ShowImmediately();
 					hudController.HideScoreNodeImmediately();
 				});				
-			}else if (index == 2) {
+			}else if (index == (int)KnightGameplay00.GameState.End) {
 				hudController.Hide();
-			}else if(index == 5){
+			}else if(index == (int)KnightGameplay00.GameState.EndToMenu){
 				enabled = false;
 			}
 					
-			if (index != 3) {
+			if (index != (int)KnightGameplay00.GameState.CutScene) {
 				bossGaugeBar.isShow = false;
 				controlModePanel.UpdateButton ();
 			} else {				
 				inputSwitcher.ChangeBtnMode(-1);
 			}
 			
-			if (index == 1)
+			if (index == (int)KnightGameplay00.GameState.Playing)
 				pausePanel.ShowPauseButton ();
 			else 
 				pausePanel.HidePauseButton ();
@@ -235,13 +235,13 @@ public class KnightGameplayView : MonoBehaviour {
 		};
 		
 		knightGameplay.changeChapterCallback = (index) => {
-			int songIndex = 0;
-			if (index == 1)
-				songIndex = 0;
-			else if (index == 2)
-				songIndex = 1;
-			else if (index == 3) {
-				songIndex = 2;
+			int songIndex = (int)RadioController.Song.Lobby;
+			if (index == (int)MasterDirector.Chapter.LOBBY)
+				songIndex = (int)RadioController.Song.Lobby;
+			else if (index == (int)MasterDirector.Chapter.GAMEPLAY)
+				songIndex = (int)RadioController.Song.Gameplay;
+			else if (index == (int)MasterDirector.Chapter.RESULT) {
+				songIndex = (int)RadioController.Song.Result;
 				enabled = false;
 			}
 			
@@ -257,26 +257,26 @@ public class KnightGameplayView : MonoBehaviour {
 		};
 
 		knightGameplay.animCallback = (index) => {
-			if (index == 0) {
+			if (index == (int)KnightGameplay00.AnimAction.IDLE) {
 				modelController.CancleAnimation (4);
-			} else if (index == 1) {
+			} else if (index == (int)KnightGameplay00.AnimAction.ATTACK) {
 				modelController.PlayAnimation (++attackAnimIndex, 0.3f, 2);
 				if (attackAnimIndex >= MAX_ATTACK_ANIM_INDEX)
 					attackAnimIndex = 0;
-			} else if (index == 2) {
+			} else if (index == (int)KnightGameplay00.AnimAction.JUMP) {
 				modelController.PlayAnimation (++attackAnimIndex, 0.3f, 2);
 				if (attackAnimIndex >= MAX_ATTACK_ANIM_INDEX)
 					attackAnimIndex = 0;
 				
-				vY = 30f;
-			} else if (index == 3) {
+				vY = JUMP_SPEED;
+			} else if (index == (int)KnightGameplay00.AnimAction.DIE) {
 				PlayDieAnim ();
-			} else if (index == 4) {
+			} else if (index == (int)KnightGameplay00.AnimAction.JUMP_DIE) {
 				modelController.PlayAnimation (++attackAnimIndex, 0.3f, 2);
 				if (attackAnimIndex >= MAX_ATTACK_ANIM_INDEX)
 					attackAnimIndex = 0;
 				
-				vY = 30f;
+				vY = JUMP_SPEED;
 				
 				Invoke ("PlayDieAnim", 0.3f);
 			}
@@ -305,7 +305,7 @@ public class KnightGameplayView : MonoBehaviour {
 		knightGameplay.showPowerStartBtnCallback = () => {
 			powerStartPanel.button.mouseDownDelegate = () => {
 				knightGameplay.ActivatePowerStart ();
-				VirtualCurrency.instance.DecreaseCurrency (4, 1);
+				VirtualCurrency.instance.DecreaseCurrency ((int)VCType.ITEM_01, 1);
 				powerStartPanel.button.mouseDownDelegate = null;
 				powerStartPanel.Hide ();
 			};
@@ -327,7 +327,7 @@ public class KnightGameplayView : MonoBehaviour {
 		TimerAlarm.LazyTimer (2f, () => {
 			infoPanel.SetImage (2);		
 			infoPanel.ShowType2 ("Information", "Use Revive?", () => {
-				VirtualCurrency.instance.DecreaseCurrency (3, 1);
+				VirtualCurrency.instance.DecreaseCurrency ((int)VCType.ITEM_00, 1);
 				knightGameplay.Revive ();
 				infoPanel.Hide ();
 			}, () => {
@@ -339,7 +339,7 @@ public class KnightGameplayView : MonoBehaviour {
 	
 	void PlayDieAnim ()
 	{
-		modelController.PlayAnimation (5, Mathf.Infinity, 3, false, false);
+		modelController.PlayAnimation ((int)ModelController.ActionName.DieBack, Mathf.Infinity, 3, false, false);
 	}
 
 	public SpinAnimation SpawnObstacle (KnightGameplay00.ObstacleType _type, int vpos)

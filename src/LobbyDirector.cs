@@ -42,9 +42,9 @@ public class LobbyDirector : ChildDirector {
 	}
 
 	public void GotoGameplayScene () {
-		RadioController.instance.PlaySFX(6);
+		RadioController.instance.PlaySFX((int)RadioController.SFX.MENU_OK);
 		FadingPanel.instance.Display(delegate() {
-			RadioController.instance.CrossFadeSong(1);
+			RadioController.instance.CrossFadeSong((int)RadioController.Song.Gameplay);
 			MasterDirector.Instance.chapter = MasterDirector.Chapter.GAMEPLAY;
 		});
 	}

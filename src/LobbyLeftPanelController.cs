@@ -119,7 +119,7 @@ public class LobbyLeftPanelController : MonoBehaviour
 	private void Start()
 	{
 		btnSFX.mouseDownDelegate = () => {
-			RadioController.instance.PlaySFX(6);
+			RadioController.instance.PlaySFX((int)RadioController.SFX.MENU_OK);
 			RadioController.instance.isSFXEnable = !RadioController.instance.isSFXEnable;
 			spriteWidgets[0].sprite2D = sprites[(RadioController.instance.isSFXEnable)?0:1];
 		};
@@ -130,12 +130,12 @@ public class LobbyLeftPanelController : MonoBehaviour
 		};
 
 		btnLeaderboard.mouseDownDelegate = () => {
-			RadioController.instance.PlaySFX(6);
+			RadioController.instance.PlaySFX((int)RadioController.SFX.MENU_OK);
 			leaderboardPanel.Show();
 		};
 
 		btnSetting.mouseDownDelegate = () => {
-			RadioController.instance.PlaySFX(6);
+			RadioController.instance.PlaySFX((int)RadioController.SFX.MENU_OK);
 			isExpand = !isExpand;
 		};
 

@@ -196,7 +196,7 @@ public class LobbyRightPanelController : MonoBehaviour
 		yield return new WaitForSeconds(1f);
 
 		AddScaleUpExactgerateTask(trans[0]);
-		RadioController.instance.PlaySFX(13);
+		RadioController.instance.PlaySFX((int)RadioController.SFX.WHAO);
 		
 		yield return new WaitForSeconds(0.5f);
 

@@ -40,7 +40,7 @@ public class PreIntroAnimator : MonoBehaviour {
 
 	private IEnumerator CoPreIntro()
 	{
-		avatarModelController.PlayAnimation(7, 4f);
+		avatarModelController.PlayAnimation((int)ModelController.ActionName.Walk, 4f);
 		yield return new WaitForSeconds(1f);
 
 		cameraMountController.Move(0, 2f);

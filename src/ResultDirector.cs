@@ -40,16 +40,16 @@ public class ResultDirector : ChildDirector {
 	}
 
 	public void ReceiveCoinsEvent(){
-		int coins = Mathf.RoundToInt (ScoreManager.instance.GetScore (0) * 0.1f);
+		int coins = Mathf.RoundToInt (ScoreManager.instance.GetScore ((int)GameMode.MODE.NORMAL) * 0.1f);
 		coins = coins < 0 ? 0 : coins;
-		VirtualCurrency.instance.IncreaseCurrency (1, coins);
+		VirtualCurrency.instance.IncreaseCurrency ((int)VCType.SOFTCASH, coins);
 		midPanelController.coinsLabel.text = coins.ToString ();
 	}
 
 	public void Replay(){
 		midPanelController.TranOut ();
-		RadioController.instance.PlaySFX (6);
-		RadioController.instance.CrossFadeSong (1);
+		RadioController.instance.PlaySFX ((int)RadioController.SFX.MENU_OK);
+		RadioController.instance.CrossFadeSong ((int)RadioController.Song.Gameplay);
 		FadingPanel.instance.Display(()=>{
 			MasterDirector.Instance.chapter = MasterDirector.Chapter.GAMEPLAY;
 		});
@@ -57,8 +57,8 @@ public class ResultDirector : ChildDirector {
 
 	public void BackToHome(){
 		midPanelController.TranOut ();
-		RadioController.instance.PlaySFX (6);
-		RadioController.instance.CrossFadeSong (0);
+		RadioController.instance.PlaySFX ((int)RadioController.SFX.MENU_OK);
+		RadioController.instance.CrossFadeSong ((int)RadioController.Song.Lobby);
 		FadingPanel.instance.Display(()=>{
 			MasterDirector.Instance.chapter = MasterDirector.Chapter.LOBBY;
 		});
@@ -71,8 +71,8 @@ public class ResultDirector : ChildDirector {
 	public override void Show(){
 		base.Show ();
 
-		SetScore (ScoreManager.instance.GetScore (0));
-		SetBestScore (ScoreManager.instance.GetBestScore (0));
+		SetScore (ScoreManager.instance.GetScore ((int)GameMode.MODE.NORMAL));
+		SetBestScore (ScoreManager.instance.GetBestScore ((int)GameMode.MODE.NORMAL));
 		SetMaxComboLabel ();
 		SetTimeUseLabel ();
 		uiGroup.SetActive (true);
@@ -90,13 +90,13 @@ public class ResultDirector : ChildDirector {
 		SetAvatarSprite ();
 
 		TimerAlarm.LazyTimer (2f, () => {
-			RadioController.instance.PlaySFX (5);
+			RadioController.instance.PlaySFX ((int)RadioController.SFX.SUCCESS);
 		});
 	}
 
 	void SetAvatarSprite(){
-		int playerScore = ScoreManager.instance.GetScore (0);
-		int bestScore = Mathf.RoundToInt(ScoreManager.instance.GetBestScore (0) * 0.75f);
+		int playerScore = ScoreManager.instance.GetScore ((int)GameMode.MODE.NORMAL);
+		int bestScore = Mathf.RoundToInt(ScoreManager.instance.GetBestScore ((int)GameMode.MODE.NORMAL) * 0.75f);
 		if(playerScore <= bestScore/2){
 			midPanelController.SetSprite (6);
 		}else if(playerScore >= bestScore){
@@ -130,7 +130,7 @@ public class ResultDirector : ChildDirector {
 		};
 
 		shareButton.mouseDownDelegate = () => {
-			RadioController.instance.PlaySFX (6);
+			RadioController.instance.PlaySFX ((int)RadioController.SFX.MENU_OK);
 			if(FB.IsLoggedIn){
 				ShareToFacebook ();
 			}else{
@@ -138,7 +138,7 @@ public class ResultDirector : ChildDirector {
 				FacebookModule.Instance.finishLoginAndRetrieveDataCallback = () => {
 					if (LevelDataPlayerIO.instance.GetIsConnected ()) {
 						LevelDataPlayerIO.instance.TestReceiveHighScore(JalnovexFacebookAPI.Instance.userProfileID, () => {
-							ScoreManager.instance.SetBestScore(0, LevelDataPlayerIO.instance.GetBestScore());
+							ScoreManager.instance.SetBestScore((int)GameMode.MODE.NORMAL, LevelDataPlayerIO.instance.GetBestScore());
 							NetworkPanel.instance.Hide();
 							lobbyDirector.AutoFetchFriendScore();
 						});
@@ -168,7 +168,7 @@ public class ResultDirector : ChildDirector {
 		FacebookModule.Instance.ShareWithFriends ();
 		FacebookModule.Instance.finishShareCallback = () => {
 			NetworkPanel.instance.Hide();
-			RadioController.instance.PlaySFX (5);
+			RadioController.instance.PlaySFX ((int)RadioController.SFX.SUCCESS);
 		};
 	}
 	public override void Reset(){
