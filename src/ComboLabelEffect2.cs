@@ -59,7 +59,7 @@ public class ComboLabelEffect2 : MonoBehaviour {
 		tranStates[i++] = new JuicyMotionManager.TranState( pos, new Vector3( 1.5f, 0, 1f ),  Vector3.zero, 0 );
 		tranStates[i++] = new JuicyMotionManager.TranState( pos, new Vector3( 1.2f, 0.8f, 1),  Vector3.zero, 0.05f );
 		tranStates[i++] = new JuicyMotionManager.TranState( pos, new Vector3( 0.8f, 1.5f, 1f ),  Vector3.zero, 0.075f );
-		tranStates[i++] = new JuicyMotionManager.TranState( pos, new Vector3( 1f, 1f, 1f ) *1f,  Vector3.zero, 0.12f );
+		tranStates[i++] = new JuicyMotionManager.TranState( pos, new Vector3( 1f, 1f, 1f ),  Vector3.zero, 0.12f );
 		
 		return tranStates;
 	}

@@ -34,7 +34,7 @@ public class DBPlayer {
 		password = "1234";
 		studentid = 0;
 		roomid = 0;
-		studentid = 0;
+		schoolid = 0;
 		avatardata = string.Empty;
 		loginbonus = 0;
 		lastlogin = DateTime.Now;
@@ -83,8 +83,7 @@ public class DBPlayer {
 	}
 
 	public static void SetInitvalue(PlayerIOClient.DatabaseObject player,int uid, string username, string password, int studentid, int roomid, int schoolid){
-		string key = string.Empty;
-		key = DBPlayer.PropertyKey.uid.ToString ();
+		string key = DBPlayer.PropertyKey.uid.ToString ();
 		if (!player.Contains (key)) {
 			player.Set (key, uid);
 		}

@@ -35,8 +35,7 @@ public class DBQuest{
 	}
 
 	public static  void ApplyValue(PlayerIOClient.DatabaseObject dbObj, DBQuest quest){
-		string propertyKey = string.Empty;
-		propertyKey = DBQuest.PropertyKey.uid.ToString ();
+		string propertyKey = DBQuest.PropertyKey.uid.ToString ();
 		dbObj.Set (propertyKey, quest.uid);
 		propertyKey = DBQuest.PropertyKey.name.ToString ();
 		dbObj.Set (propertyKey, quest.name);
@@ -46,8 +45,7 @@ public class DBQuest{
 	}
 
 	public static void SetInitvalue(PlayerIOClient.DatabaseObject quest,int uid,string name, string data){
-		string key = string.Empty;
-		key = DBQuest.PropertyKey.uid.ToString ();
+		string key = DBQuest.PropertyKey.uid.ToString ();
 		if (!quest.Contains (key)) {
 			quest.Set (key, uid);
 		}

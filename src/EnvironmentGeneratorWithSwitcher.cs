@@ -52,12 +52,11 @@ public class EnvironmentGeneratorWithSwitcher : MonoBehaviour {
 		}
 		Transform tran = avatar.transform;
 		cumulativeSpawnPos += Random.Range(0f, 5f);
-		float randomPos = cumulativeSpawnPos;
-		bool isRightSide = Random.Range(0, 5) == 0 ? (true) : (false);
+		bool isRightSide = Random.Range(0, 5) == 0;
 		if(isRightSide) {
-			ApplyCurvePosAndAngle(tran, Vector3.forward*randomPos + Vector3.right*Random.Range(5f, 10f));
+			ApplyCurvePosAndAngle(tran, Vector3.forward*cumulativeSpawnPos + Vector3.right*Random.Range(5f, 10f));
 		} else {
-			ApplyCurvePosAndAngle(tran, Vector3.forward*randomPos - Vector3.right*Random.Range(5f, 10f));
+			ApplyCurvePosAndAngle(tran, Vector3.forward*cumulativeSpawnPos - Vector3.right*Random.Range(5f, 10f));
 		}
 		
 		objTranList.Add(tran);

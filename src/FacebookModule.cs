@@ -188,9 +188,6 @@ public class FacebookModule : Jalratra_ModuleMono<FacebookModule> {
 
 	public void CallAppInviteRequest()
 	{
-		string[] exclude_ids = (FriendSelectorExcludeIds == string.Empty)? null
-			: FriendSelectorExcludeIds.Split(',');
-		
 		Facebook.FacebookDelegate genericCallback = new Facebook.FacebookDelegate(AppInviteSuccess);
 
 		FB.AppRequest(FriendSelectorTitle, null, filters, null, null, string.Empty, string.Empty, genericCallback);

@@ -93,8 +93,7 @@ public class FloorGenerator : MonoBehaviour
 
         for ( int floor = 0; floor < NUMBER_OF_FLOOR; floor++ )
         {
-            Transform floorTran = null;
-            floorTran = poolSwitcher.Fetch( 0 ).transform;
+            Transform floorTran = poolSwitcher.Fetch( 0 ).transform;
             floorTranList.Add( floorTran );
             floorTran.position = Vector3.forward * FLOOR_LENGTH * ( floor + OFFSET );
         }

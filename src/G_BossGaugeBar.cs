@@ -50,12 +50,9 @@ public class G_BossGaugeBar : MonoBehaviour {
 	{
 		groupTran.gameObject.SetActive( true );
 		Vector3 pos = Vector3.up * (mIsShow? 0f: HIDE_Y);
-		float timepos = 0f;
-		float duration = 1f;
 		while( true )
 		{
 			groupTran.localPosition = Vector3.Lerp( groupTran.localPosition, pos, 10f * Time.deltaTime );
-			timepos += Time.deltaTime;
 			yield return null;
 		}
 	}

@@ -73,7 +73,7 @@ public class HUDController : MonoBehaviour {
 
 	void AdjustCommandButtonPosition()
 	{
-		float ratio = (float)Screen.width / (float)Screen.height;
+		float ratio = (float)Screen.width / Screen.height;
 		
 		Vector3 localPos = groupLButton.localPosition;
 		localPos.x = Mathf.Lerp( 0.6f, 0f, (ratio - 1.3333f) / ( 1.7778f - 1.3333f) );

@@ -759,12 +759,10 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
         ActivateBerserk();
       } else if (obstacleList[0]._type == (int)ObstacleType.ENTITY_COIN) {
         AddCoins(COIN_GAIN_AMOUNT);
-        var spinAnim = obstacleList[0]._anim;
-        spinAnim.SpawnParticle(0, Vector3.zero);
+        obstacleList[0]._anim.SpawnParticle(0, Vector3.zero);
       } else if (obstacleList[0]._type == (int)ObstacleType.ENTITY_HAMMER) {
         ActivateHammer();
-        var spinAnim = obstacleList[0]._anim;
-        spinAnim.SpawnParticle(0, Vector3.zero);
+        obstacleList[0]._anim.SpawnParticle(0, Vector3.zero);
       }
       var go = obstacleList[0]._anim.gameObject;
       DoAnimation(AnimAction.ATTACK);
@@ -776,8 +774,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       var go = obstacleList[0]._anim.gameObject;
       DoAnimation(AnimAction.ATTACK);
       if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.WINK); }
-      var spinAnim = obstacleList[0]._anim;
-      spinAnim.SpawnParticle(0, Vector3.zero);
+      obstacleList[0]._anim.SpawnParticle(0, Vector3.zero);
       if (recycleObstacleCallback != null) { recycleObstacleCallback(go); }
       obstacleList[0]._anim = null;
       AddNextNode();
@@ -929,8 +926,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
     if (obstacleList[0]._type == (int)ObstacleType.ENTITY_HEART_FLOAT) {
       energyGauge.FillByRatio(ENERGY_GAIN_SANDCLOCK);
       if (playSFXCallback != null) { playSFXCallback((int)RadioController.SFX.WINK); }
-      var spinAnim = obstacleList[0]._anim;
-      spinAnim.SpawnParticle(1, Vector3.zero);
+      obstacleList[0]._anim.SpawnParticle(1, Vector3.zero);
       if (recycleObstacleCallback != null) { recycleObstacleCallback(obstacleList[0]._anim.gameObject); }
       obstacleList[0]._anim = null;
     }
@@ -997,13 +993,12 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       if (obstacleList[1]._type == (int)ObstacleType.ENTITY_FEVER) {
         ActivateBerserk();
       } else if (obstacleList[1]._type == (int)ObstacleType.ENTITY_COIN) {
-        var amount = 50;
-        AddCoins(amount);
+        AddCoins(50);
       } else if (obstacleList[1]._type == (int)ObstacleType.ENTITY_HAMMER) {
         ActivateHammer();
         obstacleList[1]._anim.SpawnParticle(0, Vector3.zero);
       }
-      var spawnParticle = obstacleList[1]._type != (int)ObstacleType.ENTITY_FEVER ? true : false;
+      var spawnParticle = obstacleList[1]._type != (int)ObstacleType.ENTITY_FEVER;
       var spinAnim = obstacleList[1]._anim;
       TimerAlarm.LazyTimer(.3f, delegate () {
         if (recycleObstacleCallback != null) { recycleObstacleCallback(spinAnim.gameObject); }
@@ -1101,7 +1096,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
     if (changeObstacleCallback != null) { changeObstacleCallback((int)_type); }
   }
   private void RemoveAllObstacle() {
-    for (var i = 0; i < obstacleList.Count; i--, i++) {
+    for (var i = 0; i < obstacleList.Count;) {
       RecycleNode(obstacleList[i]);
       if (recycleObstacleCallback != null) {
         recycleObstacleCallback(obstacleList[i]._anim.gameObject);
@@ -1187,8 +1182,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
     if (obstacleList.Count == 0) { Debug.LogError("No prev obstacle"); return; }
     RecycleNode(obstacleList[0]);
     if (trashList.Count>0 && trashList[trashList.Count-1]._type == (int)ObstacleType.Gate) {
-      var spinAnim = trashList[trashList.Count - 1]._anim;
-      spinAnim.PerformCustomAnim(1);
+      trashList[trashList.Count - 1]._anim.PerformCustomAnim(1);
     }
     if (obstacleList[0]._anim != null) {
       trashList.Add(obstacleList[0]);
@@ -1259,7 +1253,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
     }
   }
   private void ClearAllTrashList() {
-    for (var i = 0; i < trashList.Count; i--, i++) {
+    for (var i = 0; i < trashList.Count;) {
       if (trashList[i]._anim != null && recycleObstacleCallback != null) {
         recycleObstacleCallback(trashList[i]._anim.gameObject);
       }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 public class KnightGameplayView : MonoBehaviour {
 	const float Node_DISTANCE = 3f;

@@ -87,7 +87,7 @@ public class LevelDataPlayerIO : MonoBehaviour {
 		client.BigDB.LoadOrCreate(LEVELDATA_TABLE_NAME, "versioncheck", delegate(DatabaseObject result) {
 			fetchCodeVersion = result.GetString("code");
 
-			labelVersion.text = "Beta " + this.codeVersion + string.Empty;
+			labelVersion.text = "Beta " + this.codeVersion;
 			
 			if(callback != null)
 				callback();

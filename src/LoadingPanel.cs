@@ -66,9 +66,9 @@ public class LoadingPanel : MonoBehaviour {
 
 	void StretchImage(){
 		int screenManualHeight = uiRoot.manualHeight;
-		int screenManualWidth = Mathf.RoundToInt(((float)Screen.width)/((float)Screen.height)* screenManualHeight);
+		int screenManualWidth = Mathf.RoundToInt((float)Screen.width / Screen.height* screenManualHeight);
 
-		float ratio = ((float)imageView.height)/((float)imageView.width);
+		float ratio = (float)imageView.height / imageView.width;
 
 		imageView.width = screenManualWidth;
 		imageView.height = Mathf.RoundToInt(screenManualWidth * ratio);

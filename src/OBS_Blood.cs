@@ -12,9 +12,9 @@ public class OBS_Blood : AnimPerformer {
 	{
 		if(actionIndex == 0)
 		{
-			Destroy (Instantiate (blood,new Vector3(privot.transform.position.x,privot.transform.position.y,privot.transform.position.z),privot.transform.rotation) , 2);
+			Destroy (Instantiate (blood,privot.position,privot.rotation) , 2);
 
-			Destroy (Instantiate (slash,new Vector3(privot.transform.position.x,privot.transform.position.y,privot.transform.position.z),Quaternion.identity) , 2);
+			Destroy (Instantiate (slash,privot.position,Quaternion.identity) , 2);
 		}
 
 		monsterController.PlayCustomAnimation (1, UnityEngine.Random.Range(0.2f,0.5f));

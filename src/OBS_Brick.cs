@@ -93,21 +93,21 @@ public class OBS_Brick : AnimPerformer
 
 	public void CreatePaticleHit()
 	{
-        var tmp = Instantiate(paticleHit, new Vector3(privotHit.transform.position.x, privotHit.transform.position.y, privotHit.transform.position.z), privotHit.transform.rotation) as GameObject;
+        var tmp = Instantiate(paticleHit, privotHit.transform.position, privotHit.transform.rotation) as GameObject;
         tmp.transform.parent = privotHit.transform;
         Destroy (tmp, 0.5f);
 	}
 
 	public void CreatePaticleHitBerserk()
 	{
-		var tmp = Instantiate(paticHitBerserk, new Vector3(privotHit.transform.position.x, privotHit.transform.position.y, privotHit.transform.position.z), logIdle.transform.rotation) as GameObject;
+		var tmp = Instantiate(paticHitBerserk, privotHit.transform.position, logIdle.transform.rotation) as GameObject;
         tmp.transform.parent = privotHit.transform;
         Destroy (tmp, 0.5f);
 	}
 
 	public void CreateWall()
 	{
-        var tmp = Instantiate (wall, new Vector3 (privotwall.transform.position.x, privotwall.transform.position.y, privotwall.transform.position.z), privotwall.transform.rotation) as GameObject;
+        var tmp = Instantiate (wall, privotwall.transform.position, privotwall.transform.rotation) as GameObject;
         tmp.transform.parent = privotwall.transform;
         Destroy (tmp, 2f);
 	}

@@ -70,21 +70,21 @@ public class OBS_Log : AnimPerformer
 
 	public void CreatePaticleHit()
 	{
-	    var tmp = Instantiate(paticleHit, new Vector3(privotHit.transform.position.x, privotHit.transform.position.y, privotHit.transform.position.z), privotHit.transform.rotation) as GameObject;
+	    var tmp = Instantiate(paticleHit, privotHit.transform.position, privotHit.transform.rotation) as GameObject;
         tmp.transform.parent = privotHit.transform;
         Destroy (tmp, 0.5f);
 	}
 
 	public void CreatePaticleHitBerserk()
 	{
-		var tmp = Instantiate(paticHitBerserk, new Vector3(privotHit.transform.position.x, privotHit.transform.position.y, privotHit.transform.position.z), logIdle.transform.rotation) as GameObject;
+		var tmp = Instantiate(paticHitBerserk, privotHit.transform.position, logIdle.transform.rotation) as GameObject;
         tmp.transform.parent = privotHit.transform;
         Destroy (tmp, 0.5f);
 	}
 
 	public void CreateWood()
 	{
-		var tmp = Instantiate (wood, new Vector3 (privotwood.transform.position.x, privotwood.transform.position.y, privotwood.transform.position.z), privotwood.transform.rotation) as GameObject;
+		var tmp = Instantiate (wood, privotwood.transform.position, privotwood.transform.rotation) as GameObject;
         tmp.transform.parent = privotwood.transform;
         Destroy (tmp, 2f);
 	}

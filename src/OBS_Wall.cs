@@ -14,21 +14,21 @@ public class OBS_Wall : AnimPerformer
 	{
 		if (actionIndex >= 3)
 		{
-			Destroy (Instantiate (cutwall, new Vector3 (pivot_cutwall.transform.position.x, pivot_cutwall.transform.position.y, pivot_cutwall.transform.position.z), Quaternion.Euler (0, 180, 0)), 2);
+			Destroy (Instantiate (cutwall, pivot_cutwall.position, Quaternion.Euler (0, 180, 0)), 2);
 			barrierWallhit1.SetActive(true);
 			barrierWallhit2.SetActive(false);
 			barrierWallhit3.SetActive(false);
 		}
 		else if (actionIndex >= 2)
 		{
-			Destroy (Instantiate (cutwall, new Vector3 (pivot_cutwall.transform.position.x, pivot_cutwall.transform.position.y, pivot_cutwall.transform.position.z), Quaternion.Euler (0, 180, 0)), 2);
+			Destroy (Instantiate (cutwall, pivot_cutwall.position, Quaternion.Euler (0, 180, 0)), 2);
 			barrierWallhit1.SetActive(false);
 			barrierWallhit2.SetActive(true);
 			barrierWallhit3.SetActive(false);
 		}
 		else if (actionIndex >= 1)
 		{
-			Destroy (Instantiate (cutwall, new Vector3 (pivot_cutwall.transform.position.x, pivot_cutwall.transform.position.y, pivot_cutwall.transform.position.z), Quaternion.Euler (0, 180, 0)), 2);
+			Destroy (Instantiate (cutwall, pivot_cutwall.position, Quaternion.Euler (0, 180, 0)), 2);
 			barrierWallhit1.SetActive(false);
 			barrierWallhit2.SetActive(false);
 			barrierWallhit3.SetActive(true);

@@ -12,7 +12,7 @@ public class OBS_Wood : AnimPerformer
 	{
 		if (actionIndex >= 2)
 		{
-			Destroy(Instantiate(cutwood, new Vector3(pivot_cutwood.transform.position.x, pivot_cutwood.transform.position.y, pivot_cutwood.transform.position.z), Quaternion.Euler(0, 180, 0)), 2);
+			Destroy(Instantiate(cutwood, pivot_cutwood.position, Quaternion.Euler(0, 180, 0)), 2);
 
 			woodfull.SetActive(false);
 			woodOld.SetActive(true);
@@ -21,7 +21,7 @@ public class OBS_Wood : AnimPerformer
 		}
 		else if (actionIndex >= 1)
 		{
-			Destroy(Instantiate(cutwood, new Vector3(pivot_cutwood.transform.position.x, pivot_cutwood.transform.position.y, pivot_cutwood.transform.position.z), Quaternion.Euler(0, 180, 0)), 2);
+			Destroy(Instantiate(cutwood, pivot_cutwood.position, Quaternion.Euler(0, 180, 0)), 2);
 
 			woodfull.SetActive(false);
 			woodOld.SetActive(false);

@@ -4,7 +4,6 @@ public class OBS_WoodDown : MonoBehaviour {
 	public GameObject woodFail;
 	// Use this for initialization
 	void Start () {
-		var tran = woodFail.GetComponent<Transform>();
 	}
 	
 	// Update is called once per frame

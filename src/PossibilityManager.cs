@@ -12,10 +12,9 @@ public class PossibilityManager : MonoBehaviour {
 		chanceList.Clear();
 		sumChance = 0;
 
-		float[] a = chanceArray;
-		for (int i = 0; i < a.Length; i++)
+		for (int i = 0; i < chanceArray.Length; i++)
 		{
-			sumChance += a[i];
+			sumChance += chanceArray[i];
 			chanceList.Add(sumChance);
 		}
 	}
@@ -26,10 +25,9 @@ public class PossibilityManager : MonoBehaviour {
 		chanceList.Clear();
 		sumChance = 0;
 		
-		float[] a = curChanceArray;
-		for (int i = 0; i < a.Length; i++)
+		for (int i = 0; i < curChanceArray.Length; i++)
 		{
-			sumChance += a[i];
+			sumChance += curChanceArray[i];
 			chanceList.Add(sumChance);
 		}
 	}

@@ -53,7 +53,7 @@ public class PowerStartPanel : MonoBehaviour {
 		}
 		
 		trans[0].localPosition = trans[1].localPosition;
-		trans[0].gameObject.SetActive( false );;
+		trans[0].gameObject.SetActive( false );
 	}
 
 	void Awake()

@@ -154,8 +154,8 @@ public class RadioController : MonoBehaviour {
 
 		SetVolume(INIT_VOLUME);
 
-		isSFXEnable = (PlayerPrefs.GetInt ("SFXEnable", 1) == 0) ? false : true;
-		isBGMEnable = (PlayerPrefs.GetInt ("BGMEnable", 1) == 0) ? false : true;
+		isSFXEnable = PlayerPrefs.GetInt ("SFXEnable", 1) != 0;
+		isBGMEnable = PlayerPrefs.GetInt ("BGMEnable", 1) != 0;
 	}
 
 	void Start() {

@@ -115,11 +115,8 @@ public class ResultMidPanelController : MonoBehaviour {
 
 	IEnumerator CoTranIn(){
 		avatarDugdigAnim.isAnimate.stateBool = false;
-		List<Transform> tranList = new List<Transform>();
-		for (int i = 0; i < trans.Length; i++) 
-			tranList.Add (trans [i]);
-		for (int i = 0; i < tranList.Count; i++)
-			tranList [i].localScale = Vector3.zero;
+		for (int i = 0; i < trans.Length; i++)
+			trans [i].localScale = Vector3.zero;
 
 
 		yield return new WaitForSeconds(1);
@@ -128,22 +125,19 @@ public class ResultMidPanelController : MonoBehaviour {
 		yield return new WaitForSeconds (0.5f);
 
 
-		for (int i = 1; i < tranList.Count; i++) {
-			AddScaleUpExactgerateTask (tranList [i]);
+		for (int i = 1; i < trans.Length; i++) {
+			AddScaleUpExactgerateTask (trans [i]);
 			yield return new WaitForSeconds (0.1f);
 		}
 	}
 
 	IEnumerator CoTranOut(){
 		avatarDugdigAnim.isAnimate.stateBool = false;
-		List<Transform> tranList = new List<Transform>();
-		for (int i = 0; i < trans.Length; i++) 
-			tranList.Add (trans [i]);
 		
 
 		AddScaleDownExactgerateTask (trans [0]);
 		yield return new WaitForSeconds (1.5f);
-		for (int i = 0; i < tranList.Count; i++)
-			tranList [i].localScale = Vector3.zero;
+		for (int i = 0; i < trans.Length; i++)
+			trans [i].localScale = Vector3.zero;
 	}
 }

@@ -34,7 +34,7 @@ public class ShopPanel : MonoBehaviour {
 			cacheAlphaNode.Stop();
 		}
 		rotateBackAndForth.isAnimate.stateBool = true;
-		cacheNode =  UAV_MovementNode.MoveAction(trans[0], Vector3.up * 1000, Vector3.zero, 1, 0, new UAV_MovementNode.EquationDelegate(UAV_Manager.BounceEaseOut), true, null, delegate(){
+		cacheNode =  UAV_MovementNode.MoveAction(trans[0], Vector3.up * 1000, Vector3.zero, 1, 0, UAV_Manager.BounceEaseOut, true, null, delegate(){
 			SetColliderEnable(true);
 		});
 		cacheAlphaNode = UAV_AlphaNode.AlphaAction(widgets[0], 0, 0.65f, 0.5f, 0, true);
@@ -53,7 +53,7 @@ public class ShopPanel : MonoBehaviour {
 			groupObj.SetActive(false);
 		}else{
 			SetColliderEnable(false);
-			cacheNode =  UAV_MovementNode.MoveAction(trans[0], Vector3.zero, Vector3.up * 1000, 0.5f, 0, new UAV_MovementNode.EquationDelegate(UAV_Manager.CubicEaseIn), true, null, delegate(){
+			cacheNode =  UAV_MovementNode.MoveAction(trans[0], Vector3.zero, Vector3.up * 1000, 0.5f, 0, UAV_Manager.CubicEaseIn, true, null, delegate(){
 				groupObj.SetActive(false);
 			});
 			cacheAlphaNode = UAV_AlphaNode.AlphaAction(widgets[0], 0.65f, 0f, 0.5f, 0, true);

@@ -101,7 +101,7 @@ public class Test_Paticle : MonoBehaviour {
 
 	public void CreatePotion()
 	{
-		var go = GameObject.Instantiate( potion, new Vector3( privotFloor.transform.position.x, privotFloor.transform.position.y, privotFloor.transform.position.z ), privotFloor.rotation ) as GameObject;
+		var go = GameObject.Instantiate( potion, privotFloor.position, privotFloor.rotation ) as GameObject;
 		go.transform.parent = privotFloor.transform;
 
 		GameObject.Destroy( go, 2.5f );
@@ -109,14 +109,14 @@ public class Test_Paticle : MonoBehaviour {
 	
 	public void CreateHolyParticle()
 	{
-		_recovery = GameObject.Instantiate( recovery, new Vector3( privotCenter.transform.position.x, privotCenter.transform.position.y, privotCenter.transform.position.z ), privotCenter.rotation ) as GameObject;
+		_recovery = GameObject.Instantiate( recovery, privotCenter.position, privotCenter.rotation ) as GameObject;
 		_recovery.transform.parent = privotCenter.transform;
 		Destroy( _recovery, 2f );
 	}
 	
 	public void CreateSmokeParticle()
 	{
-		var go = GameObject.Instantiate( smoke, new Vector3( privotFloor.transform.position.x, privotFloor.transform.position.y, privotFloor.transform.position.z ), privotFloor.rotation ) as GameObject;
+		var go = GameObject.Instantiate( smoke, privotFloor.position, privotFloor.rotation ) as GameObject;
 		go.transform.parent = privotFloor.transform;
 		Destroy( go, 1.5f );
 	}
@@ -127,7 +127,7 @@ public class Test_Paticle : MonoBehaviour {
 	{
 		powerStartParticle.SetActive( true );
 
-		var go = GameObject.Instantiate( ringPowerStart, new Vector3( privotRing.transform.position.x, privotRing.transform.position.y, privotRing.transform.position.z ), privotCenter.rotation ) as GameObject;
+		var go = GameObject.Instantiate( ringPowerStart, privotRing.position, privotCenter.rotation ) as GameObject;
 		go.transform.parent = privotRing.transform;
 		Destroy( go, 4f );
 	}
@@ -160,7 +160,7 @@ public class Test_Paticle : MonoBehaviour {
 	public void CreateNullStoneFail()
 	{
 		nullStone.SetActive( false );
-		var go = GameObject.Instantiate( nullStoneFail, new Vector3( privotCenter.transform.position.x, privotCenter.transform.position.y, privotCenter.transform.position.z ), privotCenter.rotation ) as GameObject;
+		var go = GameObject.Instantiate( nullStoneFail, privotCenter.position, privotCenter.rotation ) as GameObject;
 		go.transform.parent = privotCenter.transform;
 		Destroy( go, 1f );
 	}

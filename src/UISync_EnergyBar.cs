@@ -8,7 +8,7 @@ public class UISync_EnergyBar : MonoBehaviour {
 		this.gameplay = KnightGameplay00.Instance;
 		gameplay.restartCallback += delegate() { healthGaugeBar.Reset(); };
 		gameplay.changeStateCallback += delegate(int index) {
-			if(index == 1) {
+			if(index == (int)KnightGameplay00.GameState.Playing) {
 				healthGaugeBar.Reset();
 				healthGaugeBar.Show();
 
