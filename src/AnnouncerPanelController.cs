@@ -10,7 +10,7 @@ public class AnnouncerPanelController : MonoBehaviour {
 	readonly float DAMPING = 20f;
 
 	//-------------------------------------------------------------------
-	// public menbers
+	// public members
 
 	public static AnnouncerPanelController instance;
 	
@@ -25,7 +25,7 @@ public class AnnouncerPanelController : MonoBehaviour {
 	public UI2DSprite avatarWidget;
 
 	//-------------------------------------------------------------------
-	// private baria
+	// privates
 
 	float duration = 0.5f;
 	float stillDuration = 1f;

@@ -87,20 +87,20 @@ public class CW_GroundGenerator : MonoBehaviour {
 		meshPool.Setup();
 		groundList.Clear();
 		for (int i = 0; i < NUMBER_OF_GROUND; i++) {
-			GroundObj tmp = new GroundObj();
-			tmp.pos = Vector3.zero;
-			tmp.quadIndex = new int[3];
-			tmp.quadIndex[0] = meshPool.FetchFreeQuadIndex();
-			tmp.quadIndex[1] = meshPool.FetchFreeQuadIndex();
-			tmp.quadIndex[2] = meshPool.FetchFreeQuadIndex();
+			GroundObj ground = new GroundObj();
+			ground.pos = Vector3.zero;
+			ground.quadIndex = new int[3];
+			ground.quadIndex[0] = meshPool.FetchFreeQuadIndex();
+			ground.quadIndex[1] = meshPool.FetchFreeQuadIndex();
+			ground.quadIndex[2] = meshPool.FetchFreeQuadIndex();
             meshFactory.SetInternalUV(GROUND_TEX_INDEX);
-			meshFactory.ApplyUV(tmp.quadIndex[0]);
+			meshFactory.ApplyUV(ground.quadIndex[0]);
             meshFactory.SetInternalUV(SIDE_GROUND_TEX_INDEX);
-			meshFactory.ApplyUV(tmp.quadIndex[1]);
+			meshFactory.ApplyUV(ground.quadIndex[1]);
             meshFactory.SetInternalUV(SIDE_GROUND_TEX_INDEX);
-			meshFactory.ApplyUV(tmp.quadIndex[2]);
-			SetGroundPos(tmp, Vector3.up * 1000);
-			groundList.Add(tmp);
+			meshFactory.ApplyUV(ground.quadIndex[2]);
+			SetGroundPos(ground, Vector3.up * 1000);
+			groundList.Add(ground);
 		}
 		meshFactory.ApplyMesh();
 	}

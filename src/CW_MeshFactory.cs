@@ -122,18 +122,18 @@ public class CW_MeshFactory : MonoBehaviour {
 
         int[] tri = new int[6 * QUAD_COUNT];
 
-        int i1 = 0;
-        int s1 = 0;
+        int triIndex = 0;
+        int vertIndex = 0;
         for (int i = 0; i < QUAD_COUNT; i++)
         {
-            i1 = i * 6;
-            s1 = i * 4;
-            tri[i1 + 0] = 0 + s1;
-            tri[i1 + 1] = 3 + s1;
-            tri[i1 + 2] = 1 + s1;
-            tri[i1 + 3] = 0 + s1;
-            tri[i1 + 4] = 2 + s1;
-            tri[i1 + 5] = 3 + s1;
+            triIndex = i * 6;
+            vertIndex = i * 4;
+            tri[triIndex + 0] = 0 + vertIndex;
+            tri[triIndex + 1] = 3 + vertIndex;
+            tri[triIndex + 2] = 1 + vertIndex;
+            tri[triIndex + 3] = 0 + vertIndex;
+            tri[triIndex + 4] = 2 + vertIndex;
+            tri[triIndex + 5] = 3 + vertIndex;
         }
 
         Mesh newMesh = new Mesh();

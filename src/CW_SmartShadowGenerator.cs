@@ -26,30 +26,30 @@ public class CW_SmartShadowGenerator : MonoBehaviour {
 	}
 	
 	public NodeObj FetchNode(){
-		NodeObj tmp = new NodeObj();
-		tmp.pos = Vector3.zero;
-		tmp.quadIndex = meshPool.FetchFreeQuadIndex();
-		meshFactory.SetInternalVertCurve(tmp.pos,1,1);
+		NodeObj node = new NodeObj();
+		node.pos = Vector3.zero;
+		node.quadIndex = meshPool.FetchFreeQuadIndex();
+		meshFactory.SetInternalVertCurve(node.pos,1,1);
         meshFactory.SetInternalUV(SHADOW_TEX_INDEX);
-        meshFactory.ApplyVert(tmp.quadIndex);
-		meshFactory.ApplyUV(tmp.quadIndex);
-		nodeList.Add(tmp);
-		return tmp;
+        meshFactory.ApplyVert(node.quadIndex);
+		meshFactory.ApplyUV(node.quadIndex);
+		nodeList.Add(node);
+		return node;
 	}
 	
-	public void SetPosScale(NodeObj tmp, Vector3 virpos, float scale = 1){
-		tmp.pos = virpos;
-		meshFactory.SetInternalVertCurve(tmp.pos, 1, scale);
-		meshFactory.ApplyVert(tmp.quadIndex);
+	public void SetPosScale(NodeObj node, Vector3 virpos, float scale = 1){
+		node.pos = virpos;
+		meshFactory.SetInternalVertCurve(node.pos, 1, scale);
+		meshFactory.ApplyVert(node.quadIndex);
 	}
 	
 	public void ApplyMesh(){
 		meshFactory.ApplyMesh();
 	}
 	
-	public void RecycleNode(NodeObj tmp){
-		meshPool.RecycleQuadIndex(tmp.quadIndex);
-		nodeList.Remove(tmp);
+	public void RecycleNode(NodeObj node){
+		meshPool.RecycleQuadIndex(node.quadIndex);
+		nodeList.Remove(node);
 	}
 	
 	void Awake(){

@@ -4,7 +4,7 @@ using UnityEngine;
 public class ComboLabelEffect2 : MonoBehaviour {
 
 	//-------------------------------------------------------------------
-	// publif members
+	// public members
 
 	public Transform tran;
 	public UIWidget widget;
@@ -31,7 +31,7 @@ public class ComboLabelEffect2 : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Displaies the break.
+	/// Displays the break.
 	/// </summary>
 	public void DisplayBreak()
 	{

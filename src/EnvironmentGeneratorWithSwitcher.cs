@@ -46,11 +46,11 @@ public class EnvironmentGeneratorWithSwitcher : MonoBehaviour {
 	}
 	
 	private void SpawnMore() {
-		GameObject avatar = poolSwitcher.Fetch(GetIndexFromShuffleList());
-		if(avatar == null) {
+		GameObject envObj = poolSwitcher.Fetch(GetIndexFromShuffleList());
+		if(envObj == null) {
 			return;
 		}
-		Transform tran = avatar.transform;
+		Transform tran = envObj.transform;
 		cumulativeSpawnPos += Random.Range(0f, 5f);
 		bool isRightSide = Random.Range(0, 5) == 0;
 		if(isRightSide) {

@@ -9,7 +9,7 @@ public class G_BossGaugeBar : MonoBehaviour {
 	readonly float HIDE_Y = 200;
 
 	//-------------------------------------------------------------------
-	// publicders
+	// public members
 
 	// UI panels
 	public UIWidget leftBar;
@@ -20,7 +20,7 @@ public class G_BossGaugeBar : MonoBehaviour {
 	public Sprite[] sprites;
 
 	//-------------------------------------------------------------------
-	// privates hocks
+	// privates
 
 	int sumWidth;
 	bool mIsShow;

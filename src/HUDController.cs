@@ -4,7 +4,7 @@ using System.Collections;
 public class HUDController : MonoBehaviour {
 	
 	//-------------------------------------------------------------------
-	// public menbers
+	// public members
 
 	public DroneNode[] nodeArray;
 	public Transform groupLButton;

@@ -76,7 +76,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
   private int SPAWN_HAMMER_OFFSET_DISTANCE { get { return levelData.spawnHammerOffsetDistance[themeIndex]; } }
   private int SPAWN_BERSERK_OFFSET_DISTANCE { get { return levelData.spawnBerserkOffsetDistance[themeIndex]; } }
   private int SPAWN_HEART_OFFSET_DISTANCE { get { return levelData.spawnHeartOffsetDistance[themeIndex]; } }
-  private float timeConSume;
+  private float timeConsume;
   private TimerObj berserkClock;
   private float ENERGY_DRAIN_RATE { get { return levelData.energyDrainRateData[themeIndex]; } }
   //==================================================
@@ -87,7 +87,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
   private ScoreManager scoreManager { get { return ScoreManager.instance; } }
   public int GetMaxCombo() { return maxCombo; }
   private int scoreMultiplier { get { return scoreStackLevel + 1; } }
-  public float GetTimeConsume() { return timeConSume; }
+  public float GetTimeConsume() { return timeConsume; }
   private bool isHasNullShield { get { return VirtualCurrency.instance.GetCurrency((int)VCType.ITEM_02) > 0 && !isShieldUsed; } }
   private bool isPause { get { return Time.timeScale < 0.001f; } }
   public CallbackDelegate restartCallback, displayTimeoutCallback,finishPrepareStuffCallback , bossResultCallback , waitForReviveCallback,showPowerStartBtnCallback;
@@ -333,7 +333,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
           reqJump = false;
         }
         DrainEnegyGaugeByTime();
-        timeConSume += Time.deltaTime;
+        timeConsume += Time.deltaTime;
       }
       yield return null;
     }
@@ -374,7 +374,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
       if (bossGauge.DrainByValue(bossGauge.drainRate * (Time.deltaTime * BOSS_ATTACK_POWER))) {
         break;
       }
-      timeConSume += Time.deltaTime;
+      timeConsume += Time.deltaTime;
       if (reqAttack || (reqJump && !isPause)) {
         bossGauge.FillByValue(bossGauge.drainRate * (Time.deltaTime * PLAYER_ATTACK_POWER));
         IncreaseCombo();
@@ -598,7 +598,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
     maxCombo = 0;
     themeIndex = 0;
     scoreStackLevel = 0;
-    timeConSume = 0f;
+    timeConsume = 0f;
 
     mGameState = GameState.None;
 
@@ -648,7 +648,7 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
     scoreStackLevel = 0;
     themeIndex = 0;
     maxCombo = 0;
-    timeConSume = 0f;
+    timeConsume = 0f;
     gameState = GameState.None;
 
     reqAttack =
@@ -902,14 +902,14 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
         NetworkPanel.instance.Show("Saving Best Score . . .");
         LevelDataPlayerIO.instance.TestSendHighScore(JalnovexFacebookAPI.Instance.userProfileID, 
           scoreManager.GetScore((int)GameMode.MODE.NORMAL));
-        var tmp = TimerAlarm.LazyTimer(3f, delegate () {
+        var saveTimeout = TimerAlarm.LazyTimer(3f, delegate () {
           NetworkPanel.instance.Hide();
           LevelDataPlayerIO.instance.finishSaveScoreCallback = null;
         });
         LevelDataPlayerIO.instance.finishSaveScoreCallback = delegate () {
           NetworkPanel.instance.Hide();
-          if (tmp != null) { tmp.StopTimer(); }
-          tmp = null;
+          if (saveTimeout != null) { saveTimeout.StopTimer(); }
+          saveTimeout = null;
         };
       } else {
         NetworkPanel.instance.Show("Can't connect to playerIO");
@@ -1085,13 +1085,13 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
     VirtualCurrency.instance.IncreaseCurrency((int)VCType.SOFTCASH, amount);
   }
   private void ChangeAllObstacle(ObstacleType _type) {
-    for (int i = obstacleList.Count, iterator = 0; iterator < i; iterator++) {
+    for (int count = obstacleList.Count, i = 0; i < count; i++) {
       RecycleNode(obstacleList[0]);
       if (recycleObstacleCallback != null) {
         recycleObstacleCallback(obstacleList[0]._anim.gameObject);
       }
       obstacleList.RemoveAt(0);
-      obstacleList.Add(FetchNode((int)_type, 0, playerVPos + iterator + 1));
+      obstacleList.Add(FetchNode((int)_type, 0, playerVPos + i + 1));
     }
     if (changeObstacleCallback != null) { changeObstacleCallback((int)_type); }
   }
@@ -1298,28 +1298,28 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
     return new Node(_type, _param, _anim);
   }
   private Node FetchNode(int _type, int _param, int vpos) {
-    Node tmp = null;
+    Node node = null;
     SpinAnimation anim = null;
     if (spawnObstacleCallback != null) {
       anim = spawnObstacleCallback((ObstacleType)_type, vpos);
     }
-    if (inActiveNodeList.Count == 0) { tmp = CreateNode(_type, _param, anim); }
+    if (inActiveNodeList.Count == 0) { node = CreateNode(_type, _param, anim); }
     else {
-      tmp = inActiveNodeList[0];
+      node = inActiveNodeList[0];
       inActiveNodeList.RemoveAt(0);
-      activeNodeList.Add(tmp);
-      tmp._type = _type;
-      tmp._param = _param;
-      tmp._anim = anim;
+      activeNodeList.Add(node);
+      node._type = _type;
+      node._param = _param;
+      node._anim = anim;
     }
-    tmp._vpos = vpos;
-    tmp.shadowNode = KnightGameplayView._shadowNode;
-    return tmp;
+    node._vpos = vpos;
+    node.shadowNode = KnightGameplayView._shadowNode;
+    return node;
   }
 
-  private void RecycleNode(Node tmp) {
-    inActiveNodeList.Add(tmp);
-    activeNodeList.Remove(tmp);
-    if (tmp.shadowNode  != null) { CW_SmartShadowGenerator.instance.RecycleNode(tmp.shadowNode); }
+  private void RecycleNode(Node node) {
+    inActiveNodeList.Add(node);
+    activeNodeList.Remove(node);
+    if (node.shadowNode  != null) { CW_SmartShadowGenerator.instance.RecycleNode(node.shadowNode); }
   }
 }

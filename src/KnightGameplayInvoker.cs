@@ -21,21 +21,21 @@ public class KnightGameplayInvoker : MonoBehaviour {
 	{
 		gameplayLogic = KnightGameplay00.Instance;
 
-		var GroupTask = new PreloadTicketManager.Task (PreloadPoolFinish);
+		var groupTask = new PreloadTicketManager.Task (PreloadPoolFinish);
 
-		var t1 = GroupTask.AddTicket ();
+		var stuffTicket = groupTask.AddTicket ();
 		poolStuffSwticher.Setup (0, 1, () => {		
-			t1.Finish ();
+			stuffTicket.Finish ();
 		});
 
-		var t2 = GroupTask.AddTicket ();
+		var entityTicket = groupTask.AddTicket ();
 		poolEntity.finishPreloadCallback = () => {
-			t2.Finish();
+			entityTicket.Finish();
 		};
 		
-		var t3 = GroupTask.AddTicket ();
+		var miniBossTicket = groupTask.AddTicket ();
 		poolMiniBoss.finishPreloadCallback = () => {
-			t3.Finish();
+			miniBossTicket.Finish();
 		};
 
 		poolEntity.LoadReceipt (0);
@@ -54,11 +54,11 @@ public class KnightGameplayInvoker : MonoBehaviour {
 	{
 		reloadCallback = callback;
 
-		var GroupTask = new PreloadTicketManager.Task (ReloadPoolFinish);
+		var groupTask = new PreloadTicketManager.Task (ReloadPoolFinish);
 		
-		var t1 = GroupTask.AddTicket ();
+		var stuffTicket = groupTask.AddTicket ();
 		poolStuffSwticher.Reset (0, 1, () => {
-			t1.Finish ();
+			stuffTicket.Finish ();
 		},true);
 	}
 

@@ -440,18 +440,18 @@ public class KnightGameplayView : MonoBehaviour {
 			return null;
 		}
 
-		GameObject go2 = poolStuffSwticher.Fetch (index);
-		if (go2 == null) {
+		GameObject stuffGo = poolStuffSwticher.Fetch (index);
+		if (stuffGo == null) {
 			_shadowNode = null;
 			return null;
 		}
-		ApplyCurvePosAndAngle (go2.transform, virPos);	
-		SpinAnimation spinAnim2 = go2.GetComponent <SpinAnimation> ();				
-		spinAnim2.Reset ();
+		ApplyCurvePosAndAngle (stuffGo.transform, virPos);	
+		SpinAnimation stuffAnim = stuffGo.GetComponent <SpinAnimation> ();				
+		stuffAnim.Reset ();
 
 		
 		AddShadowNode(virPos, 3.5f);
-		return spinAnim2;
+		return stuffAnim;
 	}
 
 	[HideInInspector]

@@ -55,7 +55,7 @@ public class LevelDataPlayerIO : MonoBehaviour {
 				client = value;
 				isConnected = true;
 
-				FetchRedeemCode();
+				FetchVersionCode();
 			}
 		);
 	}
@@ -82,7 +82,7 @@ public class LevelDataPlayerIO : MonoBehaviour {
 		}
 	}
 	
-	public void FetchRedeemCode(ActionCallback callback = null)
+	public void FetchVersionCode(ActionCallback callback = null)
 	{
 		client.BigDB.LoadOrCreate(LEVELDATA_TABLE_NAME, "versioncheck", delegate(DatabaseObject result) {
 			fetchCodeVersion = result.GetString("code");

@@ -15,12 +15,12 @@ public class OBS_Brick : AnimPerformer
 
 	public GameObject paticHitBerserk;
 
-	private Renderer[] tt;
+	private Renderer[] renderers;
 	private Animator animator;
 
 	void Start()
 	{
-		tt = logAction.GetComponentsInChildren <Renderer>(true);
+		renderers = logAction.GetComponentsInChildren <Renderer>(true);
 		animator = logAction.GetComponent<Animator>();
 	}
 
@@ -85,37 +85,37 @@ public class OBS_Brick : AnimPerformer
 
 	public void SetTexture2D(Texture2D hitBrick)
 	{
-		for (int i = 0; i < tt.Length; i++)
+		for (int i = 0; i < renderers.Length; i++)
 		{
-			tt[i].material.mainTexture = hitBrick;
+			renderers[i].material.mainTexture = hitBrick;
 		}
 	}
 
 	public void CreatePaticleHit()
 	{
-        var tmp = Instantiate(paticleHit, privotHit.transform.position, privotHit.transform.rotation) as GameObject;
-        tmp.transform.parent = privotHit.transform;
-        Destroy (tmp, 0.5f);
+        var particle = Instantiate(paticleHit, privotHit.transform.position, privotHit.transform.rotation) as GameObject;
+        particle.transform.parent = privotHit.transform;
+        Destroy (particle, 0.5f);
 	}
 
 	public void CreatePaticleHitBerserk()
 	{
-		var tmp = Instantiate(paticHitBerserk, privotHit.transform.position, logIdle.transform.rotation) as GameObject;
-        tmp.transform.parent = privotHit.transform;
-        Destroy (tmp, 0.5f);
+		var particle = Instantiate(paticHitBerserk, privotHit.transform.position, logIdle.transform.rotation) as GameObject;
+        particle.transform.parent = privotHit.transform;
+        Destroy (particle, 0.5f);
 	}
 
 	public void CreateWall()
 	{
-        var tmp = Instantiate (wall, privotwall.transform.position, privotwall.transform.rotation) as GameObject;
-        tmp.transform.parent = privotwall.transform;
-        Destroy (tmp, 2f);
+        var wallPiece = Instantiate (wall, privotwall.transform.position, privotwall.transform.rotation) as GameObject;
+        wallPiece.transform.parent = privotwall.transform;
+        Destroy (wallPiece, 2f);
 	}
 
 	#endregion
 	public override void Reset ()
 	{
-		if (tt != null) {
+		if (renderers != null) {
 			SetTexture2D (hitBrick [0]);
 		}
 		logIdle.SetActive (true);

@@ -15,12 +15,12 @@ public class OBS_Log : AnimPerformer
 
 	public GameObject paticHitBerserk;
 
-	private Renderer[] tt;
+	private Renderer[] renderers;
 	private Animator animator;
 
 	void Start()
 	{
-		tt = logAction.GetComponentsInChildren <Renderer>(true);
+		renderers = logAction.GetComponentsInChildren <Renderer>(true);
 		animator = logAction.GetComponent<Animator>();
 	}
 
@@ -62,38 +62,38 @@ public class OBS_Log : AnimPerformer
 
 	public void SetTexture2D(Texture2D hitlog)
 	{
-		for (int i = 0; i < tt.Length; i++)
+		for (int i = 0; i < renderers.Length; i++)
 		{
-			tt[i].material.mainTexture = hitlog;
+			renderers[i].material.mainTexture = hitlog;
 		}
 	}
 
 	public void CreatePaticleHit()
 	{
-	    var tmp = Instantiate(paticleHit, privotHit.transform.position, privotHit.transform.rotation) as GameObject;
-        tmp.transform.parent = privotHit.transform;
-        Destroy (tmp, 0.5f);
+	    var particle = Instantiate(paticleHit, privotHit.transform.position, privotHit.transform.rotation) as GameObject;
+        particle.transform.parent = privotHit.transform;
+        Destroy (particle, 0.5f);
 	}
 
 	public void CreatePaticleHitBerserk()
 	{
-		var tmp = Instantiate(paticHitBerserk, privotHit.transform.position, logIdle.transform.rotation) as GameObject;
-        tmp.transform.parent = privotHit.transform;
-        Destroy (tmp, 0.5f);
+		var particle = Instantiate(paticHitBerserk, privotHit.transform.position, logIdle.transform.rotation) as GameObject;
+        particle.transform.parent = privotHit.transform;
+        Destroy (particle, 0.5f);
 	}
 
 	public void CreateWood()
 	{
-		var tmp = Instantiate (wood, privotwood.transform.position, privotwood.transform.rotation) as GameObject;
-        tmp.transform.parent = privotwood.transform;
-        Destroy (tmp, 2f);
+		var woodPiece = Instantiate (wood, privotwood.transform.position, privotwood.transform.rotation) as GameObject;
+        woodPiece.transform.parent = privotwood.transform;
+        Destroy (woodPiece, 2f);
 	}
 
 	#endregion
 
 	public override void Reset ()
 	{
-		if (tt != null) {
+		if (renderers != null) {
 			SetTexture2D (hitlog [0]);
 		}
 		logIdle.SetActive (true);

@@ -3,7 +3,7 @@ using UnityEngine;
 public class PowerStartPanel : MonoBehaviour {
 
 	//-------------------------------------------------------------------
-	// public menbers
+	// public members
 
 	public Transform[] trans;
 	public Jalratra_NGUIButton button;

@@ -39,12 +39,12 @@ public class SpinAnimation : MonoBehaviour {
 		finishAnimCallback = null;
 	}
 
-	public void Play(CallbackDelegate calback = null, float _duration = 1f, float _delay = 0f)
+	public void Play(CallbackDelegate callback = null, float _duration = 1f, float _delay = 0f)
 	{
 		ResetValue();
 		DURATION = _duration;
 		delay = _delay;
-		finishAnimCallback = calback;
+		finishAnimCallback = callback;
 		StartCoroutine("CoDestroyMonster");
 	}
 
@@ -63,17 +63,17 @@ public class SpinAnimation : MonoBehaviour {
 
 	public void SpawnParticle(int index, Vector3 offset)
 	{		
-		var tmp = Instantiate(particles[index], transform.position + offset, Quaternion.identity) as GameObject;
-        tmp.transform.parent = TempObjectHolder.shareInstance;
-        Destroy(tmp, 1);
+		var particle = Instantiate(particles[index], transform.position + offset, Quaternion.identity) as GameObject;
+        particle.transform.parent = TempObjectHolder.shareInstance;
+        Destroy(particle, 1);
 	}
 
 	public void Explode()
 	{
 		ResetValue();
-		var tmp = Instantiate(explosiveParticle, transform.position, Quaternion.identity) as GameObject;
-        tmp.transform.parent = TempObjectHolder.shareInstance;
-        Destroy(tmp, 1);
+		var particle = Instantiate(explosiveParticle, transform.position, Quaternion.identity) as GameObject;
+        particle.transform.parent = TempObjectHolder.shareInstance;
+        Destroy(particle, 1);
 	}
 
 	private IEnumerator CoDestroyMonster()
@@ -82,9 +82,9 @@ public class SpinAnimation : MonoBehaviour {
 
 		if (explosiveParticle != null)
 		{
-			var tmpParticle = Instantiate(explosiveParticle, transform.position, Quaternion.identity) as GameObject;
-            tmpParticle.transform.parent = TempObjectHolder.shareInstance;
-            Destroy(tmpParticle, 1);
+			var particle = Instantiate(explosiveParticle, transform.position, Quaternion.identity) as GameObject;
+            particle.transform.parent = TempObjectHolder.shareInstance;
+            Destroy(particle, 1);
 		}
 		
 		//Do dying animation

@@ -34,7 +34,7 @@ public class TestPlayerIO : MonoBehaviour {
 
     private List<string> logList = new List<string>();
 
-    private const float lOG_WINDOW_HEIGTH = 150;
+    private const float LOG_WINDOW_HEIGHT = 150;
     private float[] columnLength = new float[2] { 80, 200 };
     private float[] rowLength = new float[1] { 70 };
 
@@ -49,9 +49,9 @@ public class TestPlayerIO : MonoBehaviour {
 
 
     void TestStart() {
-        CreateQuesetTopic();
+        LogPlayerUsernames();
     }
-    void CreateQuesetTopic() {
+    void LogPlayerUsernames() {
         client.BigDB.LoadRange(PLAYER_TABLE_NAME, "ByUsername", null, null, null, 1000, (value) => {
             Debug.Log(value.Length.ToString());
             for (int i = 0; i < value.Length; i++)
@@ -656,9 +656,9 @@ public class TestPlayerIO : MonoBehaviour {
         }
         posX += columnLength[1] + 5;
         if (isConnectedToPlayerIO) {
-            GUI.Window(windowId++, new Rect(posX, 10, Screen.width - posX - 5, Screen.height - 20 - lOG_WINDOW_HEIGTH), DataWindow, "Data");
+            GUI.Window(windowId++, new Rect(posX, 10, Screen.width - posX - 5, Screen.height - 20 - LOG_WINDOW_HEIGHT), DataWindow, "Data");
         }
-        GUI.Window(windowId++, new Rect(posX, 10 + Screen.height - 20 -lOG_WINDOW_HEIGTH + 5, Screen.width - posX - 5, 145),LogWindow, "Log Message");
+        GUI.Window(windowId++, new Rect(posX, 10 + Screen.height - 20 -LOG_WINDOW_HEIGHT + 5, Screen.width - posX - 5, 145),LogWindow, "Log Message");
 
         if (GUI.Button(new Rect(10,Screen.height-25,columnLength[0],15),"Back")) {
             Application.LoadLevel("Login");

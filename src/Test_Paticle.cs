@@ -3,7 +3,7 @@ using UnityEngine;
 public class Test_Paticle : MonoBehaviour {
 
 	//-------------------------------------------------------------------
-	// publicders
+	// public members
 
 	public static Test_Paticle instance;
 	// Particle System
@@ -25,7 +25,7 @@ public class Test_Paticle : MonoBehaviour {
 	public GameObject hammerParticle;
 
 	//-------------------------------------------------------------------
-	// private methodss
+	// private methods
 
 	void Awake()
 	{
