@@ -7,12 +7,10 @@ public class ACH_GroundSensor : MonoBehaviour
 
 	private void CreateParticle(Vector3 pos)
 	{
-		GameObject p = Instantiate(explosivePrefab, pos, Quaternion.identity) as GameObject;
-		p.transform.parent = transform;
+		GameObject particle = Instantiate(explosivePrefab, pos, Quaternion.identity) as GameObject;
+		particle.transform.parent = transform;
 		
-		Destroy(p, 3);
-		
-		p = null;
+		Destroy(particle, 3);
 	}
 
 	private void OnTriggerEnter(Collider other)

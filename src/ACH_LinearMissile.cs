@@ -63,10 +63,8 @@ public class ACH_LinearMissile : MonoBehaviour
 	
 	void CreateParticle(Vector3 pos)
 	{
-		GameObject p = Instantiate(winkParticle, pos, Quaternion.identity) as GameObject;
+		GameObject particle = Instantiate(winkParticle, pos, Quaternion.identity) as GameObject;
 		
-		Destroy(p, 1);
-		
-		p = null;
+		Destroy(particle, 1);
 	}
 }

@@ -25,11 +25,9 @@ public class ACH_MonsterSensor : MonoBehaviour
 	
 	private void CreateParticle(Vector3 pos)
 	{
-		GameObject p = Instantiate(explosivePrefab, pos, Quaternion.identity) as GameObject;
+		GameObject particle = Instantiate(explosivePrefab, pos, Quaternion.identity) as GameObject;
 		
-		Destroy(p, 3);
-		
-		p = null;
+		Destroy(particle, 3);
 	}
 	
 	private void OnTriggerEnter(Collider other)

@@ -43,16 +43,16 @@ public class ACH_MonsterSpawner : MonoBehaviour
 	
 	private void SpawnMonster()
 	{
-		GameObject p = Instantiate(dnaPrefab) as GameObject;
+		GameObject monster = Instantiate(dnaPrefab) as GameObject;
 		Vector3 spawnPos = new Vector3(Random.Range(0, spawnRangeX * 2) - spawnRangeX - 2.5f, 0, spawnZ);
 		
 		spawnPos.x = SnapGrid(spawnPos.x);
 		spawnPos.z = SnapGrid(spawnPos.z);
 		
-		p.transform.position = spawnPos;
+		monster.transform.position = spawnPos;
 		
-		ACH_MonsterSensor s = p.GetComponent<ACH_MonsterSensor>();
-		monsterList.Add(s);
+		ACH_MonsterSensor sensor = monster.GetComponent<ACH_MonsterSensor>();
+		monsterList.Add(sensor);
 	}
 	
 	private float walkSpeed = 0.9f;

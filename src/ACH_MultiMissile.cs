@@ -59,10 +59,8 @@ public class ACH_MultiMissile : MonoBehaviour
 	
 	void CreateParticle(Vector3 pos)
 	{
-		GameObject p = Instantiate(winkParticle, pos, Quaternion.identity) as GameObject;
+		GameObject particle = Instantiate(winkParticle, pos, Quaternion.identity) as GameObject;
 		
-		Destroy(p, 1);
-		
-		p = null;
+		Destroy(particle, 1);
 	}
 }

@@ -117,18 +117,18 @@ public class ACH_Projectile : Jalratra_ModuleMono<ACH_Projectile>
 		carrier.transform.parent = transform;
 		carrier.transform.position = firePos;
 		
-        ProjectileObj tobj = new ProjectileObj(carrier.transform);
+        ProjectileObj projectile = new ProjectileObj(carrier.transform);
 
-        tobj.CalculateAngleFromTargetPos(targetPos, speed);
-        float leftTime = ProjectileObj.CalculateTimeFromLinearMovement(tobj.pos, targetPos, speed);
-        tobj.CalculateVelocityYFromTimeAndPosY(leftTime, targetPos.y, ACCELERATION_Y);
+        projectile.CalculateAngleFromTargetPos(targetPos, speed);
+        float leftTime = ProjectileObj.CalculateTimeFromLinearMovement(projectile.pos, targetPos, speed);
+        projectile.CalculateVelocityYFromTimeAndPosY(leftTime, targetPos.y, ACCELERATION_Y);
         
-        tobj.timeLeft = 5;
+        projectile.timeLeft = 5;
 
-        tobj.isSyncEuler = true;
-        tobj.SyncEuler();
+        projectile.isSyncEuler = true;
+        projectile.SyncEuler();
 
-        objList.Add(tobj);
+        objList.Add(projectile);
     }
 
     // 운동 로직

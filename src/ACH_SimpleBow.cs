@@ -115,15 +115,15 @@ public class ACH_SimpleBow : MonoBehaviour
 		
         for(int i = 0; i < buttons.Length; i++)
         {
-            int j = i;
+            int modeIndex = i;
 			
             buttons[i].mouseDownDelegate = () =>
             {
-                fireMode = (FireMode)j;
+                fireMode = (FireMode)modeIndex;
                 FireDependOnMode();
                 
             };
-            modeLabels[i].text = ((FireMode)j).ToString();
+            modeLabels[i].text = ((FireMode)modeIndex).ToString();
         }
 
         fireMode = FireMode.NONE;
@@ -331,8 +331,8 @@ public class ACH_SimpleBow : MonoBehaviour
     {
         GameObject arrow = Instantiate(magicBulletDNA) as GameObject;
         
-        ACH_TotemMissile m = arrow.GetComponent<ACH_TotemMissile>();
-        m.id = index;
+        ACH_TotemMissile totemMissile = arrow.GetComponent<ACH_TotemMissile>();
+        totemMissile.id = index;
         
         projectileController.Fire(arrow.transform, spawnLocator.position, targetLocator.position, fireSpeed);
     }

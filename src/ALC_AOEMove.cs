@@ -23,10 +23,10 @@ public class ALC_AOEMove : MonoBehaviour {
 	IEnumerator CoSpawn () {
 		while( amount > 0 ) {
 			Vector3 pos = transform.position;
-			// 0.017453292 converts degrees to radians. With the defaults the first copy lands 1.5
+			// Mathf.Deg2Rad converts degrees to radians. With the defaults the first copy lands 1.5
 			// units along +x and the second lands at 30 degrees, 1.8 units out.
-			pos.x += Mathf.Cos( angle * 0.017453292f ) * distance;
-			pos.z += Mathf.Sin( angle * 0.017453292f ) * distance;
+			pos.x += Mathf.Cos( angle * Mathf.Deg2Rad ) * distance;
+			pos.z += Mathf.Sin( angle * Mathf.Deg2Rad ) * distance;
 
 			angle += stepAngle;
 			distance += stepDistance;

@@ -100,17 +100,17 @@ public class ALC_TestDirector : MonoBehaviour {
 		}
 
 		/// <summary>
-		/// A stack of the same type gains abs.amount; otherwise abs itself is appended and the
+		/// A stack of the same type gains stack.amount; otherwise stack itself is appended and the
 		/// label letters are rebuilt.
 		/// </summary>
-		public void AddAbilityStack ( AbilityStack abs ) {
+		public void AddAbilityStack ( AbilityStack stack ) {
 			for ( var i = 0; i < abilityStackList.Count; i++ ) {
-				if ( abs.type == abilityStackList[i].type ) {
-					abilityStackList[i].amount += abs.amount;
+				if ( stack.type == abilityStackList[i].type ) {
+					abilityStackList[i].amount += stack.amount;
 					return;
 				}
 			}
-			abilityStackList.Add ( abs );
+			abilityStackList.Add ( stack );
 
 			UpdateSkillImage();
 		}
@@ -149,10 +149,10 @@ public class ALC_TestDirector : MonoBehaviour {
 			mainAbility = type;
 			abilityStackList.Clear();
 
-			var abs = new AbilityStack();
-			abs.type = mainAbility;
-			abs.amount = 1;
-			abilityStackList.Add ( abs );
+			var stack = new AbilityStack();
+			stack.type = mainAbility;
+			stack.amount = 1;
+			abilityStackList.Add ( stack );
 
 			UpdateSkillImage();
 		}
@@ -279,15 +279,15 @@ public class ALC_TestDirector : MonoBehaviour {
 	/// </summary>
 	void IncreaseWidgetDepth ( SkillNode node ) {
 		var bgWidgetArray = node.tran.GetComponentsInChildren<UIWidget>();
-		foreach ( var e in bgWidgetArray ) {
-			e.depth += 10;
+		foreach ( var widget in bgWidgetArray ) {
+			widget.depth += 10;
 		}
 	}
 
 	void DecreaseWidgetDepth ( SkillNode node ) {
 		var bgWidgetArray = node.tran.GetComponentsInChildren<UIWidget>(true);
-		foreach ( var e in bgWidgetArray ) {
-			e.depth -= 10;
+		foreach ( var widget in bgWidgetArray ) {
+			widget.depth -= 10;
 		}
 	}
 

@@ -62,7 +62,7 @@ public class ComboController : MonoBehaviour {
 
 		berserkTimePos = 0f;
 		while(berserkTimePos < berserkDuration) {
-			if((int)mDirector.gameState != (int)GameplayDirector.GameState.Play) {
+			if(mDirector.gameState != GameplayDirector.GameState.Play) {
 				yield return null;
 			} else {
 				berserkTimePos += Time.deltaTime;
@@ -75,9 +75,9 @@ public class ComboController : MonoBehaviour {
 	}
 
 	void CreateBerserkParticle() {
-		GameObject g = Instantiate(startBerserkParticle, berserkParticle.transform.position - Vector3.up, startBerserkParticle.transform.rotation) as GameObject;
-		g.transform.parent = berserkParticle.transform;
-		Destroy(g, 1f);
+		GameObject particle = Instantiate(startBerserkParticle, berserkParticle.transform.position - Vector3.up, startBerserkParticle.transform.rotation) as GameObject;
+		particle.transform.parent = berserkParticle.transform;
+		Destroy(particle, 1f);
 	}
 
 	IEnumerator CoAnimateComboLabel() {
@@ -113,7 +113,7 @@ public class ComboController : MonoBehaviour {
 	IEnumerator CoCheckCombo() {
 		detectCombo = true;
 		while(comboTimePos < comboDuration) {
-			if((int)mDirector.gameState != (int)GameplayDirector.GameState.Play) {
+			if(mDirector.gameState != GameplayDirector.GameState.Play) {
 				yield return null;
 			} else {
 				comboTimePos += Time.deltaTime;

@@ -86,7 +86,7 @@ public class GP_DeveloperConsole : MonoBehaviour {
 	void DrawGrid() {
 		GUI.color = Color.white * 0.2f;
 		for(int i=0; i<NUMBER_OF_GRID; i++) {
-			drawRect.x = Screen.width * (i / 10.0f);
+			drawRect.x = Screen.width * (i / (float)NUMBER_OF_GRID);
 			drawRect.y = 0;
 			drawRect.width = 4f;
 			drawRect.height = Screen.height;
@@ -94,7 +94,7 @@ public class GP_DeveloperConsole : MonoBehaviour {
 		}
 		for(int i=0; i<NUMBER_OF_GRID; i++) {
 			drawRect.x = 0;
-			drawRect.y = Screen.height * (i / 10.0f);
+			drawRect.y = Screen.height * (i / (float)NUMBER_OF_GRID);
 			drawRect.width = Screen.width;
 			drawRect.height = 4f;
 			GUI.DrawTexture(drawRect, whiteTexture);

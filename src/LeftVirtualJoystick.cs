@@ -1,8 +1,8 @@
 using UnityEngine;
 
 public class LeftVirtualJoystick : MonoBehaviour {
-	Vector3 fp;
-	Vector3 lp;
+	Vector3 firstPos;
+	Vector3 lastPos;
 	public float dragDistance;
 	
 	public Vector2 dragThreshold = Vector2.zero;
@@ -38,8 +38,8 @@ public class LeftVirtualJoystick : MonoBehaviour {
 
 		GUI.color = _color;
 
-		drawRect.x = fp.x - drawSize * 0.5f;
-		drawRect.y = Screen.height - fp.y - drawSize * 0.5f;
+		drawRect.x = firstPos.x - drawSize * 0.5f;
+		drawRect.y = Screen.height - firstPos.y - drawSize * 0.5f;
 		drawRect.width = drawSize * 1.1f;
 		drawRect.height = drawSize * 1.1f;
 		GUI.DrawTexture(drawRect, baseTexture);
@@ -60,20 +60,20 @@ public class LeftVirtualJoystick : MonoBehaviour {
 	void MouseInput() {
 		if(Input.GetMouseButtonDown(0)) {
 			if(Input.mousePosition.x < horXSize) {
-				fp = Input.mousePosition;
-				lp = Input.mousePosition;
+				firstPos = Input.mousePosition;
+				lastPos = Input.mousePosition;
 				activeJoystick = true;
 				touchDrawPos = Input.mousePosition;
 			}
 		} 
 		else if(Input.GetMouseButton(0)) {
-			lp = Input.mousePosition;
+			lastPos = Input.mousePosition;
 			
 			if(activeJoystick) {
 				if(Input.mousePosition.x < horXSize + maxDragDistance) {
 					touchDrawPos = Input.mousePosition;
-					axisValue.x = Mathf.Clamp((lp.x - fp.x) / maxDragDistance, -1f, 1f);
-					axisValue.y = Mathf.Clamp((lp.y - fp.y) / maxDragDistance, -1f, 1f);
+					axisValue.x = Mathf.Clamp((lastPos.x - firstPos.x) / maxDragDistance, -1f, 1f);
+					axisValue.y = Mathf.Clamp((lastPos.y - firstPos.y) / maxDragDistance, -1f, 1f);
 				}
 			}
 		}
@@ -91,21 +91,21 @@ public class LeftVirtualJoystick : MonoBehaviour {
 		foreach(Touch touch in Input.touches) {
 			if(touch.phase == TouchPhase.Began) {
 				if(touch.position.x < horXSize) {
-					fp = touch.position;
-					lp = touch.position;
+					firstPos = touch.position;
+					lastPos = touch.position;
 					joystickFingerId = touch.fingerId;
 					activeJoystick = true;
 					touchDrawPos = touch.position;
 				}
 			} 
 			if(touch.phase == TouchPhase.Moved) {
-				lp = touch.position;
+				lastPos = touch.position;
 
 				if(activeJoystick) {
 					if(touch.position.x < horXSize + maxDragDistance) {
 						touchDrawPos = touch.position;
-						axisValue.x = Mathf.Clamp((lp.x - fp.x) / maxDragDistance, -1f, 1f);
-						axisValue.y = Mathf.Clamp((lp.y - fp.y) / maxDragDistance, -1f, 1f);
+						axisValue.x = Mathf.Clamp((lastPos.x - firstPos.x) / maxDragDistance, -1f, 1f);
+						axisValue.y = Mathf.Clamp((lastPos.y - firstPos.y) / maxDragDistance, -1f, 1f);
 					}
 				}
 			}

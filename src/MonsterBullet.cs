@@ -39,7 +39,7 @@ public class MonsterBullet : MonoBehaviour {
 	}
 
 	void Update () {
-		if((int)mDirector.gameState != (int)GameplayDirector.GameState.Play) return;
+		if(mDirector.gameState != GameplayDirector.GameState.Play) return;
 
 		_tran.position += direction * speed * Time.deltaTime;
 		timePos += Time.deltaTime;

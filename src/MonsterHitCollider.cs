@@ -15,23 +15,23 @@ public class MonsterHitCollider : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider other) {
-		if((int)GameplayDirector.controller.gameState != (int)GameplayDirector.GameState.Play) return;
+		if(GameplayDirector.controller.gameState != GameplayDirector.GameState.Play) return;
 		ReceiveDamage(PlayerGPStat.sharedInstance.GetAttackPower(), other.transform.position, true);
 	}
 	
 	public void ReceiveDamage(int damage, Vector3 attackerPos, bool isCheckCombo = false) {
 		if(stateMachine.movementController.isFly) stateMachine.Stun();
 		else stateMachine.movementController.BounceOff(20f, (attackerPos.z < transform.position.z), 20f);
-		GameObject g = Instantiate(hitParticle, attackerPos, Quaternion.identity) as GameObject;
-		g.transform.parent = TempObjectHolder.shareInstance;
-		Destroy(g, 1f);
+		GameObject hitEffect = Instantiate(hitParticle, attackerPos, Quaternion.identity) as GameObject;
+		hitEffect.transform.parent = TempObjectHolder.shareInstance;
+		Destroy(hitEffect, 1f);
 
 		hp -= damage;
 		if(hp <= 0) {
 			RemoveMonsterObj();
-			GameObject p = Instantiate(explodeParticle, transform.position, Quaternion.identity) as GameObject;
-			p.transform.parent = TempObjectHolder.shareInstance;
-			Destroy(p, 1.5f);
+			GameObject explosion = Instantiate(explodeParticle, transform.position, Quaternion.identity) as GameObject;
+			explosion.transform.parent = TempObjectHolder.shareInstance;
+			Destroy(explosion, 1.5f);
 
 			if(ComboController.controller != null) {
 				ComboController.controller.IncreaseMonsterKilled();

@@ -52,7 +52,7 @@ public class MonsterMovementController : MonoBehaviour {
 
     #region UPDATE
     private void Update() {
-        if ((int)mDirector.gameState != 1) {
+        if (mDirector.gameState != GameplayDirector.GameState.Play) {
             return;
         }
         if (!isFly) {

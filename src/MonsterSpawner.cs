@@ -68,7 +68,7 @@ public class MonsterSpawner : AdventureModeUpdate {
     private void LateUpdate() {
         if (oldState != (int)director.gameState) {
             oldState = (int)director.gameState;
-            if ((int)director.gameState == 3 || (int)director.gameState == 4) {
+            if (director.gameState == GameplayDirector.GameState.ResultWin || director.gameState == GameplayDirector.GameState.ResultLose) {
                 StopCoroutine("CoChangeToResultState");
                 StartCoroutine("CoChangeToResultState");
             }
@@ -86,14 +86,13 @@ public class MonsterSpawner : AdventureModeUpdate {
             if (count < maxMonster) {
                 Vector3 pos = playerTran.position;
                 pos.y = 3f;
-                float delta = pos.z;
                 float distanceFromPlayer = UnityEngine.Random.Range(15, 20f);
                 float side = UnityEngine.Random.Range(0, 2) == 0 ? 1 : -1;
-                pos.z = delta + distanceFromPlayer * side;
-                GameObject tmp = pool.FetchObjectFromPool(0);
-                if (tmp != null) {
-                    tmp.transform.localPosition = pos;
-                    monsterList.Add(tmp);
+                pos.z += distanceFromPlayer * side;
+                GameObject monster = pool.FetchObjectFromPool(0);
+                if (monster != null) {
+                    monster.transform.localPosition = pos;
+                    monsterList.Add(monster);
                 }
             }
             yield return new WaitForSeconds(Random.Range(minSpawnDuration, maxSpawnDuration) / spawnRate);
@@ -103,8 +102,8 @@ public class MonsterSpawner : AdventureModeUpdate {
     public IEnumerator CoChangeToResultState() {
         for(int i=0;i<monsterList.Count;i++) {
             yield return new WaitForSeconds(0.1f);
-            MonsterModelController tmpCtrl = (monsterList[i].GetComponent<MonsterModelController>());
-            tmpCtrl._animator.SetInteger("Speed", 0);
+            MonsterModelController modelController = monsterList[i].GetComponent<MonsterModelController>();
+            modelController._animator.SetInteger("Speed", 0);
         }
     }
 

@@ -39,7 +39,7 @@ public class MonsterStateMachine : MonoBehaviour {
     #region FLY_AROUND_STATE
     public Vector3[] flyWaypoints;
     private float flySeed;
-    private float sigthRadius = 3f;
+    private float sightRadius = 3f;
     #endregion
 
     #region STATE_MACHINE
@@ -72,9 +72,9 @@ public class MonsterStateMachine : MonoBehaviour {
     #endregion
 
     private void RandomSightRadius() {
-        sigthRadius = UnityEngine.Random.Range(5f, screenRangeWidth);
-        if (sigthRadius > screenRangeWidth - 0.5f) {
-            sigthRadius = 200f;
+        sightRadius = UnityEngine.Random.Range(5f, screenRangeWidth);
+        if (sightRadius > screenRangeWidth - 0.5f) {
+            sightRadius = 200f;
         }
     }
 
@@ -104,7 +104,7 @@ public class MonsterStateMachine : MonoBehaviour {
     #region UPDATE
 
     private void Update() {
-        if ((int)mDirector.gameState != 1) {
+        if (mDirector.gameState != GameplayDirector.GameState.Play) {
             return;
         }
         CalculateDiffPos();
@@ -148,7 +148,7 @@ public class MonsterStateMachine : MonoBehaviour {
         float timePos = 0f;
         float duration = 0f;
         while (true) {
-            if ((int)mDirector.gameState != 1) {
+            if (mDirector.gameState != GameplayDirector.GameState.Play) {
                 yield return null;
                 continue;
             }
@@ -188,7 +188,7 @@ public class MonsterStateMachine : MonoBehaviour {
         int index = 0;
         flySeed = UnityEngine.Random.Range(0.2f, 1f);
         while (true) {
-            if ((int)mDirector.gameState != 1) {
+            if (mDirector.gameState != GameplayDirector.GameState.Play) {
                 yield return null;
                 continue;
             }
@@ -250,7 +250,7 @@ public class MonsterStateMachine : MonoBehaviour {
     
     private IEnumerator CoFlyHunt() {
         while (true) {
-            if ((int)mDirector.gameState != 1) {
+            if (mDirector.gameState != GameplayDirector.GameState.Play) {
                 yield return null;
                 continue;
             }
@@ -260,7 +260,7 @@ public class MonsterStateMachine : MonoBehaviour {
     }
     private IEnumerator CoHunt() {
         while (true) {
-            if ((int)mDirector.gameState != 1) {
+            if (mDirector.gameState != GameplayDirector.GameState.Play) {
                 yield return null;
                 continue;
             }
@@ -284,7 +284,7 @@ public class MonsterStateMachine : MonoBehaviour {
         int countDelay = 0;
         int max = UnityEngine.Random.Range(2, 4);
         while (true) {
-            if ((int)mDirector.gameState != 1) {
+            if (mDirector.gameState != GameplayDirector.GameState.Play) {
                 yield return null;
                 continue;
             }
@@ -323,7 +323,7 @@ public class MonsterStateMachine : MonoBehaviour {
         int countDelay = 0;
         int max = UnityEngine.Random.Range(4, 10);
         while (true) {
-            if ((int)mDirector.gameState != 1) {
+            if (mDirector.gameState != GameplayDirector.GameState.Play) {
                 yield return new WaitForSeconds(1);
                 continue;
             }
@@ -352,7 +352,7 @@ public class MonsterStateMachine : MonoBehaviour {
     }
 
     private bool CheckIfPlayerInSight() {
-        return (diffPlayerPos.x < sigthRadius && diffPlayerPos.y < sigthRadius);
+        return (diffPlayerPos.x < sightRadius && diffPlayerPos.y < sightRadius);
     }
 
     private bool CheckIfPlayerInColliderRange() {

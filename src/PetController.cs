@@ -48,7 +48,7 @@ public class PetController : AdventureModeUpdate {
 	/// </summary>
 	Transform enemyDetected = null;
 	float minEnemyDistance = float.MaxValue;
-	float tmpDistance;
+	float enemySqrDistance;
 	Vector3 diffPos = Vector3.zero;
 
 	public float flyBackSpeed = 5f;
@@ -175,12 +175,12 @@ public class PetController : AdventureModeUpdate {
 				if (enemyGO == null) {
 					continue;
 				}
-				tmpDistance = (enemyGO.transform.position - _tran.position).sqrMagnitude;
-				if (tmpDistance > scanEnemyDistance) {
+				enemySqrDistance = (enemyGO.transform.position - _tran.position).sqrMagnitude;
+				if (enemySqrDistance > scanEnemyDistance) {
 					continue;
 				}
-				if (tmpDistance < minEnemyDistance) {
-					minEnemyDistance = tmpDistance;
+				if (enemySqrDistance < minEnemyDistance) {
+					minEnemyDistance = enemySqrDistance;
 					enemyDetected = enemyGO.transform;
 				}
 
@@ -207,9 +207,9 @@ public class PetController : AdventureModeUpdate {
 			// Within 1 unit the hit lands once through the monster's hit collider, and the pet
 			// turns back.
 			if (diffPos.sqrMagnitude < 1) {
-				MonsterHitCollider tmp = enemyDetected.GetComponentInChildren<MonsterHitCollider> ();
-				if (tmp != null) {
-					tmp.ReceiveDamage (attackPower,_tran.position, false);
+				MonsterHitCollider monsterHit = enemyDetected.GetComponentInChildren<MonsterHitCollider> ();
+				if (monsterHit != null) {
+					monsterHit.ReceiveDamage (attackPower,_tran.position, false);
 				}
 				break;
 			}

@@ -78,7 +78,7 @@ public class PlayerHealth : MonoBehaviour {
         GetComponent<Collider> ().enabled = false;
         int blinkleft = 8;
         while ( blinkleft > 0) {
-            model.SetActive (blinkleft % 2 == 0  ? false : true);
+            model.SetActive (blinkleft % 2 != 0);
             yield return new WaitForSeconds (0.1f);
             blinkleft--;
         }

@@ -1,5 +1,5 @@
 /*
- * Each late frame during game states 1, 3 and 4, eases the main camera along z so it leads the
+ * Each late frame in the Play, ResultWin and ResultLose states, eases the main camera along z so it leads the
  * player by range in the direction the player faces. Both the main camera and an isometric camera
  * also rise and fall with the player's height above a baseline. Start looks up the player and its
  * movement controller and records both cameras' starting heights, which serve as the base for the
@@ -101,8 +101,8 @@ public class SideScrollCamera : MonoBehaviour {
 
 	//the update function will be called every frame 
 	void LateUpdate () {
-		// Outside game states 1, 3 and 4 both cameras hold still.
-		if((int)mDirector.gameState != 1 && (int)mDirector.gameState != 4 && (int)mDirector.gameState != 3){
+		// Outside the Play, ResultWin and ResultLose states both cameras hold still.
+		if(mDirector.gameState != GameplayDirector.GameState.Play && mDirector.gameState != GameplayDirector.GameState.ResultLose && mDirector.gameState != GameplayDirector.GameState.ResultWin){
 			return;
 		}
 		

@@ -21,7 +21,7 @@ public class SwordAction : MonoBehaviour
     public Collider[] swordColliders;
 
     private PlayerGPStat playerStat;
-    private int cacheAttaclId;
+    private int cacheAttackId;
 
     //debug code
     void OnGUI()
@@ -99,12 +99,12 @@ public class SwordAction : MonoBehaviour
 
     IEnumerator CoSwordAttack()
     {
-        cacheAttaclId++;
-        if (cacheAttaclId > MAX_ATTACK_ID)
-            cacheAttaclId = 0;
+        cacheAttackId++;
+        if (cacheAttackId > MAX_ATTACK_ID)
+            cacheAttackId = 0;
 
         modelController.PlayAnimation(
-            cacheAttaclId, playerStat.GetAttackInterval(), 2, true, false);
+            cacheAttackId, playerStat.GetAttackInterval(), 2, true, false);
 
         EnableSwordColliders();
         // The push grows with the attack interval; for example, an interval of 0.5 gives 5 with
@@ -120,8 +120,8 @@ public class SwordAction : MonoBehaviour
 
     IEnumerator CoCroach()
     {
-        // An infinite length holds animation 9 for as long as the crouch flag stays set.
-        modelController.PlayAnimation(9, Mathf.Infinity, 1, false, false);
+        // An infinite length holds the crouch animation for as long as the crouch flag stays set.
+        modelController.PlayAnimation((int)ModelController.ActionName.Crouch, Mathf.Infinity, 1, false, false);
 
         while (_movementController.croachCommand)
         {
