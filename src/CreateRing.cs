@@ -7,7 +7,7 @@ public class CreateRing : MonoBehaviour {
 	public Transform createRing;
 	// Use this for initialization
 	void Start () {
-        StartCoroutine("test");
+        StartCoroutine("CoCreateLoop");
 	}
 	
 	// Update is called once per frame
@@ -17,11 +17,11 @@ public class CreateRing : MonoBehaviour {
 
     public void Create()
     {
-        GameObject newRing = Instantiate(ring, new Vector3(createRing.transform.position.x, createRing.transform.position.y, createRing.transform.position.z), createRing.rotation) as GameObject;
+        GameObject newRing = Instantiate(ring, createRing.position, createRing.rotation) as GameObject;
         Destroy(newRing, 0.2f);
     }
 
-    IEnumerator test()
+    IEnumerator CoCreateLoop()
     {
         while (true)
         {

@@ -26,13 +26,13 @@ public class Dorvorio_GridSnapper : MonoBehaviour
 
     void SnapGrid(Transform _tran)
     {
-        Vector3 i = _tran.position;
+        Vector3 pos = _tran.position;
         // RoundToInt sends halves to the even integer, so 2.5 becomes 2, 3.5 becomes 4 and 1.4
         // becomes 1.
-        i.x = Mathf.RoundToInt(i.x);
-        i.y = Mathf.RoundToInt(i.y);
-        i.z = Mathf.RoundToInt(i.z);
-        _tran.position = i;
+        pos.x = Mathf.RoundToInt(pos.x);
+        pos.y = Mathf.RoundToInt(pos.y);
+        pos.z = Mathf.RoundToInt(pos.z);
+        _tran.position = pos;
     }
 
     #endregion

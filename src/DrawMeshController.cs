@@ -119,7 +119,7 @@ public class DrawMeshController : MonoBehaviour
 		// Each alignment is a multiple of half the view size, so -1, 0 and 1 give the left or
 		// bottom edge, the centre, and the right or top edge. With width 1365.33 and height 768,
 		// (1, -1) gives (682.67, -384).
-		return Vector3.right * this.virtualWidth * (float)horAlign * 0.5f + Vector3.up * manualHeight * (float)verAlign * 0.5f;
+		return Vector3.right * this.virtualWidth * horAlign * 0.5f + Vector3.up * manualHeight * verAlign * 0.5f;
 	}
 	
 	public void SetNodePos(int _id, float _x, float _y, int horAlign = 0, int verAlign = 0)
@@ -163,10 +163,10 @@ public class DrawMeshController : MonoBehaviour
 	
 	private void InitMesh()
 	{
-		Texture2D altas = new Texture2D(1024, 1024);
+		Texture2D atlas = new Texture2D(1024, 1024);
 		// PackTextures returns one normalised UV rect per texture in input order, so
 		// textureRects[i] and textures[i] describe the same sprite; 1 is the padding in pixels.
-		this.textureRects = altas.PackTextures(this.textures, 1);
+		this.textureRects = atlas.PackTextures(this.textures, 1);
 		
 		// init uv hashing
 		spriteNameDict.Clear();
@@ -177,7 +177,7 @@ public class DrawMeshController : MonoBehaviour
 		}	
 		
 		this.material = new Material(this._shader == null ? Shader.Find("Transparent/Vertex Colored") : _shader);
-		this.material.SetTexture("_MainTex", altas);
+		this.material.SetTexture("_MainTex", atlas);
 		this.material.SetColor("_Color", Color.white);
 		
 		this.mesh = new Mesh();

@@ -12,8 +12,8 @@ public class DrawMeshEventTracker : MonoBehaviour {
 	public DrawMeshController dmc;
 	public Camera raycastCamera;
 	
-	private Vector3 fp = Vector3.zero;   //First touch position
-	private Vector3 lp = Vector3.zero;   //Last touch position
+	private Vector3 firstPos = Vector3.zero;   //First touch position
+	private Vector3 lastPos = Vector3.zero;   //Last touch position
 	public float dragDistance;  //Minimum dragDistance to detect swipe
 	private Vector2 dragThreshold = Vector2.zero; // screen
 	private float screenWidthRatio = 1f;
@@ -61,8 +61,8 @@ public class DrawMeshEventTracker : MonoBehaviour {
 		foreach (Touch touch in Input.touches) 
 		{
 			if (touch.phase == TouchPhase.Began){
-				fp = touch.position;
-				lp = touch.position;
+				firstPos = touch.position;
+				lastPos = touch.position;
 				
 				// SAMPLE CODE 
 				if(Physics.Raycast(raycastCamera.ScreenPointToRay(touch.position), out hit, 10000f, 1 << 10) && string.Equals(hit.collider.name, "Jump Btn")){
@@ -70,19 +70,19 @@ public class DrawMeshEventTracker : MonoBehaviour {
 			}
 		    if (touch.phase == TouchPhase.Moved) //check for the swipe while finger is moving on the screen
 		    { 
-				lp = touch.position;
+				lastPos = touch.position;
 				// A swipe needs more than the threshold on either axis, then the larger axis picks
-				// the direction; from fp (100,500) to lp (400,520) is 300 across and 20 up, a
+				// the direction; from firstPos (100,500) to lastPos (400,520) is 300 across and 20 up, a
 				// right swipe.
-				if(Mathf.Abs(lp.x - fp.x) > dragThreshold.x || Mathf.Abs(lp.y - fp.y) > dragThreshold.y){
-					if((Mathf.Abs(lp.x - fp.x)) > (Mathf.Abs(lp.y - fp.y))){   //If the movement was horizontal
-			            if(lp.x > fp.x){  //If the movement was to the right
+				if(Mathf.Abs(lastPos.x - firstPos.x) > dragThreshold.x || Mathf.Abs(lastPos.y - firstPos.y) > dragThreshold.y){
+					if((Mathf.Abs(lastPos.x - firstPos.x)) > (Mathf.Abs(lastPos.y - firstPos.y))){   //If the movement was horizontal
+			            if(lastPos.x > firstPos.x){  //If the movement was to the right
 			                //Right swipe
 			            }else{   //Else it was towards left
 			                //Left swipe
 			            }
 			        }else{   //the movement was vertical.
-			            if(lp.y > fp.y){  //If the movement was upwards
+			            if(lastPos.y > firstPos.y){  //If the movement was upwards
 			                //Up swipe
 			            }else{   //Swipe down
 			                //Down swipe
@@ -94,15 +94,15 @@ public class DrawMeshEventTracker : MonoBehaviour {
 		    {
 				// The same test runs on release, so a drag that never passed the threshold ends as
 				// a tap.
-				if(Mathf.Abs(lp.x - fp.x) > dragThreshold.x || Mathf.Abs(lp.y - fp.y) > dragThreshold.y){
-					if((Mathf.Abs(lp.x - fp.x)) > (Mathf.Abs(lp.y - fp.y))){   //If the movement was horizontal
-			            if(lp.x > fp.x){  //If the movement was to the right
+				if(Mathf.Abs(lastPos.x - firstPos.x) > dragThreshold.x || Mathf.Abs(lastPos.y - firstPos.y) > dragThreshold.y){
+					if((Mathf.Abs(lastPos.x - firstPos.x)) > (Mathf.Abs(lastPos.y - firstPos.y))){   //If the movement was horizontal
+			            if(lastPos.x > firstPos.x){  //If the movement was to the right
 			                //Right swipe
 			            }else{   //Else it was towards left
 			                //Left swipe
 			            }
 			        }else{   //the movement was vertical.
-			            if(lp.y > fp.y){  //If the movement was upwards
+			            if(lastPos.y > firstPos.y){  //If the movement was upwards
 			                //Up swipe
 			            }else{   //Swipe down
 			                //Down swipe

@@ -60,19 +60,17 @@ public class GeneralPool : MonoBehaviour
         StopCoroutine( "CoPreload" );
 
         fetchObject = null;
-        GameObject tmpObj = null;
+        GameObject pooledObj = null;
 
         // 暫存全部關閉
         for ( int i = 0; i < waitingObjLists.Length; i++ )
         {            
             while ( waitingObjLists[ i ].Count > 0 )
             {
-                tmpObj = waitingObjLists[ i ][ 0 ];
-                waitingObjLists[ i ].Remove( tmpObj );
+                pooledObj = waitingObjLists[ i ][ 0 ];
+                waitingObjLists[ i ].Remove( pooledObj );
 
-                disposerObjList.Add( tmpObj );
-                
-                tmpObj = null;
+                disposerObjList.Add( pooledObj );
             }
             waitingObjLists[ i ].Clear();
         }
@@ -81,12 +79,10 @@ public class GeneralPool : MonoBehaviour
         {
             while ( workingObjLists[ i ].Count > 0 )
             {
-                tmpObj = workingObjLists[ i ][ 0 ];
-                workingObjLists[ i ].Remove( tmpObj );
+                pooledObj = workingObjLists[ i ][ 0 ];
+                workingObjLists[ i ].Remove( pooledObj );
 
-                disposerObjList.Add( tmpObj );
-                
-                tmpObj = null;
+                disposerObjList.Add( pooledObj );
             }
             workingObjLists[ i ].Clear();
         }
@@ -98,7 +94,6 @@ public class GeneralPool : MonoBehaviour
         }
         groupTrans = null;
 
-        tmpObj = null;
 
         isPreloaded = false;
         initialized = false;
@@ -165,18 +160,18 @@ public class GeneralPool : MonoBehaviour
         }
         
         fetchObject = null;
-        GameObject tmpObj = null;
+        GameObject pooledObj = null;
         for ( int i = 0; i < dnaPrefabArray.Length; i++ )
         {
             while ( workingObjLists[ i ].Count > 0 )
             {
-                tmpObj = workingObjLists[ i ][ 0 ];
+                pooledObj = workingObjLists[ i ][ 0 ];
 
-                workingObjLists[ i ].Remove( tmpObj );
+                workingObjLists[ i ].Remove( pooledObj );
 
-                tmpObj.SetActive( false );
+                pooledObj.SetActive( false );
 
-                waitingObjLists[ i ].Add( tmpObj );
+                waitingObjLists[ i ].Add( pooledObj );
             }
         }
     }
@@ -188,7 +183,7 @@ public class GeneralPool : MonoBehaviour
             return 0f;
         }
 
-        return ( ( float )numberOfPreloadedObjects * 100f ) / ( float )numberOfAllPreloadObjects;
+        return numberOfPreloadedObjects * 100f / numberOfAllPreloadObjects;
     }
 
     private IEnumerator CoPreload()
@@ -229,16 +224,16 @@ public class GeneralPool : MonoBehaviour
             yield return null;
             for ( int i = 0; i < preloadAmountArray[ index ] && i < maxAmountArray[ index ]; i++ )
             {
-                GameObject tmp = Instantiate( sample ) as GameObject;
+                GameObject newObj = Instantiate( sample ) as GameObject;
                 
-                tmp.transform.localPosition = sample.transform.localPosition;
-                tmp.transform.localRotation = sample.transform.localRotation;
-                tmp.transform.localScale = sample.transform.localScale;
+                newObj.transform.localPosition = sample.transform.localPosition;
+                newObj.transform.localRotation = sample.transform.localRotation;
+                newObj.transform.localScale = sample.transform.localScale;
 
-                tmp.SetActive( false );
-                tmp.name = string.Format( "{0}_{1}_{2}", index.ToString( "D4" ), i.ToString( "D4" ), sample.name );
+                newObj.SetActive( false );
+                newObj.name = string.Format( "{0}_{1}_{2}", index.ToString( "D4" ), i.ToString( "D4" ), sample.name );
 
-                waitingObjLists[ index ].Add( tmp );
+                waitingObjLists[ index ].Add( newObj );
                 numberOfPreloadedObjects++;
             }   
         }
@@ -265,18 +260,18 @@ public class GeneralPool : MonoBehaviour
         }
 
         GameObject sample = dnaPrefabArray[ index ];
-        GameObject tmp = Instantiate( sample ) as GameObject;
+        GameObject newObj = Instantiate( sample ) as GameObject;
 
-        tmp.transform.localPosition = sample.transform.localPosition;
-        tmp.transform.localRotation = sample.transform.localRotation;
-        tmp.transform.localScale = sample.transform.localScale;
+        newObj.transform.localPosition = sample.transform.localPosition;
+        newObj.transform.localRotation = sample.transform.localRotation;
+        newObj.transform.localScale = sample.transform.localScale;
 
-        tmp.SetActive( false );
-        tmp.name = string.Format( "{0}_{1}_{2}", index.ToString( "D4" ), waitingObjLists[ index ].Count.ToString( "D4" ), sample.name );
+        newObj.SetActive( false );
+        newObj.name = string.Format( "{0}_{1}_{2}", index.ToString( "D4" ), waitingObjLists[ index ].Count.ToString( "D4" ), sample.name );
 
-        waitingObjLists[ index ].Add( tmp );
+        waitingObjLists[ index ].Add( newObj );
 
-        return tmp;
+        return newObj;
     }
 
     public GameObject FetchObjectFromPool( int index )
@@ -301,7 +296,6 @@ public class GeneralPool : MonoBehaviour
             }
         }
         
-        fetchObject = null;
         fetchObject = waitingObjLists[ index ][ 0 ];
         fetchObject.SetActive( true );
 

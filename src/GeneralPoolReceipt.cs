@@ -15,11 +15,10 @@ public class GeneralPoolReceipt : MonoBehaviour
 
         receipt.dnaPrefabArray = new GameObject[ prefabPaths.Length ];
 
-        string str = string.Empty;
         for ( int i = 0; i < prefabPaths.Length; i++ )
         {
-            str = string.Format( "{0}/{1}", foldderPath, prefabPaths[ i ] );
-            receipt.dnaPrefabArray[ i ] = Resources.Load( str ) as GameObject;
+            string path = string.Format( "{0}/{1}", foldderPath, prefabPaths[ i ] );
+            receipt.dnaPrefabArray[ i ] = Resources.Load( path ) as GameObject;
         }
 
         return receipt;

@@ -7,7 +7,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public partial class Jalratra_ModuleMono<T> : MonoBehaviour where T : class
+public class Jalratra_ModuleMono<T> : MonoBehaviour where T : class
 {
 	//sample text:
 
@@ -100,9 +100,8 @@ public partial class Jalratra_ModuleMono<T> : MonoBehaviour where T : class
 	private static void RequestInstance()
 	{
         // Instantiating the loaded prefab runs its Awake, which also stores the instance.
-        GameObject tmpGO=Instantiate(Resources.Load(resourcesPath)) as GameObject;
-        _instance = tmpGO.GetComponent(typeof(T)) as T;
-		tmpGO=null;
+        GameObject moduleObject=Instantiate(Resources.Load(resourcesPath)) as GameObject;
+        _instance = moduleObject.GetComponent(typeof(T)) as T;
 	}
 
 	protected static string resourcesPath;

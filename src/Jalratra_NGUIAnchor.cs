@@ -37,11 +37,11 @@ public class Jalratra_NGUIAnchor : MonoBehaviour
         {
             return;
         }
-        float gabBetweenCenterToTopBound = Mathf.Abs(anchor.localPosition.x);
+        float anchorDistanceX = Mathf.Abs(anchor.localPosition.x);
 
         // An anchor at x = -400 with relativeOffsetPercent 50 puts this object at x = 200; y and z
         // are set to zero.
-        transform.localPosition = Vector3.right * gabBetweenCenterToTopBound* relativeOffsetPercent*0.01f;
+        transform.localPosition = Vector3.right * anchorDistanceX* relativeOffsetPercent*0.01f;
     }
 
     void ScreenSizeChanged()

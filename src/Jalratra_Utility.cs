@@ -54,7 +54,7 @@ public static class  Jalratra_Utility
     public static float RoundFloat(float value, int digits)
     {
         // 3.14159 with 2 digits becomes 314.159, rounds to 314 and divides back to 3.14.
-        float mult = Mathf.Pow(10.0f, (float)digits);
+        float mult = Mathf.Pow(10.0f, digits);
         return Mathf.Round(value * mult) / mult;
     }
 

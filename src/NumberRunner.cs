@@ -24,8 +24,8 @@ public class NumberRunner : BonMonoSinglaton <NumberRunner> {
 	float iterationTime = 0.05f; // The amount of time between iteration(in seconds)
 	
 	public static void RunNumber(GameObject go, int amount, IterationNumberDelegate _iterationNumberDelegate, FinishDelegate _finishDelegate, float _duration = 1.0f, float _iterationTime = 0.05f){
-		NumberRunner obj = NumberRunner.GetInstance(go);
-		obj.DoRunNumber(amount, _iterationNumberDelegate, _finishDelegate, _duration, _iterationTime);
+		NumberRunner runner = NumberRunner.GetInstance(go);
+		runner.DoRunNumber(amount, _iterationNumberDelegate, _finishDelegate, _duration, _iterationTime);
 	}
 
 
@@ -48,7 +48,7 @@ public class NumberRunner : BonMonoSinglaton <NumberRunner> {
 		
 		// Integer division drops the remainder: amount 100, duration 1.5 and step 0.5 give 3 loops
 		// of 33, reporting 33, 66 and 99, and the call after the loop then reports 100.
-		int amonutPerLoop = loopCount > 0 ? amount/loopCount : amount;
+		int amountPerLoop = loopCount > 0 ? amount/loopCount : amount;
 		
 		int current = 0;
 		while(count < loopCount){
@@ -60,7 +60,7 @@ public class NumberRunner : BonMonoSinglaton <NumberRunner> {
 
 				count++;
 				
-				current += amonutPerLoop;
+				current += amountPerLoop;
 				
 				if(iterationNumberDelegate != null){
 					iterationNumberDelegate(current);

@@ -31,20 +31,20 @@ public class PF_RefractorGenerator : MonoBehaviour
     /// </summary>
     void SpawnRefractor()
     {
-        Transform  _targetLocator = null;
+        Transform  targetLocator = null;
         for (int i = 0; i < locators.Length; i++)
         {
             if(locators[i].gameObject.activeSelf)
             {
-                _targetLocator = locators[i];
-                _targetLocator.gameObject.SetActive(false);
+                targetLocator = locators[i];
+                targetLocator.gameObject.SetActive(false);
                 break;
             }
         }
 
-        if(_targetLocator != null)
+        if(targetLocator != null)
         {
-            objList.Add(Instantiate(refractorDNA, _targetLocator.position, Quaternion.identity) as GameObject);
+            objList.Add(Instantiate(refractorDNA, targetLocator.position, Quaternion.identity) as GameObject);
         }
     }
 

@@ -19,8 +19,8 @@ public class PlatformEdgeCollider : MonoBehaviour {
 	    {
 	        // Samples run from t = 0 up to (numberOfPoint-1)/numberOfPoint, so t = 1 is never
 	        // reached; the curve's z becomes the 2D x.
-	        Vector3 bezerPos=sourceBezierCurveGroup.GetBezierPointScaled(i*1f/numberOfPoint);
-            edgePool[i] =  Vector2.right * bezerPos.z + Vector2.up * bezerPos.y;
+	        Vector3 bezierPos=sourceBezierCurveGroup.GetBezierPointScaled(i*1f/numberOfPoint);
+            edgePool[i] =  Vector2.right * bezierPos.z + Vector2.up * bezierPos.y;
 	    }
         edgePool = new Vector2[5];
 	    edgePool[0] = new Vector2(-0.5f, -0.5f);

@@ -83,8 +83,7 @@ public class PlatformMeshCollider : MonoBehaviour {
     {
         // Needs a MeshCollider on the same GameObject.
         MeshCollider meshCollider = GetComponent<MeshCollider>();
-        Mesh mesh=new Mesh();
-        mesh = new Mesh();
+        Mesh mesh = new Mesh();
         mesh.vertices = GetStripVert(nodeList);
         mesh.triangles = GetStripTris(nodeList);
         mesh.RecalculateBounds();

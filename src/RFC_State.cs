@@ -30,7 +30,7 @@ public class RFC_State
 
     public bool stateBool
     {
-        get { return (mState == 0) ? false : true; }
+        get { return mState != 0; }
         set { state = (value) ? 1 : 0; }
     }
 

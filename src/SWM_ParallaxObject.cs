@@ -13,7 +13,7 @@ public class SWM_ParallaxObject : MonoBehaviour {
 
     public float multiplier = 1f;
 
-    Vector3 tmp=Vector3.zero;
+    Vector3 newPos=Vector3.zero;
     void Awake()
     {
         initPos = new Vector3[objs.Length];
@@ -32,9 +32,9 @@ public class SWM_ParallaxObject : MonoBehaviour {
     {
         for (int i = 0; i < objs.Length; i++)
 	    {
-            tmp = initPos[i];
-            tmp.z -= displacement*multiplier;
-            objs[i].position = tmp;
+            newPos = initPos[i];
+            newPos.z -= displacement*multiplier;
+            objs[i].position = newPos;
 	    }
 
 	}

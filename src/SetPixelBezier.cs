@@ -47,8 +47,8 @@ public class SetPixelBezier : MonoBehaviour
         // The ratios map target pixels back to the tiled size: a 64-pixel source tiled 4 times is
         // 256 wide, and an override of 128 gives xRatio 0.5, so target x 10 reads tiled x 20,
         // which wraps to source x 20.
-        float xRatio=(float)overrideTexWidth/(float)texWidth;
-		float yRatio=(float)overrideTextHeight/(float)texHeight;
+        float xRatio=(float)overrideTexWidth/texWidth;
+		float yRatio=(float)overrideTextHeight/texHeight;
        _texture = isOverrideTexSize ? new Texture2D(overrideTexWidth, overrideTextHeight) : new Texture2D(texWidth, texHeight);
 		_texture.filterMode = FilterMode.Point;
 		Color col=Color.white;
@@ -71,18 +71,18 @@ public class SetPixelBezier : MonoBehaviour
                     % sourceTexture.height
                     );
 
-                float bezerCalcX = ((float)x / (float)_texture.width);
-                float upToBezerDistance = sourceBezierCurveGroup.GetBezierPointScaled(bezerCalcX).y;
+                float bezierCalcX = (float)x / _texture.width;
+                float upToBezierDistance = sourceBezierCurveGroup.GetBezierPointScaled(bezierCalcX).y;
 
                 // The curve y plus 0.5 is read as a fraction of the height: a curve y of 0.1 cuts
                 // a 256-high texture at 153.6, which leaves rows 154 and up transparent.
-                upToBezerDistance += 0.5f;
+                upToBezierDistance += 0.5f;
                 // nextEdgePos starts at -1, so the first column always adds a node. After that, a
                 // node is added each time x passes the next step of 0.05, and the very last pixel
                 // adds one more at the right edge.
-                if (bezerCalcX > nextEdgePos || (x == _texture.width - 1 && y == _texture.height-1))
+                if (bezierCalcX > nextEdgePos || (x == _texture.width - 1 && y == _texture.height-1))
                 {
-                    meshColliderNodeList.Add(new Vector2(bezerCalcX * transform.localScale.x + posOffset.z, upToBezerDistance * transform.localScale.y + posOffset.y + COLLIDER_OFFSET_Y));
+                    meshColliderNodeList.Add(new Vector2(bezierCalcX * transform.localScale.x + posOffset.z, upToBezierDistance * transform.localScale.y + posOffset.y + COLLIDER_OFFSET_Y));
 
                     if (nextEdgePos < 0)
                     {
@@ -96,7 +96,7 @@ public class SetPixelBezier : MonoBehaviour
 
                 }
 
-                float yBezier = upToBezerDistance * ((float)_texture.height);
+                float yBezier = upToBezierDistance * _texture.height;
 
 
                 if (y > yBezier)

@@ -1,5 +1,5 @@
 /*
- * Drives timed nodes once per frame. SummitNode queues a node and enables the manager. Update
+ * Drives timed nodes once per frame. SubmitNode queues a node and enables the manager. Update
  * advances every active node, drops expired or finished ones, moves queued nodes in, and disables
  * itself once none remain. Side lists let nodes submit or expire others during the loop. The
  * static easing functions take (t, b, c, d): elapsed time, start value, total change and duration.
@@ -135,7 +135,7 @@ public class UAV_Manager : Jalratra_ModuleMono<UAV_Manager>
 	#endregion
 	
 	#region Public Methods
-	public void SummitNode(UAV_Node node)
+	public void SubmitNode(UAV_Node node)
 	{
 		// Only the active list is checked, so submitting a node twice before the next Update
 		// queues it twice.

@@ -53,7 +53,7 @@ public class UAV_Node
 	public void Submit(float delay = 0f)
 	{
 		timepos = -delay;
-		UAV_Manager.Instance.SummitNode(this);
+		UAV_Manager.Instance.SubmitNode(this);
 	}
 	
 	public void ForceEnd()
@@ -75,7 +75,7 @@ public class UAV_Node
 		ActionUpdate();
 		if(nextNode != null)
 		{
-			manager.SummitNode(nextNode);
+			manager.SubmitNode(nextNode);
 		}
 		
 		if(finishCallback != null)

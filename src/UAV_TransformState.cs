@@ -39,7 +39,7 @@ public class UAV_TransformState : MonoBehaviour {
 	}
 
 	private void AddMoveNode(int newState) {
-		if(moveEasing == global::UAV_TransformState.EasingType.Linear) {
+		if(moveEasing == EasingType.Linear) {
 			cacheNodeList.Add(UAV_MovementNode.MoveAction(tran, tran.localPosition, locators[newState].localPosition, duration, 0f, UAV_Manager.MathLinear, true, null, callback));
 		} else if(moveEasing == EasingType.EaseIn) {
 			cacheNodeList.Add(UAV_MovementNode.MoveAction(tran, tran.localPosition, locators[newState].localPosition, duration, 0f, UAV_Manager.CubicEaseIn, true, null, callback));

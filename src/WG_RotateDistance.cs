@@ -2,7 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// ’zŒðƒAƒjƒ@ƒMƒYƒhED‡
+/// Turns a transform about z in proportion to a displacement; with isAutoMove it turns by itself
+/// every frame.
 /// </summary>
 public class WG_RotateDistance : MonoBehaviour {
 

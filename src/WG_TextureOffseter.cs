@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// NGUI‚ÌƒeƒNƒXƒ`ƒƒ‚ðƒXƒNƒŠƒvƒg‚©‚ç‡”ÔÚ“® 
+/// Scrolls a renderer's main texture sideways by a displacement; with isAutoMove it moves on by
+/// itself every fixed step.
 /// </summary>
 public class WG_TextureOffseter : MonoBehaviour {
 
@@ -25,9 +26,9 @@ public class WG_TextureOffseter : MonoBehaviour {
 	// methods
 
 	/// <summary>
-	/// ¬•ª‚ÌÚ“®‚ðŽü‹üƒTƒCƒNƒ‹‚©‚çƒR[ƒ‹”Ô.
+	/// Sets the texture offset for a displacement.
 	/// </summary>
-	/// <param name="displacement">Œ»ÚŽŽŒÄ”ÔÚ“® </param>
+	/// <param name="displacement">The distance moved so far.</param>
 	public void UpdateOffset( float displacement )
 	{	
 		_renderer.material.SetTextureOffset( "_MainTex", Vector2.right * (displacement * relativeSpeed) );
