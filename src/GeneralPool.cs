@@ -94,7 +94,6 @@ public class GeneralPool : MonoBehaviour
         }
         groupTrans = null;
 
-
         isPreloaded = false;
         initialized = false;
 
