@@ -1096,12 +1096,12 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
     if (changeObstacleCallback != null) { changeObstacleCallback((int)_type); }
   }
   private void RemoveAllObstacle() {
-    for (var i = 0; i < obstacleList.Count;) {
-      RecycleNode(obstacleList[i]);
+    while (obstacleList.Count > 0) {
+      RecycleNode(obstacleList[0]);
       if (recycleObstacleCallback != null) {
-        recycleObstacleCallback(obstacleList[i]._anim.gameObject);
+        recycleObstacleCallback(obstacleList[0]._anim.gameObject);
       }
-      obstacleList.RemoveAt(i);
+      obstacleList.RemoveAt(0);
     }
     obstacleList.Clear();
   }
@@ -1253,11 +1253,11 @@ public class KnightGameplay00 : Jalratra_ModuleMono<KnightGameplay00> {
     }
   }
   private void ClearAllTrashList() {
-    for (var i = 0; i < trashList.Count;) {
-      if (trashList[i]._anim != null && recycleObstacleCallback != null) {
-        recycleObstacleCallback(trashList[i]._anim.gameObject);
+    while (trashList.Count > 0) {
+      if (trashList[0]._anim != null && recycleObstacleCallback != null) {
+        recycleObstacleCallback(trashList[0]._anim.gameObject);
       }
-      trashList.RemoveAt(i);
+      trashList.RemoveAt(0);
     }
   }
   private void AddNextNode() {
